@@ -1,0 +1,7 @@
+namespace RallaVik.Common
+{
+	/// <summary>
+	/// Summary description for VoidCallback.
+	/// </summary>
+	public delegate void VoidCallback ();
+}

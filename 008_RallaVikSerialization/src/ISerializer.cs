@@ -1,0 +1,7 @@
+namespace RallaVik.Serialization
+{
+	public interface ISerializer
+	{
+		void Serialize(IVisitable visitable, IDataChannel channel);
+	}
+}

@@ -1,0 +1,32 @@
+namespace RallaVik.Serialization
+{
+	public delegate void HandleObjectReply(object obj);
+
+	/// <summary>
+	/// Marks fields whose value the serializer treats specially, such as sizes and collection
+	/// counts.
+	/// </summary>
+	public enum FieldPurpose
+	{
+		DataOnlyField,
+		TypeCodeField,
+		BufferSizeField,
+		CollectionCountField
+	}
+
+	public enum StackPurpose
+	{
+		Serialization,
+		Deserialization
+	}
+
+	/// <summary>
+	/// Unspecified defers to the serializer's own byte-order setting.
+	/// </summary>
+	public enum EndianType
+	{
+		UnspecifiedEndian,
+		BigEndianFormat,
+		LittleEndianFormat
+	}
+}

@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+
+using Syncfusion.Windows.Forms.Tools;
+
+using RallaVik.Common;
+using RallaVik.Data;
+using RallaVik.Windows.Forms;
+
+namespace RallaVik.Studio {
+    /// <summary>
+    /// Implemented by editors that work on a single file.
+    /// </summary>
+    public interface IStudioFileEditor {
+        IFile EditedFile { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RallaVik.Vnc.Protocol
+{
+    class VncAuthentication : ProtocolSecurity
+    {
+        public VncAuthentication() : base(SecurityType.VncAuthentication)
+        {
+        }
+    }
+}
