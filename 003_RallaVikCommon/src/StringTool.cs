@@ -9,9 +9,8 @@ namespace RallaVik.Common
    /// <summary>
    /// A collection of static functions that operate on C# strings.
    /// </summary>
-   public class StringTool
-   {  private StringTool()
-      {}
+   public static class StringTool
+   {
 
       /// <summary>
       /// Adds a word to a sentence being built in a string builder.
@@ -267,7 +266,7 @@ namespace RallaVik.Common
       /// </summary>
       /// <param name="s">A string variable.</param>
       /// <returns>true, false.</returns>
-      public static bool IsDefined(string s)
+      public static bool IsDefined(this string s)
       {
          // " " counts as defined here; IsBlankOrNull treats whitespace as empty.
          return (s!=null && s.Length>0);

@@ -2,7 +2,7 @@ using RallaVik.Common;
 
 namespace RallaVik.Serialization
 {
-	public interface IConversationMessageSink
+	public interface IConversation : IConversationMessageSink
 	{
 		void Process(IConversationMessage message, IObjectSession session);
 		// Session can be null for disconnects.
@@ -17,7 +17,7 @@ namespace RallaVik.Serialization
 	/// <summary>
 	/// This class is the base class for any conversation (synchronous or asynchronous).
 	/// </summary>
-	public abstract class Conversation : DisposableResource, IConversationMessageSink
+	public abstract class Conversation : DisposableResource, IConversation
 	{
 		// base constructor is where nextConversationId is incremented, since the next one
 		// is assigned at construction time.

@@ -11,7 +11,16 @@ namespace RallaVik.Serialization
 		DataOnlyField,
 		TypeCodeField,
 		BufferSizeField,
-		CollectionCountField
+		CollectionCountField,
+		// Names the field declarations use for the same purposes.
+		Normal = DataOnlyField,
+		NONE = DataOnlyField,
+		Data = DataOnlyField,
+		StringData = DataOnlyField,
+		NonSpecific = DataOnlyField,
+		ObjectTypeIdentifier = TypeCodeField,
+		TypeBodyLength = BufferSizeField,
+		CollectionCount = CollectionCountField
 	}
 
 	public enum StackPurpose
@@ -27,6 +36,7 @@ namespace RallaVik.Serialization
 	{
 		UnspecifiedEndian,
 		BigEndianFormat,
-		LittleEndianFormat
+		LittleEndianFormat,
+		Default = UnspecifiedEndian
 	}
 }

@@ -10,7 +10,7 @@ namespace RallaVik.Data.Messages {
 	/// </summary>
 	internal class GetCurrentDirectoryRequest: MetaMessage {
 		public GetCurrentDirectoryRequest()   {
-			TypeID = (uint) CommandId.GetCurrentDirectory;
+			TypeID = (uint) MetaObjectType.GetCurrentDirectoryRequestType;
 		}
 
 		public override bool Equals (object o) {

@@ -12,7 +12,7 @@ namespace RallaVik.Data.Messages {
 		private string directoryName;
 
 		public GetDirectoryContentsRequest()   {
-			TypeID = (uint) CommandId.GetDirectoryContents;
+			TypeID = (uint) MetaObjectType.GetDirectoryContentsRequestType;
 		}
 
 		public string DirectoryName	{

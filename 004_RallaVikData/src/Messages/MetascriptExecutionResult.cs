@@ -15,7 +15,7 @@ namespace RallaVik.Data.Messages {
 		private string outputString;
 
 		public MetascriptExecutionResult()   {
-			TypeID = (uint) CommandId.MetascriptExecutionResult;
+			TypeID = (uint) MetaObjectType.MetascriptExecutionResultType;
 		}
 
 		public byte ResultType	{

@@ -12,7 +12,7 @@ namespace RallaVik.Data.Messages {
 		private uint completionAmount;
 
 		public ProgressMessage()   {
-			TypeID = (uint) CommandId.ProgressMessage;
+			TypeID = (uint) MetaObjectType.ProgressMessageType;
 		}
 
 		public uint ProgressAmount	{

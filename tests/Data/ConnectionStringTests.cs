@@ -1,0 +1,11 @@
+using Xunit;
+
+namespace RallaVik.Tests.Data
+{
+   public class ConnectionStringTests
+   {  [Fact]
+      public void Placeholder()
+      {  Assert.True(true);
+      }
+   }
+}
