@@ -83,7 +83,9 @@ namespace RallaVik.Desktop.Modules.DataGrid
 
         public override bool ProcessDesktopMessage(DesktopMessage message)
         {
-            if (message.ResourceNameSpecified && message.ResourceHostNameDefined)
+            // Messages for other modules are left to them.
+            if (string.Compare(message.ModuleName, ModuleName, ignoreCase : true) == 0
+                && message.ResourceNameSpecified && message.ResourceHostNameDefined)
             {
                 RallaVikConnection connection = base.Shell.GetConnection(message.ResourceHostName);
 

@@ -452,7 +452,7 @@ namespace RallaVik.Script
             // outputPanelItem
             // 
             this.outputPanelItem.CategoryIndex = 4;
-            this.outputPanelItem.Checked = true;
+            this.outputPanelItem.Checked = false;
             this.outputPanelItem.CustomTextFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
             this.outputPanelItem.ID = "&Output Panel";
             this.outputPanelItem.ImageIndex = 27;
@@ -770,7 +770,7 @@ namespace RallaVik.Script
         /// <summary>
         /// Returns false.
         /// </summary>
-        protected virtual bool SupportsServerSaveAs 
+        protected internal virtual bool SupportsServerSaveAs 
         {
             get 
             {
@@ -888,7 +888,7 @@ namespace RallaVik.Script
         /// <exception cref="NotSupportedException">
         /// The subclass did not override this method.
         /// </exception>
-        protected virtual string ShowServerSaveAsDialog() 
+        protected internal virtual string ShowServerSaveAsDialog() 
         {
             // Reached whenever a subclass does not override this method.
             throw new NotSupportedException(
@@ -1213,7 +1213,7 @@ namespace RallaVik.Script
             // OutputPanelToggled, whose handler rewrites Checked. The final assignment then
             // decides the check mark.
             bool temp = outputPanelItem.Checked;
-            EditControl.OutputPanelVisible = outputPanelItem.Checked;
+            EditControl.OutputPanelVisible = !temp;
             outputPanelItem.Checked = !temp;
         }
 

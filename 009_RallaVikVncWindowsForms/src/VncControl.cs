@@ -127,7 +127,8 @@ namespace RallaVik.Vnc.Windows.Forms {
 
 		protected override void OnMouseUp(MouseEventArgs e) {
 			if (!this.DesignMode && this.IsSessionOperational) {
-				this.session.SendMousePosition(e.X, e.Y, this.GetButtonMask(e));
+				// The released button is sent as up; buttons still held stay down.
+				this.session.SendMousePosition(e.X, e.Y, this.GetButtonMask(new MouseEventArgs(Control.MouseButtons & ~e.Button, 0, e.X, e.Y, 0)));
 			}
 			base.OnMouseUp(e);
 		}
@@ -149,7 +150,7 @@ namespace RallaVik.Vnc.Windows.Forms {
 
 		protected override void OnKeyDown(KeyEventArgs e) {
 			if (!this.DesignMode && this.IsSessionOperational) {
-				var keySym = this.GetKeySymbol(e.KeyData);
+				var keySym = this.GetKeySymbol(e.KeyCode);
 				if (keySym != default(Keysym)) {
 					this.session.SendKey(true, keySym);
                     e.Handled = true;
@@ -160,13 +161,14 @@ namespace RallaVik.Vnc.Windows.Forms {
 
 		/// <summary>
 		/// Printable characters arrive here rather than in OnKeyDown, which only maps non-character
-		/// keys. Only a press is sent for them.
+		/// keys. A press and a release are sent for them, since OnKeyUp does not map them.
 		/// </summary>
 		protected override void OnKeyPress(KeyPressEventArgs e) {
 			if (!this.DesignMode && this.IsSessionOperational) {
 				var keySym = this.GetKeySymbol(e);
 				if (keySym != default(Keysym)) {
 					this.session.SendKey(true, keySym);
+					this.session.SendKey(false, keySym);
 					e.Handled = true;
 				}
 			}
@@ -175,7 +177,7 @@ namespace RallaVik.Vnc.Windows.Forms {
 
 		protected override void OnKeyUp(KeyEventArgs e) {
 			if (!this.DesignMode && this.IsSessionOperational) {
-				var keySym = this.GetKeySymbol(e.KeyData);
+				var keySym = this.GetKeySymbol(e.KeyCode);
 				if (keySym != default(Keysym)) {
 					this.session.SendKey(false, keySym);
 					e.Handled = true;
@@ -349,9 +351,8 @@ namespace RallaVik.Vnc.Windows.Forms {
 		}
 
 		/// <summary>
-		/// Maps non-character keys: function, navigation, lock and modifier keys. Keys combined
-		/// with modifier flags don't match any case, so they return default(Keysym) and only the
-		/// bare modifier keys are sent.
+		/// Maps non-character keys: function, navigation, lock and modifier keys. Callers pass the
+		/// key code without modifier flags, so Shift+F1 is sent as a Shift press and an F1 press.
 		/// </summary>
 		Keysym GetKeySymbol(Keys key) {
 			switch (key) {
@@ -382,6 +383,7 @@ namespace RallaVik.Vnc.Windows.Forms {
 				case Keys.Alt: return Keysym.XK_Alt_L;
 				case Keys.CapsLock: return Keysym.XK_Caps_Lock;
 				case Keys.Control: return Keysym.XK_Control_L;
+				case Keys.ControlKey: return Keysym.XK_Control_L;
 				case Keys.Delete: return Keysym.XK_Delete;
 				case Keys.Down: return Keysym.XK_Down;
 				case Keys.End: return Keysym.XK_End;
@@ -652,7 +654,7 @@ namespace RallaVik.Vnc.Windows.Forms {
 			// After the start script, the next tick waits DisplayDelayForStartScript milliseconds,
 			// which gives the server time to act on the script. The following tick resets the
 			// interval to FrameBufferUpdateRate.
-			this.timer.Interval = this.VncSessionSettings.DisplayDelayForStartScript;
+			this.timer.Interval = Math.Max(1, this.VncSessionSettings.DisplayDelayForStartScript);
 			this.timer.Start();
 			if (args != null && !args.Succeeded) {
 				MessageBox.Show(

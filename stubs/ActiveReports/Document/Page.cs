@@ -1,0 +1,174 @@
+// Stand-in for DataDynamics ActiveReports: a laid-out page, a list of positioned items in inches.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Linq;
+
+namespace DataDynamics.ActiveReports.Document
+{
+    /// <summary>
+    /// One page of a document. Items are placed in inches from the page's top left corner.
+    /// </summary>
+    public class Page
+    {
+        private readonly List<PageItem> items = new List<PageItem>();
+
+        public Page(float width, float height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public float Width { get; private set; }
+        public float Height { get; private set; }
+
+        public IList<PageItem> Items
+        {
+            get { return items; }
+        }
+
+        /// <summary>
+        /// The text items grouped into lines: items whose tops are within a tenth of an inch share
+        /// a line; lines go top to bottom and items in a line left to right.
+        /// </summary>
+        public List<List<TextItem>> TextLines()
+        {
+            List<List<TextItem>> lines = new List<List<TextItem>>();
+            foreach (TextItem item in items.OfType<TextItem>().OrderBy(t => t.Bounds.Top).ThenBy(t => t.Bounds.Left))
+            {
+                List<TextItem> line = lines.Count > 0 ? lines[lines.Count - 1] : null;
+                if (line == null || item.Bounds.Top - line[0].Bounds.Top > 0.1f)
+                {
+                    line = new List<TextItem>();
+                    lines.Add(line);
+                }
+                line.Add(item);
+            }
+            foreach (List<TextItem> line in lines)
+            {
+                line.Sort((a, b) => a.Bounds.Left.CompareTo(b.Bounds.Left));
+            }
+            return lines;
+        }
+
+        /// <summary>
+        /// Draws the page's items; the graphics' page unit is set to inches at the given scale.
+        /// </summary>
+        public void Draw(Graphics g, float scale)
+        {
+            g.PageUnit = GraphicsUnit.Inch;
+            g.PageScale = scale;
+            foreach (PageItem item in items)
+            {
+                item.Draw(g);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Something drawn on a page.
+    /// </summary>
+    public abstract class PageItem
+    {
+        public RectangleF Bounds { get; set; }
+
+        internal abstract void Draw(Graphics g);
+
+        internal PageItem Offset(float x, float y)
+        {
+            PageItem copy = (PageItem)MemberwiseClone();
+            copy.Bounds = new RectangleF(Bounds.X + x, Bounds.Y + y, Bounds.Width, Bounds.Height);
+            return copy;
+        }
+    }
+
+    public class TextItem : PageItem
+    {
+        public string Text { get; set; }
+        public Font Font { get; set; }
+        public Color ForeColor { get; set; }
+        public Color BackColor { get; set; }
+        public StringAlignment Alignment { get; set; }
+        public bool Border { get; set; }
+
+        internal override void Draw(Graphics g)
+        {
+            if (BackColor.A > 0)
+            {
+                using (Brush back = new SolidBrush(BackColor))
+                {
+                    g.FillRectangle(back, Bounds);
+                }
+            }
+            using (Brush brush = new SolidBrush(ForeColor))
+            using (StringFormat format = new StringFormat())
+            {
+                format.Alignment = Alignment;
+                g.DrawString(Text ?? string.Empty, Font, brush, Bounds, format);
+            }
+            if (Border)
+            {
+                using (Pen pen = new Pen(Color.Black, 0))
+                {
+                    g.DrawRectangle(pen, Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// A line from the top left to the bottom right corner of its bounds.
+    /// </summary>
+    public class LineItem : PageItem
+    {
+        public Color Color { get; set; }
+        public float Weight { get; set; }
+
+        internal override void Draw(Graphics g)
+        {
+            using (Pen pen = new Pen(Color, Weight / 72f))
+            {
+                g.DrawLine(pen, Bounds.Left, Bounds.Top, Bounds.Right, Bounds.Bottom);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A rectangle or an ellipse filling its bounds.
+    /// </summary>
+    public class ShapeItem : PageItem
+    {
+        public bool Ellipse { get; set; }
+        public Color LineColor { get; set; }
+        public Color BackColor { get; set; }
+
+        internal override void Draw(Graphics g)
+        {
+            using (Brush back = new SolidBrush(BackColor))
+            using (Pen pen = new Pen(LineColor, 0))
+            {
+                if (Ellipse)
+                {
+                    g.FillEllipse(back, Bounds);
+                    g.DrawEllipse(pen, Bounds);
+                }
+                else
+                {
+                    g.FillRectangle(back, Bounds);
+                    g.DrawRectangle(pen, Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
+                }
+            }
+        }
+    }
+
+    public class ImageItem : PageItem
+    {
+        public Image Image { get; set; }
+
+        internal override void Draw(Graphics g)
+        {
+            g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            g.DrawImage(Image, Bounds);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.Windows.Forms;
+using RallaVik.Data;
+using RallaVik.Desktop.Framework;
+using RallaVik.Desktop.Modules.DataGrid;
+using RallaVik.Tests.Support;
+using Xunit;
+
+namespace RallaVik.Tests.DataGrid
+{
+    public class DataGridModuleTests
+    {
+        [Fact]
+        public void DataGridMessageForADbfEndsInAGridTab()
+        {
+            using (MetaServerProcess server = MetaServerProcess.Start())
+            using (RallaVikConnection connection = server.Connection())
+            {
+                connection.Open();
+                connection.Login(server.User, server.Password);
+                TestShell shell = new TestShell { Connection = connection };
+                using (DesktopModuleLoader loader = new DesktopModuleLoader(shell))
+                {
+                    loader.LoadModules(typeof(DataGridForm).Assembly.Location);
+                }
+                Assert.Equal("DataGrid", Assert.Single(shell.LoadedModules).ModuleName);
+
+                Assert.False(shell.ProcessDesktopMessage(DesktopMessage.Create("Graphics", connection, "localhost/data/table.dbf")));
+                Assert.Empty(shell.Tabs);
+
+                Assert.True(shell.ProcessDesktopMessage(DesktopMessage.Create("DataGrid", connection, "localhost/data/table.dbf?Open")));
+                Form tab = Assert.Single(shell.Tabs);
+                Assert.Equal("table.dbf", tab.Text);
+                Assert.Equal(3, DataGridFormTests.ShownGrid(tab).Rows.Count);
+                tab.Dispose();
+            }
+        }
+
+        [Fact]
+        public void LoaderSkipsInterfacesAndAbstractTypes()
+        {
+            TestShell shell = new TestShell();
+            using (DesktopModuleLoader loader = new DesktopModuleLoader(shell))
+            {
+                // The framework assembly holds the IDesktopModule interface beside DesktopModule.
+                loader.LoadModules(typeof(IDesktopModule).Assembly.Location);
+                Assert.False(loader.HasLoadErrors, loader.ErrorLog);
+                Assert.IsType<DesktopModule>(Assert.Single(shell.LoadedModules));
+            }
+        }
+    }
+}
