@@ -845,9 +845,9 @@ namespace RallaVik.Data
                 this.synchronouslyWaitingForReply = false;
                 args.ThrowExceptionIfFailed();
 
-                // A partial reply that is not Completed keeps the wait going; only completion
-                // finishes the synchronous conversation.
-                this.synchronouslyWaitingForReply = !args.Completed;
+                // A partial reply that is not Completed keeps the wait going, and so does a 100%
+                // progress report while the server's reply is still due.
+                this.synchronouslyWaitingForReply = !args.Completed || (this.synchronousConversation != null && !this.synchronousConversation.IsOver);
 
                 this.lastReplyArgs = args;
                 if (!this.synchronouslyWaitingForReply)

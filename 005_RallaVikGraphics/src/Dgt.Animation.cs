@@ -6,7 +6,6 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Reflection;
 using RallaVik.Common;
-using RallaVik.Common.Upgrading;
 using Syncfusion.Windows.Forms.Diagram;
 using Drawing = System.Drawing;
 using RallaVik.Graphics.Design;

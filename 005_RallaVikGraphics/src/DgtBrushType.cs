@@ -119,6 +119,21 @@ namespace RallaVik.Graphics
         /// </summary> 
         public const int DiagonalHatchPattern   = 11;
 
+        /// <summary>
+        /// No pattern chosen; filled like an unknown index.
+        /// </summary>
+        public const int None                   = 0;
+
+        /// <summary>
+        /// A solid fill with the background color (the same as BackgroundColorOnly).
+        /// </summary>
+        public const int Solid                  = BackgroundColorOnly;
+
+        /// <summary>
+        /// The older name of <see cref="Solid"/>.
+        /// </summary>
+        public const int clrnSolid              = Solid;
+
 
 
 

@@ -40,12 +40,29 @@ namespace RallaVik.Graphics
         public const int Cyan = 14;
         public const int Magenta = 15;
 
+        /// <summary>
+        /// Other names used for palette entries.
+        /// </summary>
+        public const int clrnBlack = Black;
+        public const int clrnWhite = White;
+        public const int Gray = Grey;
+        public const int Silver = Grey;
+        public const int Lightgreen = Green;
+        public const int RallaVikGreen = HalfGreen;
+        public const int BrightBlue = Blue;
+        public const int Color10 = 10;
+
         #endregion //Standard Colors
 
         /// <summary>
         /// Every index at or below this value counts as invalid, not only -1.
         /// </summary>
         public const int InvalidColor = -1;
+
+        /// <summary>
+        /// No color: the value FromString gives for an unknown name.
+        /// </summary>
+        public const int None = InvalidColor;
 
         #region Colors
 

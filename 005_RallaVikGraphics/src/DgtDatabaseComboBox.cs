@@ -35,7 +35,7 @@ namespace RallaVik.Graphics
         /// <summary>
         /// By default the script returns an empty string, meaning no where clause.
         /// </summary>
-        Metascript whereClauseScript = "RETURN \"\";";
+        Script.Metascript whereClauseScript = "RETURN \"\";";
 
     #endregion PrivateFields
 
@@ -114,7 +114,7 @@ namespace RallaVik.Graphics
         [Description("A metascript which determines the query string used to limit which records in the database entity are used as the basis for combo box list options.")]
         [DefaultValue("RETURN \"\";")]        
         [DgtProperty]
-        public Metascript WhereClauseScript {
+        public Script.Metascript WhereClauseScript {
             get { return whereClauseScript; }
             set { 
                 SetScript( "WhereClauseScript", ref whereClauseScript, value ); 

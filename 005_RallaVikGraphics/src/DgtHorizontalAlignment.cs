@@ -9,7 +9,7 @@ namespace RallaVik.Graphics
 	/// Encapsulate a horizontal alignment int, with typecasting between this type and int.
 	/// </summary>
 	[Serializable()]
-	[System.ComponentModel.TypeConverter(typeof(DgtLineTypeConverter))]
+	[System.ComponentModel.TypeConverter(typeof(DgtHorizontalAlignmentConverter))]
 	[System.ComponentModel.Category("Appearance")]
 	[System.ComponentModel.Description("The horizontal alignment of text with respect to an insertion point.")]
 	[System.ComponentModel.DefaultValue(LeftAligned)]	

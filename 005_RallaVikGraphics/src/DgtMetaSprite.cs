@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.Serialization;
 using RallaVik.Script;
+using RallaVik.Graphics.Design;
 
 namespace RallaVik.Graphics
 {

@@ -77,7 +77,7 @@ namespace RallaVik.Graphics
     private string metafileName = "Untitled.dgt";
 
     // Used during deserialization to adjust uploaded files.
-    private Rectangle adjustedVdcBounds;
+    private System.Drawing.Rectangle adjustedVdcBounds;
     private bool useAdjustedVdc = false;
 
     // Used to handle grouping operations.
@@ -1417,7 +1417,7 @@ namespace RallaVik.Graphics
     {
       // This restores the full range and turns the adjustment off. Every Get*Adjusted* call then
       // returns its input unchanged.
-      adjustedVdcBounds = new Rectangle(0, 0, 32767, 32767);
+      adjustedVdcBounds = new System.Drawing.Rectangle(0, 0, 32767, 32767);
       useAdjustedVdc = false;
     }
 
@@ -1432,7 +1432,7 @@ namespace RallaVik.Graphics
     {
       // x2 and y2 are stored as a width and height measured from x1 and y1. When x2 is not greater
       // than x1, the width is zero or negative.
-      adjustedVdcBounds = new Rectangle(x1, y1, x2 - x1, y2 - y1);
+      adjustedVdcBounds = new System.Drawing.Rectangle(x1, y1, x2 - x1, y2 - y1);
       useAdjustedVdc = true;
     }
 

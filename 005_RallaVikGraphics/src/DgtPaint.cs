@@ -19,7 +19,7 @@ namespace RallaVik.Graphics
         /// <param name="indentSize">The width of the panel's sunken perimeter.</param>
         /// <param name="autoShade">True to automatically shade the perimeter otherwise
         /// white and gray will be used to shade the perimeter.</param>
-		public static void DrawShadedPanel(Graphics graphics, RectangleF rectangle, Color panelColor,
+		public static void DrawShadedPanel(System.Drawing.Graphics graphics, RectangleF rectangle, Color panelColor,
 			bool isRaised, float indentSize, bool autoShade)
 		{
 			Color white;

@@ -6,12 +6,8 @@ using RallaVik.Graphics.Design;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using RallaVik.Script;
-using Syncfusion.Diagram;
-using RallaVik.MLXml;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
-using RallaVik.Shell;
-using RallaVik.Data.Schema;
 namespace RallaVik.Graphics
 {
     [Serializable]

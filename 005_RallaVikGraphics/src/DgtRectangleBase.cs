@@ -13,7 +13,7 @@ namespace RallaVik.Graphics
 	/// An abstract rectangle based on a RallaVik device coordinate system (VDC).
 	/// </summary>
 	[TypeConverter(typeof(Design.DgtTypeConverter))]
-	public abstract class DgtRectangleBase : Rectangle, IEzEngableObject, IDgtObject
+	public abstract class DgtRectangleBase : Syncfusion.Windows.Forms.Diagram.Rectangle, IEzEngableObject, IDgtObject
 	{
 		public const int RectangleBaseIntegerHeaderSize = 4;
 		

@@ -378,7 +378,7 @@ namespace RallaVik.Graphics
 
 		[DgtProperty()]
 
-		[DefaultValue(DgtHorizontalAlignment.Left)]
+		[DefaultValue(DgtHorizontalAlignment.LeftAligned)]
 
 		public DgtHorizontalAlignment DgtHorizontalAlignment
 
@@ -421,7 +421,7 @@ namespace RallaVik.Graphics
 
 		[DgtProperty()]
 
-		[DefaultValue(DgtVerticalAlignment.Bottom)]
+		[DefaultValue(DgtVerticalAlignment.BottomAligned)]
 
 		public DgtVerticalAlignment DgtVerticalAlignment
 
@@ -744,18 +744,18 @@ namespace RallaVik.Graphics
 			switch (DgtHorizontalAlignment)
 
 			{
-				case DgtHorizontalAlignment.Left:
+				case DgtHorizontalAlignment.LeftAligned:
 				default:
 					insertionX = RallaVikModel.GetVdcX(X, insertionX);
 
 					break;
 
-				case DgtHorizontalAlignment.Center:
+				case DgtHorizontalAlignment.CenterAligned:
 					insertionX = RallaVikModel.GetVdcX(X + Width / 2, insertionX);
 
 					break;
 
-				case DgtHorizontalAlignment.Right:
+				case DgtHorizontalAlignment.RightAligned:
 					insertionX = RallaVikModel.GetVdcX(X + Width, insertionX);
 
 					break;
@@ -766,12 +766,12 @@ namespace RallaVik.Graphics
 			switch (DgtVerticalAlignment)
 
 			{
-				case DgtVerticalAlignment.Top:
+				case DgtVerticalAlignment.TopAligned:
 					insertionY = RallaVikModel.GetVdcY(Y, insertionY);
 
 					break;
 
-				case DgtVerticalAlignment.Middle:
+				case DgtVerticalAlignment.CenterAligned:
 #pragma warning disable 618
 					// Middle and Bottom pass an extra allowance of two VDC pixel heights to the
 					// conversion, unlike Top.
@@ -780,7 +780,7 @@ namespace RallaVik.Graphics
 
 					break;
 
-				case DgtVerticalAlignment.Bottom:
+				case DgtVerticalAlignment.BottomAligned:
 				default:
 					// Kludge to get to render properly.
 
@@ -814,18 +814,18 @@ namespace RallaVik.Graphics
 			switch (DgtHorizontalAlignment)
 
 			{
-				case DgtHorizontalAlignment.Left:
+				case DgtHorizontalAlignment.LeftAligned:
 				default:
 					ptX = RallaVikModel.GetPixelX(insertX);
 
 					break;
 
-				case DgtHorizontalAlignment.Center:
+				case DgtHorizontalAlignment.CenterAligned:
 					ptX = RallaVikModel.GetPixelX(insertX) - Width / 2;
 
 					break;
 
-				case DgtHorizontalAlignment.Right:
+				case DgtHorizontalAlignment.RightAligned:
 					ptX = RallaVikModel.GetPixelX(insertX) - Width;
 
 					break;
@@ -836,19 +836,19 @@ namespace RallaVik.Graphics
 			switch (DgtVerticalAlignment)
 
 			{
-				case DgtVerticalAlignment.Top:
+				case DgtVerticalAlignment.TopAligned:
 					ptY = RallaVikModel.GetPixelY(insertY);
 
 					break;
 
-				case DgtVerticalAlignment.Middle:
+				case DgtVerticalAlignment.CenterAligned:
 					// For Middle, half the VDC text height is taken off before converting, e.g.
 					// insertion 500 with height 40 uses 480.
 					ptY = RallaVikModel.GetPixelY(insertY - TextHeight / 2);
 
 					break;
 
-				case DgtVerticalAlignment.Bottom:
+				case DgtVerticalAlignment.BottomAligned:
 				default:
 					ptY = RallaVikModel.GetPixelY(insertY - TextHeight);
 

@@ -215,7 +215,7 @@ namespace RallaVik.Graphics
                     // an extra value of 2.
                     RectangleF rect = Dgt.GetRectangle( path.GetBounds(), 2 );
 
-                    DgtPaint.DrawShadedPanel(graphics, rect, this.FillStyle.Color, true, 2f );
+                    DgtPaint.DrawShadedPanel(graphics, rect, this.FillStyle.Color, true, 2f, false );
 
                     #region Draw Button Label
 

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Runtime.Serialization;
 using Syncfusion.Windows.Forms.Diagram;
 
-using RallaVik.Process;
 using RallaVik.Script;
 
 using Convert = System.Convert;

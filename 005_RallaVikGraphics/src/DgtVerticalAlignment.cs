@@ -11,7 +11,7 @@ namespace RallaVik.Graphics
 	/// <summary>
 	/// The vertical alignment of text with respect to an insertion point.
 	/// </summary>
-	[TypeConverter(typeof(Design.DgtLineTypeConverter))]
+	[TypeConverter(typeof(Design.DgtVerticalAlignmentConverter))]
 	[DefaultValue(DgtVerticalAlignment.BaseAligned)]
 	[Category("Appearance")]
 	[Description("The vertical alignment of text with respect to an insertion point.")]

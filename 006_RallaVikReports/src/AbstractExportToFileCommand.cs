@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using RallaVik.Windows;
 using DataDynamics.ActiveReports.Document;
-using nvl = RallaVik.Common.ObjectTool;
 
 namespace RallaVik.Reports
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using nvl = RallaVik.Common.ObjectTool;
 using Syncfusion.Windows.Forms.Tools;
 using RallaVik.Common;
 using RallaVik.Windows;

@@ -143,8 +143,8 @@ namespace RallaVik.Reports
     {
       get
       {
-        // True only when a DECLARE is followed by ARGUMENT with non-blank text between, e.g.
-        // "DECLARE @a ARGUMENT". Matching is case-sensitive.
+        // True when a DECLARE is followed by ARGUMENT, e.g. "DECLARE @a ARGUMENT" or the
+        // "DECLARE ARGUMENTS a;" written below. Matching is case-sensitive.
         int index = this.QueryScript.IndexOf( "DECLARE" );
 
         if ( index >= 0 )
@@ -153,11 +153,7 @@ namespace RallaVik.Reports
 
           if ( argIndex > index )
           {
-            int start = index + "DECLARE".Length;
-            int count = argIndex - start;
-            string test = this.QueryScript.Substring( start, count );
-
-            return test.Trim().Length != 0;
+            return true;
           }
         }
 

@@ -24,6 +24,7 @@ namespace RallaVik.Reports
         private RallaVikDataTableFiller filler;
         private Designer designer;
         private string scriptOutput;
+        private bool running;
         private IRallaVikConnectionHost connectionHost;
         private DataView detailData;
         private System.Windows.Forms.Panel progressPanel;
@@ -84,6 +85,17 @@ namespace RallaVik.Reports
         }
 
         /// <summary>
+        /// Gets whether a run has started and not yet ended.
+        /// </summary>
+        public bool IsRunning
+        {
+            get
+            {
+                return this.running;
+            }
+        }
+
+        /// <summary>
         /// Gets whether there is a document with any pages.
         /// </summary>
         public bool HasReportDocument
@@ -131,6 +143,7 @@ namespace RallaVik.Reports
             this.progressLabel.Text = "Logging in.";
 
             this.report = reportTemplate;
+            this.running = true;
 
             // Clearing the document makes HasReportDocument false while the new run is in
             // progress.
@@ -463,6 +476,7 @@ namespace RallaVik.Reports
         {
             this.report.Report.Cancel();
             this.timer.Stop();
+            this.running = false;
             if (this.filler != null)
             {
                 this.filler.Dispose();
@@ -485,6 +499,8 @@ namespace RallaVik.Reports
                 t.Dispose();
             }
             RunReport();
+            // The run goes on only while the timer polls the filler.
+            this.running = this.timer.Enabled;
         }
 
         /// <summary>
@@ -503,11 +519,6 @@ namespace RallaVik.Reports
 
         private void RunCurrentValueReport()
         {
-            if (GetParametersFromUser() == DialogResult.Cancel)
-            {
-                return;
-            }
-
             try
             {
                 this.Cursor = Cursors.WaitCursor;

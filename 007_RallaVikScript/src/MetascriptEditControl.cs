@@ -106,7 +106,7 @@ namespace RallaVik.Script
             set
             {
                 changingText = true;
-                textBox.Text = value.Replace("\r\n", "\n");
+                textBox.Text = (value ?? string.Empty).Replace("\r\n", "\n");
                 changingText = false;
                 lastText = textBox.Text;
                 undoStack.Clear();

@@ -358,20 +358,20 @@ namespace RallaVik.Serialization
             else
             {
                 byte[] buffer = new byte[1];
-                StringBuilder builder = new StringBuilder();
+                MemoryStream builder = new MemoryStream();
                 do
                 {
                     int readResult = this.Channel.Receive(buffer, 0, buffer.Length);
                     if (readResult == 1 && buffer[0] != 0)
                     {
-                        builder.Append(Convert.ToChar(buffer[0]));
+                        builder.WriteByte(buffer[0]);
                     }
                     else
                     {
                         buffer[0] = 0;
                     }
                 } while (buffer[0] != 0);
-                value = builder.ToString();
+                value = Encoding.UTF8.GetString(builder.ToArray());
 
                 if (DebugToolVisitor.IsPrinting)
                 {

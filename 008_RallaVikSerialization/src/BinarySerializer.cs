@@ -255,10 +255,8 @@ namespace RallaVik.Serialization
 			}
 			else
 			{	// Otherwise, add a terminating NUL (this will waste space under URT).
-				// One extra byte is allocated for the NUL terminator.
-				byte[] buffer = new byte[value.Length+1];
-				Encoding.UTF8.GetBytes(value, 0, value.Length, buffer, 0);
-				buffer[value.Length] = 0;
+				// The UTF-8 bytes of the string, then the NUL terminator.
+				byte[] buffer = Encoding.UTF8.GetBytes(value + "\0");
 				if(IsPrinting)
 					Print("string "+field.Name+" = '"+value+"' => "+StringTool.GetHex(buffer, buffer.Length));
 				channel.Send(buffer, 0, buffer.Length);

@@ -709,11 +709,14 @@ namespace RallaVik.Studio {
 
 		/// <summary>
 		/// With no report document yet, this resets the viewer and switches to the Preview tab,
-		/// which runs the report, before exporting.
+		/// which runs the report, and waits for the run to end before exporting.
 		/// </summary>
 		private void ExportReport(AbstractExportToFileCommand exporter) {
-			if (!viewer.HasReportDocument)
+			if (!viewer.HasReportDocument) {
 				PrintPreview(this, EventArgs.Empty);
+				while (viewer.IsRunning)
+					Application.DoEvents();
+			}
 			exporter.Export(viewer.Document);
 		}
 

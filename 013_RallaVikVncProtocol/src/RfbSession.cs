@@ -127,6 +127,7 @@ namespace RallaVik.Vnc.Protocol
             set
             {
                 Disconnect();
+                sessionState = RfbClientSessionState.NotConnected;
                 this.session.TcpChannel.Socket = value;
                 session.ReadTimeOut = DefaultReadTimeOut;
             }

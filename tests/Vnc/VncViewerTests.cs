@@ -96,8 +96,9 @@ namespace RallaVik.Tests.Vnc
 			ManualResetEvent done = new ManualResetEvent(false);
 			Thread server = new Thread(() =>
 			{
-				using (Socket socket = listener.AcceptSocket())
+				try
 				{
+					Socket socket = listener.AcceptSocket();
 					// RFB 3.3 handshake without security, then a 1x1 desktop of 32-bit pixels.
 					socket.Send(Encoding.ASCII.GetBytes("RFB 003.008\n"));
 					Receive(socket, 12);
@@ -107,8 +108,13 @@ namespace RallaVik.Tests.Vnc
 					socket.Send(CutText("\u0001Desktop.Browser\u0002http://localhost/\u0003"));
 					socket.Send(CutText("plain text"));
 					done.WaitOne(30000);
+					socket.Close();
 				}
-			});
+				catch (SocketException)
+				{
+					// The viewer hung up: the asserts tell what it got.
+				}
+			}) { IsBackground = true };
 			server.Start();
 			Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			client.Connect(listener.LocalEndpoint);
@@ -190,8 +196,9 @@ namespace RallaVik.Tests.Vnc
 		private static void Receive(Socket socket, int count)
 		{
 			byte[] buffer = new byte[count];
-			for (int read = 0; read < count; )
-				read += socket.Receive(buffer, read, count - read, SocketFlags.None);
+			for (int read = 0, got = 1; read < count; read += got)
+				if ((got = socket.Receive(buffer, read, count - read, SocketFlags.None)) == 0)
+					throw new SocketException((int)SocketError.ConnectionReset);
 		}
 
 		private static byte[] CutText(string text)

@@ -135,11 +135,11 @@ namespace RallaVik.Data.Messages
             }
         }
         
-        // RowNumber is the 1 based index of the row.
+        // RowNumber is the 1 based index of the row; RowIndex is 0 based.
         public int RowIndex
         {
             get
-            { return ((int)rowNumber); }
+            { return ((int)rowNumber - 1); }
         }
 
         /// <summary>

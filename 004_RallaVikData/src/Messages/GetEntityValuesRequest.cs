@@ -60,8 +60,8 @@ namespace RallaVik.Data.Messages
 			if (visitor.StartType(typeof(GetEntityValuesRequest), field))
 			{
 				base.AcceptVisitor(visitor, null);
-				// Elements are serialized using a GetEntityValueRequest as the element template,
-				// so every entry must be that type.
+				// Elements are read through a MetaObject prototype, which picks each element's
+				// class from its typeID; every entry must be a GetEntityValueRequest.
 				visitor.ProcessCollection(MetaInfo.ENTITY_VALUE_NAMES, this, this.entityValueNames);
 				if (this.GetType() == typeof(GetEntityValuesRequest)) visitor.EndSerializationLength(MetaObject.MetaInfo.BODY_LENGTH);
 				visitor.EndType(typeof(GetEntityValuesRequest), field);
@@ -70,7 +70,7 @@ namespace RallaVik.Data.Messages
 		
 		internal class MetaInfo : MetaMessage.MetaInfo
 		{
-			public static readonly CollectionFieldInfo ENTITY_VALUE_NAMES = new CollectionFieldInfo(typeof(GetEntityValuesRequest), "entityValueNames", new GetEntityValueRequest(), 2);
+			public static readonly CollectionFieldInfo ENTITY_VALUE_NAMES = new CollectionFieldInfo(typeof(GetEntityValuesRequest), "entityValueNames", new MetaObject(), 2);
 		}
 		#endregion
 	}

@@ -131,6 +131,7 @@ namespace RallaVik.Data.Messages
                 case MetaObjectType.EntityStringValueMessageType: messagePrototype = new EntityStringValueMessage(); break;
                 case MetaObjectType.RefreshValuesRequestType: messagePrototype = new RefreshValuesRequest(); break;
                 case MetaObjectType.GetEntityRequestType: messagePrototype = new GetEntityRequest(); break;
+                case MetaObjectType.GetEntityDetailsRequestType: messagePrototype = new GetEntityDetailsRequest(); break;
                 case MetaObjectType.EntityDetailsResponseType: messagePrototype = new EntityDetailsResponse(); break;
                 case MetaObjectType.GetAttributeListRequestType: messagePrototype = new GetAttributeListRequest(); break;
                 case MetaObjectType.AttributeInfoMessageType: messagePrototype = new AttributeInfoMessage(); break;

@@ -46,8 +46,8 @@ namespace RallaVik.Graphics.Design
 
 		void HandleSelectionIndexChange (object sender, EventArgs e)
 		{
-			// List index 0 maps to line type 1, so the values run one past the row positions.
-			LineType = new DgtLineType (listBox.SelectedIndex + 1);
+			// The row position is the line type value.
+			LineType = new DgtLineType (listBox.SelectedIndex);
 			editorService.CloseDropDown ();
 		}
 
@@ -55,9 +55,8 @@ namespace RallaVik.Graphics.Design
 		{
 			e.DrawBackground ();
 
-			// Same one-based mapping as the selection handler, so each row previews the type it
-			// selects.
-			DgtLineType lineType = new DgtLineType (e.Index + 1);
+			// Same mapping as the selection handler, so each row previews the type it selects.
+			DgtLineType lineType = new DgtLineType (e.Index);
 			string label = lineType.ToString ();
 
 			Pen pen = new Pen (e.ForeColor);
@@ -92,7 +91,7 @@ namespace RallaVik.Graphics.Design
 			// Owner drawing is required for DrawListBox to run and draw the line previews.
 			listBox.DrawMode = DrawMode.OwnerDrawFixed;
 			listBox.IntegralHeight = false;
-			// Row order fixes the line type values: "Solid" is 1 through "Dash Dot Dot" at 5.
+			// Row order fixes the line type values: "Solid" is 0 through "Dash Dot Dot" at 4.
 			listBox.Items.AddRange (new object[]
 															{
 																"Solid",

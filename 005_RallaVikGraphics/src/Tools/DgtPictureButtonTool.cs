@@ -26,7 +26,7 @@ namespace RallaVik.Graphics.Tools
             // The containment test works in view coordinates, so the world rectangle is converted
             // and rounded first.
             var viewRect = Controller.View.WorldToView(rect);
-            var bounds = Rectangle.Round(viewRect);
+            var bounds = System.Drawing.Rectangle.Round(viewRect);
 
             // Enclosed nodes are collected before the insert so the new button is not among them.
             controller.View.GetNodesContainedBy(nodes, bounds);

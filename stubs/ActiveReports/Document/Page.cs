@@ -22,6 +22,11 @@ namespace DataDynamics.ActiveReports.Document
         public float Width { get; private set; }
         public float Height { get; private set; }
 
+        /// <summary>
+        /// The page's number in its document, from 1.
+        /// </summary>
+        public int Number { get; internal set; }
+
         public IList<PageItem> Items
         {
             get { return items; }

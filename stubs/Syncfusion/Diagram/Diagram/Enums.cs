@@ -53,20 +53,4 @@ namespace Syncfusion.Windows.Forms.Diagram
 		EditSelected,
 		ExplicitFixedHandles
 	}
-
-	/// <summary>Horizontal placement of text in its box.</summary>
-	public enum HorizontalAlignment
-	{
-		Left,
-		Center,
-		Right
-	}
-
-	/// <summary>Vertical placement of text in its box.</summary>
-	public enum VerticalAlignment
-	{
-		Top,
-		Middle,
-		Bottom
-	}
 }

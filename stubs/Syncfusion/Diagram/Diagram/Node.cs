@@ -121,6 +121,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 		public Matrix LocalTransform
 		{
 			get { return matrix; }
+			set { matrix = value == null ? new Matrix() : value.Clone(); }
 		}
 
 		/// <summary>The node's transform combined with those of its parents.</summary>

@@ -100,6 +100,14 @@ namespace Syncfusion.Windows.Forms.Diagram
 			set
 			{
 				RectangleF old = Bounds;
+				if (old.IsEmpty && grfxPath.PointCount == 0)
+				{
+					// A shape without geometry yet takes the rectangle itself as its outline.
+					matrix.Reset();
+					grfxPath.AddRectangle(value);
+					OnBoundsChanged(new BoundsEventArgs(this, old, Bounds));
+					return;
+				}
 				if (old.Width != 0 && old.Height != 0 && (value.Width != old.Width || value.Height != old.Height))
 				{
 					ScaleAbout(value.Width / old.Width, value.Height / old.Height, old.X, old.Y);

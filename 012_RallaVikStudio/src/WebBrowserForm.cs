@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace RallaVik.Windows.Forms
+namespace RallaVik.Studio
 {
 	/// <summary>
 	/// A window that shows one web page, e.g. the page a desktop message names.

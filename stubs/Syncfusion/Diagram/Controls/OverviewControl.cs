@@ -1,0 +1,36 @@
+// Stand-in for Syncfusion Essential Diagram: OverviewControl, a small whole-page picture of a model.
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace Syncfusion.Windows.Forms.Diagram.Controls
+{
+	/// <summary>Draws the whole page of Model scaled into the control.</summary>
+	public class OverviewControl : Control
+	{
+		public OverviewControl()
+		{
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
+		}
+
+		public Model Model { get; set; }
+		public View View { get; set; }
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			e.Graphics.Clear(BackColor);
+			if (Model == null || Model.Width <= 0 || Model.Height <= 0)
+			{
+				return;
+			}
+			float scale = Math.Min(ClientSize.Width / Model.Width, ClientSize.Height / Model.Height);
+			Matrix m = new Matrix();
+			m.Scale(scale, scale);
+			Global.ViewMatrix = m;
+			Global.MatrixStack.Clear();
+			Model.Draw(e.Graphics);
+			e.Graphics.ResetTransform();
+		}
+	}
+}

@@ -1,0 +1,65 @@
+// Stand-in for Syncfusion Essential Diagram: PropertyEditor, a property grid that follows a diagram's selection.
+using System;
+using System.Windows.Forms;
+
+namespace Syncfusion.Windows.Forms.Diagram.Controls
+{
+	/// <summary>A property grid showing the selection of <see cref="Diagram"/> (or any object set on it).</summary>
+	public class PropertyEditor : UserControl
+	{
+		private readonly PropertyGrid propertyGrid = new PropertyGrid();
+		private Diagram diagram;
+
+		public PropertyEditor()
+		{
+			propertyGrid.Dock = DockStyle.Fill;
+			Controls.Add(propertyGrid);
+		}
+
+		public PropertyGrid PropertyGrid
+		{
+			get { return propertyGrid; }
+		}
+
+		/// <summary>The diagram whose selection is shown; null stops following.</summary>
+		public Diagram Diagram
+		{
+			get { return diagram; }
+			set
+			{
+				if (diagram != null)
+				{
+					diagram.Controller.SelectionChanged -= HandleSelectionChanged;
+				}
+				diagram = value;
+				if (diagram != null)
+				{
+					diagram.Controller.SelectionChanged += HandleSelectionChanged;
+					HandleSelectionChanged(this, EventArgs.Empty);
+				}
+			}
+		}
+
+		public void SetSelectedObject(object obj)
+		{
+			propertyGrid.SelectedObject = obj;
+		}
+
+		private void HandleSelectionChanged(object sender, EventArgs e)
+		{
+			NodeCollection selection = diagram.SelectionList;
+			if (selection.Count == 0)
+			{
+				propertyGrid.SelectedObject = diagram.Model;
+			}
+			else if (selection.Count == 1)
+			{
+				propertyGrid.SelectedObject = selection[0];
+			}
+			else
+			{
+				propertyGrid.SelectedObjects = selection.ToArray();
+			}
+		}
+	}
+}

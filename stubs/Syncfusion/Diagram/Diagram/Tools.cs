@@ -1,0 +1,607 @@
+// Stand-in for Syncfusion Essential Diagram: the drawing and editing tools (rectangle, ellipse, line,
+// polyline, polygon, arc, text, ungroup, select and the tools that are only registered).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Syncfusion.Windows.Forms.Diagram
+{
+	/// <summary>Drags out a rectangle, then calls OnRectangleComplete with <see cref="rect"/> in world coordinates.</summary>
+	public abstract class RectangleToolBase : Tool
+	{
+		protected bool drawing;
+		protected Point startingPoint;
+		protected Point endingPoint;
+		protected RectangleF rect;
+
+		protected RectangleToolBase(string name) : base(name)
+		{
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.Cross);
+		}
+
+		protected override void OnDeactivate()
+		{
+			drawing = false;
+			base.OnDeactivate();
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (Active && e.Button == MouseButtons.Left)
+			{
+				startingPoint = Controller.View.SnapPointToGrid(e.X, e.Y);
+				endingPoint = startingPoint;
+				drawing = true;
+			}
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			if (Active && drawing)
+			{
+				Controller.View.DrawTrackingRect(startingPoint, endingPoint);
+				endingPoint = Controller.View.SnapPointToGrid(e.X, e.Y);
+				Controller.View.DrawTrackingRect(startingPoint, endingPoint);
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (Active && drawing)
+			{
+				drawing = false;
+				Controller.View.DrawTrackingRect(startingPoint, endingPoint);
+				RestoreCursor();
+				endingPoint = Controller.View.SnapPointToGrid(e.X, e.Y);
+				System.Drawing.Rectangle viewRect = Geometry.CreateRect(startingPoint, endingPoint);
+				rect = Controller.View.ViewToWorld(Controller.View.DeviceToView(viewRect));
+				OnRectangleComplete();
+			}
+		}
+
+		protected virtual void OnRectangleComplete()
+		{
+		}
+	}
+
+	/// <summary>Draws a shape made by ShapeFactory in the dragged rectangle (a plain rectangle by default).</summary>
+	public class RectangleTool : RectangleToolBase
+	{
+		private ShapeFactory shapeFactory;
+
+		public RectangleTool() : this("RectangleTool")
+		{
+		}
+
+		public RectangleTool(string name) : base(name)
+		{
+			shapeFactory = new ShapeFactory(DefaultFactory);
+		}
+
+		public ShapeFactory ShapeFactory
+		{
+			get { return shapeFactory; }
+			set { shapeFactory = value; }
+		}
+
+		protected virtual Shape DefaultFactory(PointF[] points)
+		{
+			return new Rectangle(points);
+		}
+
+		protected override void OnRectangleComplete()
+		{
+			if (shapeFactory != null && rect.Width > 0 && rect.Height > 0)
+			{
+				try
+				{
+					AddShape(shapeFactory(new PointF[] { new PointF(rect.Left, rect.Top), new PointF(rect.Right, rect.Bottom) }));
+				}
+				finally
+				{
+					Controller.DeactivateTool(this);
+				}
+				return;
+			}
+			Controller.DeactivateTool(this);
+		}
+	}
+
+	public class RoundRectTool : RectangleTool
+	{
+		public RoundRectTool() : base("RoundRectTool")
+		{
+		}
+
+		public RoundRectTool(string name) : base(name)
+		{
+		}
+	}
+
+	public class EllipseTool : RectangleTool
+	{
+		public EllipseTool() : base("EllipseTool")
+		{
+		}
+
+		public EllipseTool(string name) : base(name)
+		{
+		}
+
+		protected override Shape DefaultFactory(PointF[] points)
+		{
+			return new Ellipse(points);
+		}
+	}
+
+	/// <summary>Collects points by clicks; a double click (or right click) ends and calls CreateShape.</summary>
+	public class PolyLineTool : Tool
+	{
+		private ShapeFactory shapeFactory;
+		protected readonly List<Point> points = new List<Point>();
+
+		public PolyLineTool() : this("PolyLineTool")
+		{
+		}
+
+		public PolyLineTool(string name) : base(name)
+		{
+			shapeFactory = new ShapeFactory(DefaultFactory);
+		}
+
+		public ShapeFactory ShapeFactory
+		{
+			get { return shapeFactory; }
+			set { shapeFactory = value; }
+		}
+
+		/// <summary>The fewest points the shape needs.</summary>
+		protected virtual int MinimumPoints
+		{
+			get { return 2; }
+		}
+
+		protected virtual Shape DefaultFactory(PointF[] pts)
+		{
+			return new PolyLine(pts);
+		}
+
+		protected override void OnActivate()
+		{
+			points.Clear();
+			ChangeCursor(Cursors.Cross);
+		}
+
+		protected override void OnDeactivate()
+		{
+			points.Clear();
+			base.OnDeactivate();
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (!Active)
+			{
+				return;
+			}
+			if (e.Button == MouseButtons.Right || e.Clicks > 1)
+			{
+				Finish();
+				return;
+			}
+			Point p = Controller.View.SnapPointToGrid(e.X, e.Y);
+			if (points.Count > 0)
+			{
+				Controller.View.DrawTrackingLine(points[points.Count - 1], p);
+			}
+			points.Add(p);
+		}
+
+		public override void OnDoubleClick(EventArgs e)
+		{
+			if (Active)
+			{
+				Finish();
+			}
+		}
+
+		/// <summary>Ends the shape with the points so far.</summary>
+		protected void Finish()
+		{
+			List<Point> distinct = new List<Point>();
+			foreach (Point p in points)
+			{
+				if (distinct.Count == 0 || distinct[distinct.Count - 1] != p)
+				{
+					distinct.Add(p);
+				}
+			}
+			points.Clear();
+			try
+			{
+				if (distinct.Count >= MinimumPoints)
+				{
+					CreateShape(DeviceToWorld(distinct.ToArray()));
+				}
+			}
+			finally
+			{
+				Controller.DeactivateTool(this);
+				Controller.View.Draw();
+			}
+		}
+
+		protected virtual void CreateShape(PointF[] pts)
+		{
+			if (shapeFactory != null)
+			{
+				AddShape(shapeFactory(pts));
+			}
+		}
+	}
+
+	public class PolygonTool : PolyLineTool
+	{
+		public PolygonTool() : base("PolygonTool")
+		{
+		}
+
+		public PolygonTool(string name) : base(name)
+		{
+		}
+
+		protected override int MinimumPoints
+		{
+			get { return 3; }
+		}
+
+		protected override Shape DefaultFactory(PointF[] pts)
+		{
+			return new Polygon(pts);
+		}
+	}
+
+	/// <summary>Drags a straight line from the press to the release point.</summary>
+	public class LineTool : Tool
+	{
+		private ShapeFactory shapeFactory;
+		protected bool drawing;
+		protected Point startingPoint;
+		protected Point endingPoint;
+
+		public LineTool() : this("LineTool")
+		{
+		}
+
+		public LineTool(string name) : base(name)
+		{
+			shapeFactory = new ShapeFactory(DefaultFactory);
+		}
+
+		public ShapeFactory ShapeFactory
+		{
+			get { return shapeFactory; }
+			set { shapeFactory = value; }
+		}
+
+		protected virtual Shape DefaultFactory(PointF[] pts)
+		{
+			return new Line(pts);
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.Cross);
+		}
+
+		protected override void OnDeactivate()
+		{
+			drawing = false;
+			base.OnDeactivate();
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (Active && e.Button == MouseButtons.Left)
+			{
+				startingPoint = endingPoint = Controller.View.SnapPointToGrid(e.X, e.Y);
+				drawing = true;
+			}
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			if (Active && drawing)
+			{
+				Controller.View.DrawTrackingLine(startingPoint, endingPoint);
+				endingPoint = Controller.View.SnapPointToGrid(e.X, e.Y);
+				Controller.View.DrawTrackingLine(startingPoint, endingPoint);
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (Active && drawing)
+			{
+				drawing = false;
+				Controller.View.DrawTrackingLine(startingPoint, endingPoint);
+				endingPoint = Controller.View.SnapPointToGrid(e.X, e.Y);
+				try
+				{
+					if (startingPoint != endingPoint && shapeFactory != null)
+					{
+						AddShape(shapeFactory(DeviceToWorld(new Point[] { startingPoint, endingPoint })));
+					}
+				}
+				finally
+				{
+					Controller.DeactivateTool(this);
+				}
+			}
+		}
+	}
+
+	/// <summary>Drags an arc between two points (the factory builds it, see Geometry.ArcFromPoints).</summary>
+	public class ArcTool : LineTool
+	{
+		public ArcTool() : base("ArcTool")
+		{
+		}
+
+		public ArcTool(string name) : base(name)
+		{
+		}
+
+		protected override Shape DefaultFactory(PointF[] pts)
+		{
+			return new Ellipse(pts);
+		}
+	}
+
+	public class OrthogonalLineTool : LineTool
+	{
+		public OrthogonalLineTool() : base("OrthogonalLineTool")
+		{
+		}
+	}
+
+	/// <summary>
+	/// Clicks a text node into place through TextFactory and edits its text in a text box over
+	/// the diagram; EndEdit(true) keeps the typed text.
+	/// </summary>
+	public class TextTool : Tool
+	{
+		protected TextFactory textFactory;
+		private TextBox editBox;
+		private TextBase activeText;
+
+		public TextTool() : this("TextTool")
+		{
+		}
+
+		public TextTool(string name) : base(name)
+		{
+			textFactory = new TextFactory(DefaultFactory);
+		}
+
+		public TextFactory TextFactory
+		{
+			get { return textFactory; }
+			set { textFactory = value; }
+		}
+
+		public TextBase ActiveText
+		{
+			get { return activeText; }
+		}
+
+		public bool IsEditingText
+		{
+			get { return editBox != null; }
+		}
+
+		protected virtual TextBase DefaultFactory(RectangleF rectangle, string text)
+		{
+			return new TextNode(text, rectangle);
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.IBeam);
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (!Active || e.Button != MouseButtons.Left || IsEditingText || textFactory == null)
+			{
+				return;
+			}
+			Point p = Controller.View.SnapPointToGrid(e.X, e.Y);
+			PointF world = DeviceToWorld(new Point[] { p })[0];
+			TextBase text = textFactory(new RectangleF(world.X, world.Y, 100, 20), string.Empty);
+			if (text == null)
+			{
+				Controller.DeactivateTool(this);
+				return;
+			}
+			AddShape(text);
+			BeginEdit(text);
+		}
+
+		/// <summary>Opens the in-place text box over <paramref name="text"/>.</summary>
+		public void BeginEdit(TextBase text)
+		{
+			Control control = View == null ? null : View.Control;
+			activeText = text;
+			if (control == null)
+			{
+				return;
+			}
+			editBox = new TextBox();
+			editBox.Multiline = true;
+			editBox.Text = text.Text;
+			editBox.Bounds = View.ViewToDevice(View.WorldToView(text.Bounds));
+			editBox.KeyDown += delegate(object sender, KeyEventArgs e)
+			{
+				if (e.KeyCode == Keys.Escape)
+				{
+					EndEdit(false);
+				}
+				else if (e.KeyCode == Keys.Enter && !e.Shift)
+				{
+					e.SuppressKeyPress = true;
+					EndEdit(true);
+				}
+			};
+			editBox.LostFocus += delegate { if (editBox != null) EndEdit(true); };
+			control.Controls.Add(editBox);
+			editBox.Focus();
+		}
+
+		/// <summary>Closes the text box; with <paramref name="saveChanges"/> the text node takes its text.</summary>
+		public virtual void EndEdit(bool saveChanges)
+		{
+			TextBox box = editBox;
+			editBox = null;
+			if (box == null)
+			{
+				return;
+			}
+			if (saveChanges && activeText != null)
+			{
+				activeText.Text = box.Text;
+			}
+			if (box.Parent != null)
+			{
+				box.Parent.Controls.Remove(box);
+			}
+			box.Dispose();
+			activeText = null;
+			if (View != null)
+			{
+				View.Draw();
+			}
+		}
+	}
+
+	/// <summary>On activation replaces the selected group by its children.</summary>
+	public class UngroupTool : Tool
+	{
+		public UngroupTool() : this("UngroupTool")
+		{
+		}
+
+		public UngroupTool(string name) : base(name)
+		{
+		}
+
+		protected override void OnActivate()
+		{
+			if (Controller == null)
+			{
+				return;
+			}
+			Group group = Controller.SelectionList.Count == 1 ? Controller.SelectionList[0] as Group : null;
+			ICompositeNode parent = group == null ? null : group.Parent;
+			if (parent != null)
+			{
+				NodeCollection children = new NodeCollection();
+				for (int i = 0; i < group.ChildCount; i++)
+				{
+					children.Add(group.GetChild(i));
+				}
+				System.Drawing.Drawing2D.Matrix groupMatrix = group.LocalTransform;
+				group.RemoveAllChildren();
+				parent.RemoveChild(parent.GetChildIndex(group));
+				int first;
+				foreach (INode child in children)
+				{
+					Node node = child as Node;
+					if (node != null)
+					{
+						System.Drawing.Drawing2D.Matrix m = node.LocalTransform.Clone();
+						m.Multiply(groupMatrix, System.Drawing.Drawing2D.MatrixOrder.Append);
+						node.LocalTransform = m;
+					}
+				}
+				parent.AppendChildren(children, out first);
+				Controller.SelectionList.Clear();
+				Controller.SelectionList.Concat(children);
+				Controller.ClearHistory();
+			}
+			Controller.DeactivateTool(this);
+		}
+	}
+
+	/// <summary>Selects the node under a click (Shift adds) and drags the selection.</summary>
+	public class SelectTool : Tool
+	{
+		private bool dragging;
+		private PointF lastWorld;
+
+		public SelectTool() : base("SelectTool")
+		{
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (e.Button != MouseButtons.Left || View == null)
+			{
+				return;
+			}
+			PointF world = View.DeviceToWorld(e.Location);
+			INode hit = View.GetNodeAtPoint(world);
+			if ((Control.ModifierKeys & Keys.Shift) == 0 && (hit == null || !Controller.SelectionList.Contains(hit)))
+			{
+				Controller.SelectionList.Clear();
+			}
+			if (hit != null && !Controller.SelectionList.Contains(hit))
+			{
+				Controller.SelectionList.Add(hit);
+			}
+			dragging = hit != null;
+			lastWorld = world;
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			if (!dragging)
+			{
+				return;
+			}
+			PointF world = View.DeviceToWorld(e.Location);
+			foreach (INode node in Controller.SelectionList)
+			{
+				Shape shape = node as Shape;
+				if (shape != null && shape.EditStyle.AllowMove)
+				{
+					shape.Translate(world.X - lastWorld.X, world.Y - lastWorld.Y);
+				}
+			}
+			lastWorld = world;
+			View.Draw();
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			dragging = false;
+		}
+	}
+
+	public class MoveTool : Tool { public MoveTool() : base("MoveTool") { } }
+	public class ResizeTool : Tool { public ResizeTool() : base("ResizeTool") { } }
+	public class RotateTool : Tool { public RotateTool() : base("RotateTool") { } }
+	public class CurveTool : Tool { public CurveTool() : base("CurveTool") { } }
+	public class ClosedCurveTool : Tool { public ClosedCurveTool() : base("ClosedCurveTool") { } }
+	public class PortTool : Tool { public PortTool() : base("PortTool") { } }
+	public class LinkTool : Tool { public LinkTool() : base("LinkTool") { } }
+	public class ZoomTool : Tool { public ZoomTool() : base("ZoomTool") { } }
+	public class PanTool : Tool { public PanTool() : base("PanTool") { } }
+	public class MetafileTool : Tool { public MetafileTool() : base("MetafileTool") { } }
+	public class VertexEditTool : Tool { public VertexEditTool() : base("VertexEditTool") { } }
+}
