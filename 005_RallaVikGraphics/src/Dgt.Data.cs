@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Runtime.Serialization;
 using Syncfusion.Windows.Forms.Diagram;
+using RallaVik.Common;
 using RallaVik.Graphics.Design;
 using RallaVik.Script;
 

@@ -595,8 +595,9 @@ namespace RallaVik.Graphics
 			{
 				FontFamily[] families = FontFamily.Families;
 				fontFamilies = new Hashtable( families.Length );
+				// Mono can list a family name more than once, so a repeat replaces the entry.
 				foreach( FontFamily ff in families )
-					fontFamilies.Add( ff.Name, ff );
+					fontFamilies[ ff.Name ] = ff;
 			}
 
 			// Special case mappings

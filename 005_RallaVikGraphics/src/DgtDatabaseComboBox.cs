@@ -11,6 +11,7 @@ using Syncfusion.Windows.Forms.Diagram;
 using RallaVik.Common;
 using RallaVik.Data;
 using RallaVik.Script;
+using Metascript = RallaVik.Script.Metascript;
 using RallaVik.Graphics.Design;
 
 namespace RallaVik.Graphics
@@ -35,7 +36,7 @@ namespace RallaVik.Graphics
         /// <summary>
         /// By default the script returns an empty string, meaning no where clause.
         /// </summary>
-        Script.Metascript whereClauseScript = "RETURN \"\";";
+        Metascript whereClauseScript = "RETURN \"\";";
 
     #endregion PrivateFields
 
@@ -114,7 +115,7 @@ namespace RallaVik.Graphics
         [Description("A metascript which determines the query string used to limit which records in the database entity are used as the basis for combo box list options.")]
         [DefaultValue("RETURN \"\";")]        
         [DgtProperty]
-        public Script.Metascript WhereClauseScript {
+        public Metascript WhereClauseScript {
             get { return whereClauseScript; }
             set { 
                 SetScript( "WhereClauseScript", ref whereClauseScript, value ); 

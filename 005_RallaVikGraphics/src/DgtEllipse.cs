@@ -642,7 +642,7 @@ namespace RallaVik.Graphics
 			DrawBorder = Convert.ToBoolean (ints [5]);
 			BorderLineColor = (DgtColor) ints [6];
 			BorderLineType = (DgtLineType) ints [7];
-			BorderLineWidth = RallaVikModel.GetReadAdjustedX (ints [8]);
+			BorderLineWidth = RallaVikModel.GetReadAdjustedWidth (ints [8]);
 			// The base class's path is rebuilt directly from the VDC values instead of going
 			// through the property setters, which need the current Width and Height.
 			grfxPath = new GraphicsPath ();

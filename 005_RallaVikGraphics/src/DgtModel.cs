@@ -678,8 +678,8 @@ namespace RallaVik.Graphics
         MaximumHeight,
         MinimumWidth,
         MinimumHeight,
-        AspectRatioWidth,
-        AspectRatioHeight,
+        (int) Width,
+        (int) Height,
         UpdateRateHundredths });
 
       writer.Write(Title);
@@ -755,9 +755,8 @@ namespace RallaVik.Graphics
           Width = intData[12];
           Height = intData[13];
         }
-        // The aspect ratio values are written by Save at indexes 12 and 13. On load, those same
-        // slots are read as Width and Height, so the aspect ratio properties are never restored
-        // here.
+        // Indexes 12 and 13 hold the Width and Height that Save writes; the aspect ratio
+        // properties are not stored in the file.
         UpdateRateHundredths = intData[14];
 
         Title = reader.ReadString();
@@ -1592,7 +1591,7 @@ namespace RallaVik.Graphics
       // Children and the NonVisuals list are put into one list. Static objects are left out of
       // activation.
       ArrayList collections = new ArrayList(children);
-      collections.Add(this.NonVisuals);
+      collections.AddRange(this.NonVisuals);
       count = 0; total = 0;
       foreach (object obj in collections)
       {

@@ -5,7 +5,6 @@ namespace RallaVik.Studio
 	using RallaVik.Common;
 	using RallaVik.Graphics;
 	using Syncfusion.Windows.Forms.Tools;
-	using RallaVik.Windows.SyncfusionExtensions;
 	using Syncfusion.Windows.Forms.Diagram;
 	using Syncfusion.Windows.Forms.Diagram.Controls;
 	using Syncfusion.Windows.Forms.Edit;

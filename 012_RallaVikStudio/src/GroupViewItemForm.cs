@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using RallaVik.Common;
-using RallaVik.Studio.Controls;
 
 
 namespace RallaVik.Studio

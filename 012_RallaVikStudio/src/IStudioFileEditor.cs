@@ -4,7 +4,6 @@ using Syncfusion.Windows.Forms.Tools;
 
 using RallaVik.Common;
 using RallaVik.Data;
-using RallaVik.Windows.Forms;
 
 namespace RallaVik.Studio {
     /// <summary>

@@ -8,8 +8,9 @@ using Syncfusion.Windows.Forms.Diagram.Controls;
 
 using RallaVik.Common;
 using RallaVik.Data;
-using RallaVik.Data.Client;
 using RallaVik.Graphics;
+using Rectangle = System.Drawing.Rectangle;
+using Metascript = RallaVik.Script.Metascript;
 using RallaVik.Reports;
 using RallaVik.Script;
 

@@ -23,6 +23,7 @@ using RallaVik.Windows;
 using RallaVik.Windows.SyncFusion;
 using GraphicEditor = RallaVik.Studio.GraphicEditor;
 using ReportEditor = RallaVik.Studio.ReportEditor;
+using Metascript = RallaVik.Script.Metascript;
 
 using Syncfusion.Runtime.Serialization;
 using Syncfusion.Windows.Forms;

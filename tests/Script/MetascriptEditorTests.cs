@@ -33,6 +33,7 @@ namespace RallaVik.Tests.Script
 				find.replaceTextBox.Text = "total";
 				find.matchCaseCheckBox.Checked = true;
 				find.replaceAllButton.PerformClick();
+				find.Close();
 				Assert.Equal("LET total = 1;\nRETURN total;", control.Text);
 				control.Undo();
 				Assert.Equal("LET a = 1;\nRETURN a;", control.Text);

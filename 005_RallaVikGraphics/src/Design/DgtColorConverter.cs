@@ -9,8 +9,8 @@ using RallaVik.Graphics;
 namespace RallaVik.Graphics.Design
 {
     /// <summary>
-    /// Lets the property grid edit DgtLineType as text. Parsing is done by DgtColor.FromString
-    /// and display by DgtLineType.ToString.
+    /// Lets the property grid edit DgtColor as text. Parsing is done by DgtColor.FromString
+    /// and display by DgtColor.ToString.
     /// </summary>
     internal class DgtColorConverter : TypeConverter
     {

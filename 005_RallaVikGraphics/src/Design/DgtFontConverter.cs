@@ -9,8 +9,8 @@ using RallaVik.Graphics;
 namespace RallaVik.Graphics.Design
 {
     /// <summary>
-    /// Lets the property grid edit DgtLineType as text. Parsing is done by DgtFont.FromString
-    /// and display by DgtLineType.ToString.
+    /// Lets the property grid edit DgtFont as text. Parsing is done by DgtFont.FromString
+    /// and display by DgtFont.ToString.
     /// </summary>
     internal class DgtFontConverter : TypeConverter
     {

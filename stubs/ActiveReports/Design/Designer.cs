@@ -284,7 +284,7 @@ namespace DataDynamics.ActiveReports.Design
             section.Controls.Add(control);
             ToolBoxItem = null;
             Record(before);
-            Changed(LayoutChangeType.ControlAdd);
+            Changed(LayoutChangeType.New);
             SelectObject(control);
         }
 
@@ -345,7 +345,7 @@ namespace DataDynamics.ActiveReports.Design
                     GraphicsState state = g.Save();
                     g.SetClip(area);
                     g.TranslateTransform(area.X, area.Y);
-                    page.Draw(g, Ppi / g.DpiX);
+                    page.Draw(g, Ppi);
                     g.Restore(state);
                     foreach (ARControl control in section.Controls)
                     {

@@ -196,7 +196,7 @@ namespace DataDynamics.ActiveReports.Design
                         selection.Items.Add(pasted);
                     }
                     OnSelectionChanged();
-                    change = LayoutChangeType.ControlAdd;
+                    change = LayoutChangeType.New;
                     break;
                 case DesignerAction.InsertReportHF:
                     report.Sections.Insert(0, new Section(SectionType.ReportHeader, "ReportHeader"));

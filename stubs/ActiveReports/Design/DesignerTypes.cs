@@ -61,10 +61,9 @@ namespace DataDynamics.ActiveReports.Design
     public enum LayoutChangeType
     {
         /// <summary>
-        /// A report layout was loaded into the designer.
+        /// A layout was loaded, or controls were inserted or pasted into it.
         /// </summary>
         New,
-        ControlAdd,
         ControlDelete,
         ControlChange,
         SectionChange,

@@ -57,15 +57,13 @@ namespace DataDynamics.ActiveReports.Document
         }
 
         /// <summary>
-        /// Draws the page's items; the graphics' page unit is set to inches at the given scale.
+        /// Draws the page's items in pixels, at the given number of pixels per inch.
         /// </summary>
-        public void Draw(Graphics g, float scale)
+        public void Draw(Graphics g, float pixelsPerInch)
         {
-            g.PageUnit = GraphicsUnit.Inch;
-            g.PageScale = scale;
             foreach (PageItem item in items)
             {
-                item.Draw(g);
+                item.Draw(g, pixelsPerInch);
             }
         }
     }
@@ -77,7 +75,12 @@ namespace DataDynamics.ActiveReports.Document
     {
         public RectangleF Bounds { get; set; }
 
-        internal abstract void Draw(Graphics g);
+        internal abstract void Draw(Graphics g, float ppi);
+
+        protected RectangleF Pixels(float ppi)
+        {
+            return new RectangleF(Bounds.X * ppi, Bounds.Y * ppi, Bounds.Width * ppi, Bounds.Height * ppi);
+        }
 
         internal PageItem Offset(float x, float y)
         {
@@ -96,27 +99,26 @@ namespace DataDynamics.ActiveReports.Document
         public StringAlignment Alignment { get; set; }
         public bool Border { get; set; }
 
-        internal override void Draw(Graphics g)
+        internal override void Draw(Graphics g, float ppi)
         {
+            RectangleF bounds = Pixels(ppi);
             if (BackColor.A > 0)
             {
                 using (Brush back = new SolidBrush(BackColor))
                 {
-                    g.FillRectangle(back, Bounds);
+                    g.FillRectangle(back, bounds);
                 }
             }
+            using (Font font = new Font(Font.FontFamily, Font.SizeInPoints * ppi / 72f, Font.Style, GraphicsUnit.Pixel))
             using (Brush brush = new SolidBrush(ForeColor))
             using (StringFormat format = new StringFormat())
             {
                 format.Alignment = Alignment;
-                g.DrawString(Text ?? string.Empty, Font, brush, Bounds, format);
+                g.DrawString(Text ?? string.Empty, font, brush, bounds, format);
             }
             if (Border)
             {
-                using (Pen pen = new Pen(Color.Black, 0))
-                {
-                    g.DrawRectangle(pen, Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
-                }
+                g.DrawRectangle(Pens.Black, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
         }
     }
@@ -129,11 +131,12 @@ namespace DataDynamics.ActiveReports.Document
         public Color Color { get; set; }
         public float Weight { get; set; }
 
-        internal override void Draw(Graphics g)
+        internal override void Draw(Graphics g, float ppi)
         {
-            using (Pen pen = new Pen(Color, Weight / 72f))
+            RectangleF bounds = Pixels(ppi);
+            using (Pen pen = new Pen(Color, Weight * ppi / 72f))
             {
-                g.DrawLine(pen, Bounds.Left, Bounds.Top, Bounds.Right, Bounds.Bottom);
+                g.DrawLine(pen, bounds.Left, bounds.Top, bounds.Right, bounds.Bottom);
             }
         }
     }
@@ -147,20 +150,21 @@ namespace DataDynamics.ActiveReports.Document
         public Color LineColor { get; set; }
         public Color BackColor { get; set; }
 
-        internal override void Draw(Graphics g)
+        internal override void Draw(Graphics g, float ppi)
         {
+            RectangleF bounds = Pixels(ppi);
             using (Brush back = new SolidBrush(BackColor))
-            using (Pen pen = new Pen(LineColor, 0))
+            using (Pen pen = new Pen(LineColor))
             {
                 if (Ellipse)
                 {
-                    g.FillEllipse(back, Bounds);
-                    g.DrawEllipse(pen, Bounds);
+                    g.FillEllipse(back, bounds);
+                    g.DrawEllipse(pen, bounds);
                 }
                 else
                 {
-                    g.FillRectangle(back, Bounds);
-                    g.DrawRectangle(pen, Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
+                    g.FillRectangle(back, bounds);
+                    g.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
                 }
             }
         }
@@ -170,10 +174,10 @@ namespace DataDynamics.ActiveReports.Document
     {
         public Image Image { get; set; }
 
-        internal override void Draw(Graphics g)
+        internal override void Draw(Graphics g, float ppi)
         {
             g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-            g.DrawImage(Image, Bounds);
+            g.DrawImage(Image, Pixels(ppi));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace DataDynamics.ActiveReports.Export.Rtf
                     float margin = line[0].Bounds.Left;
                     foreach (TextItem item in line.Skip(1))
                     {
-                        rtf.Append(@"\tx").Append((int)((item.Bounds.Left - margin) * 1440));
+                        rtf.Append(@"\tx").Append((int)(item.Bounds.Left * 1440));
                     }
                     rtf.Append(@"\li").Append((int)(margin * 1440)).Append(' ');
                     bool firstItem = true;

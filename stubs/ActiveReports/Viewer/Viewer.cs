@@ -115,7 +115,7 @@ namespace DataDynamics.ActiveReports.Viewer
                 base.OnPaint(e);
                 if (Page != null)
                 {
-                    Page.Draw(e.Graphics, Scale * 96f / e.Graphics.DpiX);
+                    Page.Draw(e.Graphics, Scale * 96f);
                 }
             }
         }

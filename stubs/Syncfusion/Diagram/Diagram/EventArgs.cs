@@ -116,7 +116,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 		{
 			if (node != null)
 			{
-				nodes.Add(node);
+				nodes.AddQuietly(node);
 			}
 		}
 

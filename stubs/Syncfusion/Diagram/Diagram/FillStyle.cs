@@ -40,7 +40,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 		public IPropertyContainer Properties { get { return properties; } set { properties = value; } }
 
 		/// <summary>A brush of the fill colour (with AlphaFactor as its alpha), or a gradient over <paramref name="bounds"/>.</summary>
-		public Brush CreateBrush(RectangleF bounds)
+		public Brush CreateBrush(System.Drawing.Graphics graphics, RectangleF bounds)
 		{
 			Color color = Color.FromArgb(Math.Max(0, Math.Min(255, AlphaFactor * Color.A / 255)), Color);
 			if (Type == FillStyleType.LinearGradient && bounds.Width > 0 && bounds.Height > 0)
@@ -56,7 +56,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 		public Brush CreateBrush()
 		{
-			return CreateBrush(GradientBounds);
+			return CreateBrush(null, GradientBounds);
 		}
 	}
 

@@ -247,6 +247,12 @@ namespace Syncfusion.Windows.Forms.Diagram
 			}
 		}
 
+		/// <summary>The drawing position of a child (0 is drawn first), or -1.</summary>
+		public int GetZOrder(INode node)
+		{
+			return children.IndexOf(node);
+		}
+
 		public void BringToFront(INode node)
 		{
 			MoveChild(node, children.Count - 1);

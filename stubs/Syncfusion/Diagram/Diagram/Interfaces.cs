@@ -35,6 +35,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 	/// <summary>A container whose children are kept in drawing (z) order.</summary>
 	public interface IZOrderContainer
 	{
+		int GetZOrder(INode node);
 		void BringToFront(INode node);
 		void SendToBack(INode node);
 		void BringForward(INode node);

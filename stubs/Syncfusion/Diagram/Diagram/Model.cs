@@ -202,7 +202,13 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 		public void EndUpdate()
 		{
-			if (updateCount > 0 && --updateCount == 0)
+			EndUpdate(true);
+		}
+
+		/// <summary>Ends an update; with <paramref name="refresh"/> the views are told to redraw.</summary>
+		public void EndUpdate(bool refresh)
+		{
+			if (updateCount > 0 && --updateCount == 0 && refresh)
 			{
 				RaiseModelChanged();
 			}

@@ -80,6 +80,12 @@ namespace Syncfusion.Windows.Forms.Diagram
 			}
 		}
 
+		/// <summary>Appends without raising Changed (for the lists event arguments carry).</summary>
+		internal void AddQuietly(INode node)
+		{
+			InnerList.Add(node);
+		}
+
 		public void Insert(int index, INode node)
 		{
 			InnerList.Insert(index, node);

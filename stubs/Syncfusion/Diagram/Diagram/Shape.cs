@@ -342,7 +342,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 		{
 			if (Filled && path.PointCount > 0)
 			{
-				using (Brush brush = FillStyle.CreateBrush(path.GetBounds()))
+				using (Brush brush = FillStyle.CreateBrush(graphics, path.GetBounds()))
 				{
 					graphics.FillPath(brush, path);
 				}

@@ -118,6 +118,17 @@ namespace Syncfusion.Windows.Forms.Diagram
 		{
 			return new Polygon(this);
 		}
+
+		/// <summary>The vertices in world coordinates, without the point that closes the outline.</summary>
+		public override PointF[] GetPoints()
+		{
+			PointF[] points = base.GetPoints();
+			if (points != null && points.Length > 3 && points[points.Length - 1] == points[0])
+			{
+				Array.Resize(ref points, points.Length - 1);
+			}
+			return points;
+		}
 	}
 
 	/// <summary>An open line through a list of points.</summary>

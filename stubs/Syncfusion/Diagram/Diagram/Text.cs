@@ -20,7 +20,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 		private StringAlignment horizontalAlignment = StringAlignment.Near;
 		private StringAlignment verticalAlignment = StringAlignment.Near;
 		private bool wrapText = true;
-		private bool sizeToText;
 		private bool readOnly;
 
 		protected TextBase()
@@ -46,7 +45,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 			horizontalAlignment = src.horizontalAlignment;
 			verticalAlignment = src.verticalAlignment;
 			wrapText = src.wrapText;
-			sizeToText = src.sizeToText;
 			readOnly = src.readOnly;
 		}
 
@@ -126,12 +124,18 @@ namespace Syncfusion.Windows.Forms.Diagram
 			set { wrapText = value; }
 		}
 
-		/// <summary>Whether the box grows to fit the text when the text is set through the editor.</summary>
-		[Browsable(false)]
-		public bool SizeToText
+		/// <summary>Resizes the box to the measured size of the text, at most <paramref name="maxSize"/>.</summary>
+		public void SizeToText(SizeF maxSize)
 		{
-			get { return sizeToText; }
-			set { sizeToText = value; }
+			using (Bitmap bitmap = new Bitmap(1, 1))
+			using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+			using (Font font = fontStyle.CreateFont())
+			{
+				graphics.PageUnit = GraphicsUnit.Pixel;
+				SizeF size = graphics.MeasureString(text.Length > 0 ? text : " ", font, (int)Math.Max(1, maxSize.Width));
+				RectangleF bounds = Bounds;
+				Bounds = new RectangleF(bounds.X, bounds.Y, Math.Min(size.Width, maxSize.Width), Math.Min(size.Height, maxSize.Height));
+			}
 		}
 
 		[Browsable(false)]
@@ -168,7 +172,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 			if (text.Length > 0)
 			{
 				using (Font font = fontStyle.CreateFont())
-				using (Brush brush = FillStyle.CreateBrush(bounds))
+				using (Brush brush = FillStyle.CreateBrush(graphics, bounds))
 				using (StringFormat format = new StringFormat())
 				{
 					format.Alignment = horizontalAlignment;

@@ -1,5 +1,6 @@
 // Stand-in for Syncfusion Windows Forms Tools: ProgressBarAdv (a Windows Forms progress bar; the
 // colour and gradient settings are looks only).
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -7,7 +8,7 @@ namespace Syncfusion.Windows.Forms.Tools
 {
     public enum ProgressBarStyles { Constant, Gradient, Tube, MultipleColors, WaitingGradient, Segment }
 
-    public class ProgressBarAdv : ProgressBar
+    public class ProgressBarAdv : ProgressBar, ISupportInitialize
     {
         public ProgressBarStyles ProgressStyle { get; set; }
         public Color BackGradientEndColor { get; set; }
@@ -28,5 +29,9 @@ namespace Syncfusion.Windows.Forms.Tools
         public Color TubeEndColor { get; set; }
         public Color TubeStartColor { get; set; }
         public int WaitingGradientWidth { get; set; }
+
+        public void BeginInit() { }
+
+        public void EndInit() { }
     }
 }

@@ -20,7 +20,7 @@ namespace Syncfusion.Windows.Forms.Tools
         public int AnimationSpeed { get; set; }
         public bool ShowAnimation { get; set; }
         public bool SuspendAutoCloseWhenMouseOver { get; set; }
-        public bool DiscreetLocation { get; set; }
+        public System.Drawing.Point DiscreetLocation { get; set; }
         public SplashAlignment DesktopAlignment { get; set; }
         public BrushInfo BackgroundColor { get; set; }
 
