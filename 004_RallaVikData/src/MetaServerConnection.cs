@@ -799,7 +799,9 @@ namespace RallaVik.Data
         {
             this.Conversations.StartConversation(conversation);
             conversation.Start(this.Session);
-            if (this.synchronouslyWaitingForReply)
+            // Only the waiting call's own conversation is recorded, not one a reply handler starts
+            // during the wait (the wait lasts until the recorded conversation is over).
+            if (this.synchronouslyWaitingForReply && this.synchronousConversation == null)
             {
                 this.synchronousConversation = conversation;
             }

@@ -140,7 +140,9 @@ namespace RallaVik.Studio
                 diagram.DgtModel.Height = RallaVikStudioOptions.Singleton.DiagramHeight;
                 // A relative FullMetafilePath is resolved by the process working directory when no
                 // parts directory is configured.
-                Model.Load(new LocalFile(FullMetafilePath));
+                LocalFile file = new LocalFile(FullMetafilePath);
+                file.StartFileOpen();
+                Model.Load(file);
             }
             catch (System.Exception x)
             {

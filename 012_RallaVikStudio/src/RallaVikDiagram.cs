@@ -22,6 +22,7 @@ namespace RallaVik.Studio {
 	public class RallaVikDiagram : Diagram {
 
 		public RallaVikDiagram() {
+			InitializeComponent();
 		}
 
 		#region -- DgtController, DgtModel --
@@ -111,9 +112,7 @@ namespace RallaVik.Studio {
                     loc.X = loc.X - (oDeviceSize.Width / 2);
                     loc.Y = loc.Y - (oDeviceSize.Height / 2);
 
-                    // The location has already been shifted by half the size, and it is shifted by
-                    // half again here.
-                    StartDragRectangle(loc.X - (oDeviceSize.Width / 2), loc.Y - (oDeviceSize.Height / 2), oDeviceSize.Width, oDeviceSize.Height);
+                    StartDragRectangle(loc.X, loc.Y, oDeviceSize.Width, oDeviceSize.Height);
 
                     e.Effect = DragDropEffects.Copy;
                 }

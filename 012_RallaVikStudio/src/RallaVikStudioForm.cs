@@ -210,6 +210,7 @@ namespace RallaVik.Studio
 	  ProductInfo.IsRallaVik = true;
 	  Application.EnableVisualStyles();
 	  mainForm = new RallaVikStudioForm();
+	  SyncfusionConnectionUtility.Initialize();
 
 	  RallaVikStudio.InitializeLicensing();
 	  RallaVik.Graphics.DgtModel.LicensedForSaves =
@@ -1365,7 +1366,7 @@ namespace RallaVik.Studio
 		if(message.ResourceNameSpecified)
 		{
 		  string resourcePath = message.ResourceName;
-		  if(Connection == null ||
+		  if(!Connection.LoggedIn ||
 			 (Connection.HostName != rfbSession.HostName) ||
 			 (Connection.UserName != rfbSession.UserName))
 		  {

@@ -13,11 +13,8 @@ namespace RallaVik.Tests.Data
 		public void ScalarAndReaderResultsComeFromTheServer()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				Assert.Equal(12.5m, new RallaVikCommand("RETURN PUMP1.FLOW;", connection).ExecuteScalar());
 
 				IDataReader reader = new RallaVikCommand(TableView, connection).ExecuteReader(CommandBehavior.Default);
@@ -32,11 +29,8 @@ namespace RallaVik.Tests.Data
 		public void AnAdapterAndATableFillerFillTables()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				DataSet dataSet = new DataSet();
 				new RallaVikDataAdapter(new RallaVikCommand("RETURN 'BATCHES';", connection)).Fill(dataSet);
 				Assert.Equal(310.5m, dataSet.Tables[0].Rows[1]["QUANTITY"]);
@@ -55,10 +49,8 @@ namespace RallaVik.Tests.Data
 		public void AdapterChangesGoBackThroughTheBuilderScripts()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
 				RallaVikDataAdapter adapter = new RallaVikDataAdapter(new RallaVikCommand("RETURN 'BATCHES';", connection));
 				DataSet dataSet = new DataSet();
 				adapter.Fill(dataSet);

@@ -11,11 +11,8 @@ namespace RallaVik.Tests.Data
 		public void AWatchedValueArrivesAndFollowsASet()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				EntityValue level = connection.GetEntityValue("TANK1", "LEVEL");
 				int changes = 0;
 				level.StringValueChanged += (sender, args) => changes++;
@@ -34,11 +31,8 @@ namespace RallaVik.Tests.Data
 		public void SeveralValuesComeBackInTheOrderAsked()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				string[] values = new string[2];
 				connection.GetEntityValues(new[] { "PUMP1.FLOW", "TANK1.STATUS" }, values);
 				Assert.Equal(new[] { "12.5", "FILLING" }, values);
@@ -49,11 +43,8 @@ namespace RallaVik.Tests.Data
 		public void ANonAsciiValueGoesAndComesBackWhole()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				connection.SetValue("TANK1", "STATUS", "Füllung läuft");
 				Assert.Equal("Füllung läuft", connection.Run("RETURN TANK1.STATUS;"));
 			}

@@ -12,11 +12,8 @@ namespace RallaVik.Tests.Data
 		public void TheBuiltHistoricalViewReadsAveragesPerSamplePeriod()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				HistoricalScriptBuilder builder = new HistoricalScriptBuilder();
 				builder.StartTime = new DateTime(2024, 3, 1, 6, 0, 0);
 				builder.EndTime = new DateTime(2024, 3, 1, 7, 0, 0);

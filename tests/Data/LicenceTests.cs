@@ -10,11 +10,8 @@ namespace RallaVik.Tests.Data
 		public void LicenceChecksAndBorrowsAreRefused()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				Assert.False(connection.LicenseCheck("Graphics", "1"));
 				LicenseBaton baton = new LicenseBaton(connection, "Reports", "studio", 60);
 				Assert.False(baton.Borrow());

@@ -10,11 +10,8 @@ namespace RallaVik.Tests.Data
 		public void AScriptRunsWithItsParameterAndASyntaxErrorReportsItsLine()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				using (Metascript script = connection.CreateMetascript("DECLARE ARGUMENTS limit;\nRETURN @limit - TANK1.LEVEL;"))
 				{
 					script.SetParameter("limit", 10);

@@ -14,11 +14,8 @@ namespace RallaVik.Tests.Data
 		public void FilesAreListedOpenedSavedAndReadBack()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				DirectoryContents contents = connection.GetDirectoryContents("/data");
 				Assert.Contains("table.dbf", contents.Entries.Cast<IDirectoryEntry>().Select(e => e.FileName));
 
@@ -41,11 +38,8 @@ namespace RallaVik.Tests.Data
 		public void ASaveTheServerRefusesAfterTheLastChunkRaises()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
 				// readme.txt is a file, so nothing can be written beneath it.
 				Assert.Throws<RallaVikException>(() => connection.PutFile("readme.txt/copy.txt", new MemoryStream(new byte[10])));
 			}
@@ -55,10 +49,8 @@ namespace RallaVik.Tests.Data
 		public void ASaveOfAFileChangedSinceItWasOpenedIsRefused()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
-				connection.Open();
-				connection.Login(server.User, server.Password);
 				RemoteFile file = connection.GetFile("readme.txt");
 				File.SetLastWriteTime(Path.Combine(server.Root, "readme.txt"), System.DateTime.Now.AddHours(1));
 

@@ -22,13 +22,10 @@ namespace RallaVik.Tests.DataGrid
         public void ViewScriptAndDbfFileNameShowTheTableRows()
         {
             using (MetaServerProcess server = MetaServerProcess.Start())
-            using (RallaVikConnection connection = server.Connection())
+            using (RallaVikConnection connection = server.LoggedOnConnection())
             using (DataGridForm scriptForm = new DataGridForm())
             using (DataGridForm fileForm = new DataGridForm())
             {
-                connection.Open();
-                connection.Login(server.User, server.Password);
-
                 scriptForm.SetDatabaseViewScript(connection, "CREATE VIEW V AS SELECT * FROM FILE 'data/table.dbf';\nRETURN 'V';");
                 DataGridView grid = ShownGrid(scriptForm);
                 Assert.Equal(3, grid.Rows.Count);

@@ -13,10 +13,8 @@ namespace RallaVik.Tests.DataGrid
         public void DataGridMessageForADbfEndsInAGridTab()
         {
             using (MetaServerProcess server = MetaServerProcess.Start())
-            using (RallaVikConnection connection = server.Connection())
+            using (RallaVikConnection connection = server.LoggedOnConnection())
             {
-                connection.Open();
-                connection.Login(server.User, server.Password);
                 TestShell shell = new TestShell { Connection = connection };
                 using (DesktopModuleLoader loader = new DesktopModuleLoader(shell))
                 {

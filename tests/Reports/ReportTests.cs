@@ -11,6 +11,7 @@ using RallaVik.Data;
 using RallaVik.Reports;
 using RallaVik.Tests.Support;
 using Xunit;
+using static RallaVik.Tests.Windows.FormDriver;
 
 namespace RallaVik.Tests.Reports
 {
@@ -32,7 +33,7 @@ namespace RallaVik.Tests.Reports
 				form.Show();
 				designer.ToolBoxItem = "TextBox";
 				// The detail band's area starts below the page header (10 + 18 + 24 + 18 pixels).
-				Click(designer.Controls[0].Controls[0], 106, 80);
+				Call(designer.Controls[0].Controls[0], "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 106, 80, 0));
 				var box = (DataDynamics.ActiveReports.TextBox)designer.Selection[0];
 				Assert.Equal("Detail", box.Parent.Name);
 				box.DataField = "BATCH";
@@ -40,10 +41,10 @@ namespace RallaVik.Tests.Reports
 				using (DataSourceForm dataSource = new DataSourceForm(designer.RallaVikReport))
 				{
 					dataSource.Show();
-					Get<Control>(dataSource, "queryScriptEditor").Text = "RETURN 'BATCHES';";
-					Get<Button>(dataSource, "addButton").PerformClick();
-					Get<Control>(dataSource, "nameBox").Text = "plant";
-					Get<Button>(dataSource, "okayButton").PerformClick();
+					Field<Control>(dataSource, "queryScriptEditor").Text = "RETURN 'BATCHES';";
+					Field<Button>(dataSource, "addButton").PerformClick();
+					Field<Control>(dataSource, "nameBox").Text = "plant";
+					Field<Button>(dataSource, "okayButton").PerformClick();
 				}
 
 				string path = Path.GetTempFileName();
@@ -137,8 +138,8 @@ namespace RallaVik.Tests.Reports
 				using (ChartDataSourceForm chartForm = new ChartDataSourceForm(chart))
 				{
 					chartForm.Show();
-					Get<Control>(chartForm, "editor").Text = "CREATE VIEW L AS SELECT * FROM FILE 'data/levels.csv';\nRETURN 'L';";
-					Get<Button>(chartForm, "okayButton").PerformClick();
+					Field<Control>(chartForm, "editor").Text = "CREATE VIEW L AS SELECT * FROM FILE 'data/levels.csv';\nRETURN 'L';";
+					Field<Button>(chartForm, "okayButton").PerformClick();
 				}
 
 				int prompts;
@@ -153,7 +154,7 @@ namespace RallaVik.Tests.Reports
 		public void AScriptThatDeclaresItsArgumentsIsSentUnchanged()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = Connect(server))
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
 				ReportTemplate template = Load(RepFile());
 				template.QueryScript = "DECLARE ARGUMENTS plant;\nRETURN 'BATCHES';";
@@ -180,14 +181,6 @@ namespace RallaVik.Tests.Reports
 			public event EventHandler ConnectionChanged;
 		}
 
-		private static RallaVikConnection Connect(MetaServerProcess server)
-		{
-			RallaVikConnection connection = server.Connection();
-			connection.Open();
-			connection.Login(server.User, server.Password);
-			return connection;
-		}
-
 		/// <summary>
 		/// Runs the report in a shown viewer, entering the plant into each ParameterEntryForm that
 		/// opens, until the run ends.
@@ -195,7 +188,7 @@ namespace RallaVik.Tests.Reports
 		private static ReportViewer Run(MetaServerProcess server, Action<ReportViewer, IRallaVikConnectionHost> start, string plant, out int prompts, out string output)
 		{
 			int shown = 0;
-			using (RallaVikConnection connection = Connect(server))
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			using (Form form = new Form())
 			using (Timer answer = new Timer { Interval = 50 })
 			{
@@ -211,7 +204,7 @@ namespace RallaVik.Tests.Reports
 					Control value = entry.Controls.Find("parameterEntry", true)[0].Controls.OfType<MaskedTextBox>().First();
 					value.Text = plant;
 					value.DataBindings[0].WriteValue();
-					Get<Button>(entry, "okayButton").PerformClick();
+					Field<Button>(entry, "okayButton").PerformClick();
 				};
 				answer.Start();
 				start(viewer, new Host(connection));
@@ -266,17 +259,6 @@ namespace RallaVik.Tests.Reports
 			while (!File.Exists(Path.Combine(folder, "tests/Reports/batches.rep")))
 				folder = Path.GetDirectoryName(folder);
 			return Path.Combine(folder, "tests/Reports/batches.rep");
-		}
-
-		private static T Get<T>(object owner, string field)
-		{
-			return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		}
-
-		private static void Click(Control control, int x, int y)
-		{
-			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
 		}
 	}
 }

@@ -85,6 +85,17 @@ namespace RallaVik.Tests.Support
 			return connection;
 		}
 
+		/// <summary>
+		/// A connection pointed at the stand-in, opened and logged on as <see cref="User"/>.
+		/// </summary>
+		public RallaVikConnection LoggedOnConnection()
+		{
+			RallaVikConnection connection = Connection();
+			connection.Open();
+			connection.Login(User, Password);
+			return connection;
+		}
+
 		private void ReadOutput()
 		{
 			string line;

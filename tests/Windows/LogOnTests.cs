@@ -33,15 +33,14 @@ namespace RallaVik.Tests.Windows
 				connection.ServerAddress = "127.0.0.1:" + server.Port;
 				string refusal = null;
 				bool stayedOpen = false;
-				Steps(() => form.Visible && LogOn(form, server.User, "wrong", false),
+				Assert.True(Drive(() => form.Login(connection),
+					() => form.Visible && LogOn(form, server.User, "wrong", false),
 					delegate
 					{
 						refusal = Field<Label>(form, "statusLabel").Text;
 						stayedOpen = form.Visible;
 						return refusal.Contains(server.User) && LogOn(form, server.User, server.Password, true);
-					});
-
-				Assert.True(form.Login(connection));
+					}));
 				Assert.Contains("refused", refusal);
 				Assert.True(stayedOpen);
 				Credentials remembered = Credentials.GetCredentials(connection.ServerAddress);
@@ -63,13 +62,11 @@ namespace RallaVik.Tests.Windows
 				try
 				{
 					SyncfusionConnectionUtility.Initialize();
-					Steps(delegate
+					connection = Drive(() => RallaVikConnectionRegistry.GetConnection("127.0.0.1:" + server.Port), delegate
 					{
 						LoginForm form = Application.OpenForms.OfType<LoginForm>().FirstOrDefault(f => f.Visible);
 						return form != null && LogOn(form, server.User, server.Password, false);
 					});
-
-					connection = RallaVikConnectionRegistry.GetConnection("127.0.0.1:" + server.Port);
 					Assert.True(connection.LoggedIn);
 				}
 				finally

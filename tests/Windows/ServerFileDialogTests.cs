@@ -34,48 +34,45 @@ namespace RallaVik.Tests.Windows
 		public void ListsEntersSortsAndChoosesAFileAndKeepsTheFolderForTheServer()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
-			using (RallaVikConnection connection = server.Connection())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
 			{
 				string data = Path.Combine(server.Root, "data");
 				File.WriteAllText(Path.Combine(data, "alpha.ms"), new string('x', 5000));
 				File.SetLastWriteTime(Path.Combine(data, "table.dbf"), new DateTime(2020, 1, 1));
 				File.SetLastWriteTime(Path.Combine(data, "levels.csv"), new DateTime(2021, 1, 1));
 				File.SetLastWriteTime(Path.Combine(data, "alpha.ms"), new DateTime(2022, 1, 1));
-				connection.Open();
-				connection.Login(server.User, server.Password);
-
-				ServerFileDialog dialog = new ServerFileDialog(connection);
-				TypedBindingList list = Field<TypedBindingList>(dialog, "filteredFileList");
-				string top = null, byName = null, bySize = null, byDate = null;
-				Steps(() => Listed(dialog) && list.Count > 0,
-					delegate
-					{
-						top = Names(list);
-						Click(dialog, "fileGrid_CellDoubleClick", 1 + Names(list).Split(' ').ToList().IndexOf("data"), "fileNameIndex");
-						return true;
-					},
-					delegate
-					{
-						if (!Listed(dialog) || !Names(list).Contains("alpha.ms"))
-							return false;
-						Click(dialog, "fileGrid_CellClick", 0, "sizeIndex");
-						bySize = Names(list);
-						Click(dialog, "fileGrid_CellClick", 0, "lastModifiedIndex");
-						byDate = Names(list);
-						Click(dialog, "fileGrid_CellClick", 0, "fileNameIndex");
-						byName = Names(list);
-						Field<GridDataBoundGrid>(dialog, "fileGrid").SetCurrentRow(3);
-						Field<Button>(dialog, "okButton").PerformClick();
-						return true;
-					});
-
-				Assert.Equal(DialogResult.OK, dialog.ShowDialog());
-				Assert.Equal("data scripts readme.txt", top);
-				Assert.Equal("levels.csv table.dbf alpha.ms", bySize);
-				Assert.Equal("table.dbf levels.csv alpha.ms", byDate);
-				Assert.Equal("alpha.ms levels.csv table.dbf", byName);
-				Assert.Equal("/data/table.dbf", FileTool.GetPortablePath(dialog.SelectedPath));
-				Assert.Equal("/data", Field<string>(new ServerFileDialog(connection), "defaultDirectory"));
+				using (ServerFileDialog dialog = new ServerFileDialog(connection))
+				{
+					TypedBindingList list = Field<TypedBindingList>(dialog, "filteredFileList");
+					string top = null, byName = null, bySize = null, byDate = null;
+					Assert.Equal(DialogResult.OK, Drive(dialog.ShowDialog, () => Listed(dialog) && list.Count > 0,
+						delegate
+						{
+							top = Names(list);
+							Click(dialog, "fileGrid_CellDoubleClick", 1 + Names(list).Split(' ').ToList().IndexOf("data"), "fileNameIndex");
+							return true;
+						},
+						delegate
+						{
+							if (!Listed(dialog) || !Names(list).Contains("alpha.ms"))
+								return false;
+							Click(dialog, "fileGrid_CellClick", 0, "sizeIndex");
+							bySize = Names(list);
+							Click(dialog, "fileGrid_CellClick", 0, "lastModifiedIndex");
+							byDate = Names(list);
+							Click(dialog, "fileGrid_CellClick", 0, "fileNameIndex");
+							byName = Names(list);
+							Field<GridDataBoundGrid>(dialog, "fileGrid").SetCurrentRow(3);
+							Field<Button>(dialog, "okButton").PerformClick();
+							return true;
+						}));
+					Assert.Equal("data scripts readme.txt", top);
+					Assert.Equal("levels.csv table.dbf alpha.ms", bySize);
+					Assert.Equal("table.dbf levels.csv alpha.ms", byDate);
+					Assert.Equal("alpha.ms levels.csv table.dbf", byName);
+					Assert.Equal("/data/table.dbf", FileTool.GetPortablePath(dialog.SelectedPath));
+					Assert.Equal("/data", Field<string>(new ServerFileDialog(connection), "defaultDirectory"));
+				}
 			}
 		}
 	}

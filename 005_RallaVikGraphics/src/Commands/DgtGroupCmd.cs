@@ -55,7 +55,7 @@ namespace RallaVik.Graphics.Commands
 			get
 			{
 				return "Groups static graphics into " + 
-					RallaVik.Common.StringTool.SpacedTitleCase(this.groupType.Name) + 
+					RallaVik.Common.StringTool.SpacedTitleCase((this.groupType ?? this.group.GetType()).Name) + 
 					" objects.";
 			}
 		}
@@ -189,10 +189,6 @@ namespace RallaVik.Graphics.Commands
                     // command.
                     group.RallaVikModel.LastUngroupedObject = group;
                 }
-
-				// Dropping the reference makes a later Do create a new group from groupType; for a
-				// regroup, which has no type, a second Do would fail.
-				group = null;
 
 				ICompositeNode parent;
 				foreach (INode child in nodes)

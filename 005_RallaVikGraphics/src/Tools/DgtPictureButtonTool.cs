@@ -9,11 +9,10 @@ namespace RallaVik.Graphics.Tools
     /// </summary>
     public class DgtPictureButtonTool : RectangleTool
     {
-        readonly DgtController controller;
+        DgtController controller { get { return (DgtController)Controller; } }
 
         public DgtPictureButtonTool(DgtController dgtController) : base(nameof(DgtPictureButton))
         {
-            controller = dgtController;
         }
         public DgtPictureButtonTool() : base(nameof(DgtPictureButton))
         {

@@ -242,46 +242,53 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 			}
 		}
 
-		private void Changed()
+		/// <summary>Runs a step on the selected shapes as an undoable command.</summary>
+		private void Arrange(string description, ShapeStep step)
 		{
-			model.Modified = true;
-			view.Draw();
+			ShapeStepCmd cmd = new ShapeStepCmd(description, step);
+			cmd.Nodes.Concat(SelectedShapes);
+			controller.ExecuteCommand(cmd);
+		}
+
+		/// <summary>Runs <paramref name="change"/>, then records it as an undoable command that sets the shapes' bounds.</summary>
+		private void Recorded(string description, ICollection shapes, MethodInvoker change)
+		{
+			Hashtable before = new Hashtable(), after = new Hashtable();
+			foreach (Shape shape in shapes)
+			{
+				before[shape] = shape.Bounds;
+			}
+			change();
+			ShapeStepCmd cmd = new ShapeStepCmd(description, (s, undo) => s.Bounds = (RectangleF)(undo ? before : after)[s]);
+			foreach (Shape shape in shapes)
+			{
+				after[shape] = shape.Bounds;
+				shape.Bounds = (RectangleF)before[shape];
+				cmd.Nodes.Add(shape);
+			}
+			controller.ExecuteCommand(cmd);
 		}
 
 		public void Rotate(float degrees)
 		{
-			foreach (Shape shape in SelectedShapes)
-			{
-				shape.Rotate(degrees);
-			}
-			Changed();
+			Arrange("Rotate", (s, undo) => s.Rotate(undo ? -degrees : degrees));
 		}
 
 		public void FlipHorizontal()
 		{
-			foreach (Shape shape in SelectedShapes)
-			{
-				shape.Flip(true);
-			}
-			Changed();
+			Arrange("Flip", (s, undo) => s.Flip(true));
 		}
 
 		public void FlipVertical()
 		{
-			foreach (Shape shape in SelectedShapes)
-			{
-				shape.Flip(false);
-			}
-			Changed();
+			Arrange("Flip", (s, undo) => s.Flip(false));
 		}
 
 		private void Nudge(float dx, float dy)
 		{
-			foreach (Shape shape in SelectedShapes)
-			{
-				shape.Translate(dx, dy);
-			}
-			Changed();
+			ShapeStepCmd cmd = ShapeStepCmd.Move(dx, dy);
+			cmd.Nodes.Concat(SelectedShapes);
+			controller.ExecuteCommand(cmd);
 		}
 
 		public void NudgeLeft() { Nudge(-NudgeIncrement, 0); }
@@ -305,14 +312,16 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 				return;
 			}
 			RectangleF a = anchor.Bounds;
-			foreach (Shape shape in SelectedShapes)
+			Recorded("Arrange", (ICollection)SelectedShapes, delegate
 			{
-				if (shape != anchor)
+				foreach (Shape shape in SelectedShapes)
 				{
-					action(shape, a);
+					if (shape != anchor)
+					{
+						action(shape, a);
+					}
 				}
-			}
-			Changed();
+			});
 		}
 
 		public void AlignLeft() { ForOthers((s, a) => s.Translate(a.Left - s.Bounds.Left, 0)); }
@@ -355,21 +364,23 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 			float span = across ? last.Bounds.Right - first.Bounds.Left : last.Bounds.Bottom - first.Bounds.Top;
 			float gap = (span - total) / (shapes.Count - 1);
 			float position = across ? first.Bounds.Right + gap : first.Bounds.Bottom + gap;
-			for (int i = 1; i < shapes.Count - 1; i++)
+			Recorded("Space", shapes, delegate
 			{
-				Shape s = (Shape)shapes[i];
-				if (across)
+				for (int i = 1; i < shapes.Count - 1; i++)
 				{
-					s.Translate(position - s.Bounds.Left, 0);
-					position += s.Bounds.Width + gap;
+					Shape s = (Shape)shapes[i];
+					if (across)
+					{
+						s.Translate(position - s.Bounds.Left, 0);
+						position += s.Bounds.Width + gap;
+					}
+					else
+					{
+						s.Translate(0, position - s.Bounds.Top);
+						position += s.Bounds.Height + gap;
+					}
 				}
-				else
-				{
-					s.Translate(0, position - s.Bounds.Top);
-					position += s.Bounds.Height + gap;
-				}
-			}
-			Changed();
+			});
 		}
 
 		private class PositionComparer : IComparer

@@ -13,6 +13,15 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 		public PropertyEditor()
 		{
 			propertyGrid.Dock = DockStyle.Fill;
+			propertyGrid.PropertyValueChanged += delegate
+			{
+				// An edit in the grid changes the model: mark it and redraw.
+				if (diagram != null)
+				{
+					diagram.Model.Modified = true;
+					diagram.View.Draw();
+				}
+			};
 			Controls.Add(propertyGrid);
 		}
 

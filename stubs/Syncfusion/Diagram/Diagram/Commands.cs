@@ -124,3 +124,65 @@ namespace Syncfusion.Windows.Forms.Diagram
 		}
 	}
 }
+
+namespace Syncfusion.Windows.Forms.Diagram
+{
+	/// <summary>Changes one shape; <paramref name="undo"/> asks for the reverse change.</summary>
+	public delegate void ShapeStep(Shape shape, bool undo);
+
+	/// <summary>
+	/// Moves, sizes, rotates or flips the shapes in Nodes through a step that also knows its
+	/// reverse; Undo runs the reverse steps last to first.
+	/// </summary>
+	public class ShapeStepCmd : MultipleNodeCmd
+	{
+		private readonly ShapeStep step;
+		private readonly string description;
+
+		public ShapeStepCmd(string description, ShapeStep step)
+		{
+			this.description = description;
+			this.step = step;
+		}
+
+		/// <summary>A command that moves every node by the same offset.</summary>
+		public static ShapeStepCmd Move(float dx, float dy)
+		{
+			return new ShapeStepCmd("Move", (s, undo) => s.Translate(undo ? -dx : dx, undo ? -dy : dy));
+		}
+
+		public override bool Do(object commandTarget)
+		{
+			foreach (INode node in Nodes)
+			{
+				if (node is Shape)
+				{
+					step((Shape)node, false);
+				}
+			}
+			return Nodes.Count > 0;
+		}
+
+		public override bool Undo()
+		{
+			for (int i = Nodes.Count - 1; i >= 0; i--)
+			{
+				if (Nodes[i] is Shape)
+				{
+					step((Shape)Nodes[i], true);
+				}
+			}
+			return true;
+		}
+
+		public override bool CanUndo
+		{
+			get { return true; }
+		}
+
+		public override string Description
+		{
+			get { return description; }
+		}
+	}
+}

@@ -133,6 +133,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 			{
 				return false;
 			}
+			Model.Modified = true;
 			if (cmd.CanUndo)
 			{
 				undoStack.Add(cmd);
@@ -169,6 +170,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 			undoStack.RemoveAt(undoStack.Count - 1);
 			bool result = cmd.Undo();
 			redoStack.Add(cmd);
+			Model.Modified = true;
 			selectionList.Clear();
 			return result;
 		}
@@ -183,6 +185,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 			redoStack.RemoveAt(redoStack.Count - 1);
 			bool result = cmd.Do(Model);
 			undoStack.Add(cmd);
+			Model.Modified = true;
 			return result;
 		}
 

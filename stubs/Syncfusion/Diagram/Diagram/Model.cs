@@ -222,10 +222,14 @@ namespace Syncfusion.Windows.Forms.Diagram
 			}
 		}
 
-		/// <summary>Any change below the model marks it modified.</summary>
+		/// <summary>Any change below the model marks it modified and tells the views to redraw.</summary>
 		protected override void OnPropertyChanged(PropertyEventArgs evtArgs)
 		{
 			base.OnPropertyChanged(evtArgs);
+			if (Modified)
+			{
+				RaiseModelChanged();
+			}
 			Modified = true;
 		}
 

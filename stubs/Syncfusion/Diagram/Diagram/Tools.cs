@@ -538,14 +538,49 @@ namespace Syncfusion.Windows.Forms.Diagram
 		}
 	}
 
-	/// <summary>Selects the node under a click (Shift adds) and drags the selection.</summary>
+	/// <summary>
+	/// Selects the node under a click (Shift adds) and drags the selection; a drag from a
+	/// selection handle resizes that shape and a drag from empty space selects the shapes inside
+	/// the dragged band. Moves and resizes go into the controller's history.
+	/// </summary>
 	public class SelectTool : Tool
 	{
-		private bool dragging;
+		private enum Mode { None, Move, Resize, Band }
+
+		private Mode mode;
+		private PointF startWorld;
 		private PointF lastWorld;
+		private Point startDevice;
+		private Point lastDevice;
+		private Shape resized;
+		private int handle;
+		private RectangleF oldBounds;
 
 		public SelectTool() : base("SelectTool")
 		{
+		}
+
+		/// <summary>The selected shape and handle index (see View.GetHandlePoints) under a device point, if any.</summary>
+		private Shape HandleAt(Point p, out int index)
+		{
+			foreach (INode node in Controller.SelectionList)
+			{
+				Shape shape = node as Shape;
+				if (shape == null || !shape.EditStyle.AllowResize)
+				{
+					continue;
+				}
+				Point[] handles = View.GetHandlePoints(View.ViewToDevice(View.WorldToView(shape.Bounds)));
+				for (index = 0; index < handles.Length; index++)
+				{
+					if (Math.Abs(handles[index].X - p.X) <= View.HandleSize && Math.Abs(handles[index].Y - p.Y) <= View.HandleSize)
+					{
+						return shape;
+					}
+				}
+			}
+			index = -1;
+			return null;
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
@@ -554,8 +589,16 @@ namespace Syncfusion.Windows.Forms.Diagram
 			{
 				return;
 			}
-			PointF world = View.DeviceToWorld(e.Location);
-			INode hit = View.GetNodeAtPoint(world);
+			startDevice = lastDevice = e.Location;
+			startWorld = lastWorld = View.DeviceToWorld(e.Location);
+			resized = HandleAt(e.Location, out handle);
+			if (resized != null)
+			{
+				oldBounds = resized.Bounds;
+				mode = Mode.Resize;
+				return;
+			}
+			INode hit = View.GetNodeAtPoint(startWorld);
 			if ((Control.ModifierKeys & Keys.Shift) == 0 && (hit == null || !Controller.SelectionList.Contains(hit)))
 			{
 				Controller.SelectionList.Clear();
@@ -564,32 +607,157 @@ namespace Syncfusion.Windows.Forms.Diagram
 			{
 				Controller.SelectionList.Add(hit);
 			}
-			dragging = hit != null;
-			lastWorld = world;
+			mode = hit != null ? Mode.Move : Mode.Band;
 		}
 
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
-			if (!dragging)
+			PointF world = View == null ? PointF.Empty : View.DeviceToWorld(e.Location);
+			switch (mode)
 			{
-				return;
-			}
-			PointF world = View.DeviceToWorld(e.Location);
-			foreach (INode node in Controller.SelectionList)
-			{
-				Shape shape = node as Shape;
-				if (shape != null && shape.EditStyle.AllowMove)
+			case Mode.Move:
+				foreach (INode node in Controller.SelectionList)
 				{
-					shape.Translate(world.X - lastWorld.X, world.Y - lastWorld.Y);
+					Shape shape = node as Shape;
+					if (shape != null && shape.EditStyle.AllowMove)
+					{
+						shape.Translate(world.X - lastWorld.X, world.Y - lastWorld.Y);
+					}
 				}
+				View.Draw();
+				break;
+			case Mode.Resize:
+				resized.Bounds = ResizedBounds(world);
+				View.Draw();
+				break;
+			case Mode.Band:
+				View.DrawTrackingRect(startDevice, lastDevice);
+				View.DrawTrackingRect(startDevice, e.Location);
+				break;
 			}
 			lastWorld = world;
-			View.Draw();
+			lastDevice = e.Location;
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			dragging = false;
+			if (mode == Mode.None || View == null)
+			{
+				return;
+			}
+			OnMouseMove(e);
+			Mode ended = mode;
+			mode = Mode.None;
+			PointF world = View.DeviceToWorld(e.Location);
+			if (ended == Mode.Move && (world.X != startWorld.X || world.Y != startWorld.Y))
+			{
+				// Put the shapes back and move them again through a command, for undo.
+				ShapeStepCmd cmd = ShapeStepCmd.Move(world.X - startWorld.X, world.Y - startWorld.Y);
+				foreach (INode node in Controller.SelectionList)
+				{
+					Shape shape = node as Shape;
+					if (shape != null && shape.EditStyle.AllowMove)
+					{
+						shape.Translate(startWorld.X - world.X, startWorld.Y - world.Y);
+						cmd.Nodes.Add(shape);
+					}
+				}
+				Controller.ExecuteCommand(cmd);
+			}
+			else if (ended == Mode.Resize)
+			{
+				RectangleF before = oldBounds, after = resized.Bounds;
+				resized.Bounds = before;
+				ShapeStepCmd cmd = new ShapeStepCmd("Resize", (s, undo) => s.Bounds = undo ? before : after);
+				cmd.Nodes.Add(resized);
+				Controller.ExecuteCommand(cmd);
+			}
+			else if (ended == Mode.Band)
+			{
+				View.DrawTrackingRect(startDevice, e.Location);
+				NodeCollection inside = new NodeCollection();
+				View.GetNodesContainedBy(inside, System.Drawing.Rectangle.Round(View.DeviceToView(Geometry.CreateRect(startDevice, e.Location))));
+				Controller.SelectionList.Concat(inside);
+			}
+		}
+
+		/// <summary>The old bounds with the edges of the dragged handle moved to <paramref name="world"/>.</summary>
+		private RectangleF ResizedBounds(PointF world)
+		{
+			float left = oldBounds.Left, top = oldBounds.Top, right = oldBounds.Right, bottom = oldBounds.Bottom;
+			float dx = world.X - startWorld.X, dy = world.Y - startWorld.Y;
+			if (handle == 0 || handle == 6 || handle == 7) left = Math.Min(left + dx, right - 1);
+			if (handle >= 2 && handle <= 4) right = Math.Max(right + dx, left + 1);
+			if (handle <= 2) top = Math.Min(top + dy, bottom - 1);
+			if (handle >= 4 && handle <= 6) bottom = Math.Max(bottom + dy, top + 1);
+			return RectangleF.FromLTRB(left, top, right, bottom);
+		}
+	}
+
+	/// <summary>A click zooms in by a quarter about the click point; Shift+click or the right button zooms out.</summary>
+	public class ZoomTool : Tool
+	{
+		public ZoomTool() : base("ZoomTool")
+		{
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.Cross);
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (!Active || View == null)
+			{
+				return;
+			}
+			bool zoomOut = e.Button == MouseButtons.Right || (Control.ModifierKeys & Keys.Shift) != 0;
+			PointF world = View.DeviceToWorld(e.Location);
+			int percent = View.Magnification.Width;
+			percent = zoomOut ? Math.Max(10, percent * 4 / 5) : percent * 5 / 4;
+			View.Magnification = new Size(percent, percent);
+			// Keep the clicked world point under the mouse.
+			PointF now = View.DeviceToWorld(e.Location);
+			View.Origin = new PointF(View.Origin.X + world.X - now.X, View.Origin.Y + world.Y - now.Y);
+		}
+	}
+
+	/// <summary>Dragging moves the view over the model.</summary>
+	public class PanTool : Tool
+	{
+		private bool panning;
+		private Point last;
+
+		public PanTool() : base("PanTool")
+		{
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.Hand);
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			panning = Active && e.Button == MouseButtons.Left;
+			last = e.Location;
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			if (panning)
+			{
+				SizeF offset = View.ViewToWorld(new SizeF(e.X - last.X, e.Y - last.Y));
+				View.Origin = new PointF(View.Origin.X - offset.Width, View.Origin.Y - offset.Height);
+				last = e.Location;
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			OnMouseMove(e);
+			panning = false;
 		}
 	}
 
@@ -600,8 +768,6 @@ namespace Syncfusion.Windows.Forms.Diagram
 	public class ClosedCurveTool : Tool { public ClosedCurveTool() : base("ClosedCurveTool") { } }
 	public class PortTool : Tool { public PortTool() : base("PortTool") { } }
 	public class LinkTool : Tool { public LinkTool() : base("LinkTool") { } }
-	public class ZoomTool : Tool { public ZoomTool() : base("ZoomTool") { } }
-	public class PanTool : Tool { public PanTool() : base("PanTool") { } }
 	public class MetafileTool : Tool { public MetafileTool() : base("MetafileTool") { } }
 	public class VertexEditTool : Tool { public VertexEditTool() : base("VertexEditTool") { } }
 }

@@ -2,12 +2,13 @@
 // a click on one raises ButtonClicked.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-    public class ButtonEdit : Panel
+    public class ButtonEdit : Panel, ISupportInitialize
     {
         private readonly TextBox textBox = new TextBox();
 
@@ -63,6 +64,14 @@ namespace Syncfusion.Windows.Forms.Tools
                 };
                 textBox.BringToFront();
             }
+        }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
         }
     }
 

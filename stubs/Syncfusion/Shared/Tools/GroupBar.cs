@@ -82,7 +82,11 @@ namespace Syncfusion.Windows.Forms.Tools
         internal readonly Button Caption = new Button();
         internal EventHandler CaptionClick;
 
-        public string Text { get; set; }
+        public string Text
+        {
+            get { return Caption.Text; }
+            set { Caption.Text = value; }
+        }
         public Control Client { get; set; }
     }
 

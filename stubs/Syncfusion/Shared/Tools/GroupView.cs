@@ -84,7 +84,21 @@ namespace Syncfusion.Windows.Forms.Tools
             Text = text;
         }
 
-        public string Text { get; set; }
+        private string text;
+
+        public string Text
+        {
+            get { return text; }
+            set
+            {
+                text = value;
+                if (GroupView != null)
+                {
+                    GroupView.Invalidate();
+                }
+            }
+        }
+
         public object Tag { get; set; }
         public GroupView GroupView { get; internal set; }
     }

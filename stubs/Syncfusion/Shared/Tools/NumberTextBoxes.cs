@@ -2,12 +2,13 @@
 // number (IntegerValue / DoubleValue, bindable) follows the text typed, kept between MinValue and
 // MaxValue.
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-    public class IntegerTextBox : TextBox
+    public class IntegerTextBox : TextBox, ISupportInitialize
     {
         private long integerValue;
 
@@ -51,9 +52,17 @@ namespace Syncfusion.Windows.Forms.Tools
             Text = integerValue.ToString(CultureInfo.CurrentCulture);
             base.OnLeave(e);
         }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
+        }
     }
 
-    public class DoubleTextBox : TextBox
+    public class DoubleTextBox : TextBox, ISupportInitialize
     {
         private double doubleValue;
 
@@ -91,6 +100,14 @@ namespace Syncfusion.Windows.Forms.Tools
             {
                 DoubleValue = value;
             }
+        }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
         }
     }
 }

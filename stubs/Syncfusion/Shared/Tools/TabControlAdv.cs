@@ -1,10 +1,11 @@
 // Stand-in for Syncfusion Windows Forms Tools: TabControlAdv and TabPageAdv (Windows Forms tabs).
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-    public class TabControlAdv : TabControl
+    public class TabControlAdv : TabControl, ISupportInitialize
     {
         public bool FocusOnTabClick { get; set; } = true;
         public bool VSLikeScrollButton { get; set; }
@@ -14,6 +15,14 @@ namespace Syncfusion.Windows.Forms.Tools
         {
             get { return base.SelectedTab as TabPageAdv; }
             set { base.SelectedTab = value; }
+        }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
         }
     }
 

@@ -3,12 +3,13 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Windows.Forms;
 using Syncfusion.ComponentModel;
 
 namespace Syncfusion.Windows.Forms.Tools.XPMenus
 {
-    public class ComboBoxBarItem : BarItem
+    public class ComboBoxBarItem : BarItem, ISupportInitialize
     {
         private string textBoxValue = string.Empty;
 
@@ -73,6 +74,14 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             view.ToolTipText = Tooltip;
             view.Enabled = Enabled;
             view.Available = Visible;
+        }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
         }
     }
 }
