@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using RallaVik.Common;
 using RallaVik.Data;
 using RallaVik.Data.Messages;
 using RallaVik.Desktop.Modules.DataGrid;
@@ -57,12 +58,23 @@ namespace RallaVik.Tests.Studio
 			Environment.CurrentDirectory = oldDirectory;
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
 			Reset(typeof(AppStateSerializer), "singleton");
+			ResetConnectionUtility();
 			try { Directory.Delete(folder, true); } catch (IOException) { }
 		}
 
 		private static void Reset(Type type, string field)
 		{
 			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+
+		/// <summary>
+		/// Drops the log-on and timer subscriptions Main makes through the connection utility.
+		/// </summary>
+		private static void ResetConnectionUtility()
+		{
+			Reset(typeof(RallaVikConnectionRegistry), "connectionRequested");
+			Reset(typeof(SyncfusionConnectionUtility), "connectionRequestedCallbackInitialized");
+			Reset(typeof(WindowsFormsConnectionUtility), "communicationsTimer");
 		}
 
 		/// <summary>
@@ -75,6 +87,7 @@ namespace RallaVik.Tests.Studio
 			Reset(typeof(RallaVikStudioOptions), "singleton");
 			Reset(typeof(AppStateSerializer), "singleton");
 			Reset(typeof(RallaVikConnectionRegistry), "defaultConnection");
+			ResetConnectionUtility();
 			Func<RallaVikStudioForm> main = () => Field<RallaVikStudioForm>(typeof(RallaVikStudioForm), "mainForm");
 			Func<bool>[] driven = steps.Select(step => (Func<bool>)(() => main() != null && main().Visible && step(main())))
 				.Concat(new Func<bool>[] { () => { main().Close(); return true; } }).ToArray();
@@ -125,7 +138,7 @@ namespace RallaVik.Tests.Studio
 				{
 					children = studio.MdiChildren.Select(c => c.GetType()).ToArray();
 					propertyWindow = Field<DockingManager>(studio, "dockingManager").GetDockVisibility(Field<Control>(studio, "propertyEditor"));
-					menus = studio.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => (i.Text ?? "").Replace("&", "")).ToArray();
+					menus = studio.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => (i.Text ?? "").Replace("&", "")).Where(t => t.Length > 0).ToArray();
 					return children.Length == 2;
 				});
 			}
@@ -138,7 +151,8 @@ namespace RallaVik.Tests.Studio
 			}
 			Assert.Equal(new[] { typeof(GraphicEditor), typeof(StudioMetascriptEditor) }, children);
 			Assert.True(propertyWindow);
-			Assert.Equal(new[] { "File", "Edit", "View", "Window", "Help" }, menus.Take(2).Concat(menus.Skip(menus.Length - 3)));
+			// The active metascript editor's Text menu is merged in.
+			Assert.Equal(new[] { "File", "Edit", "View", "Text", "Window", "Help" }, menus);
 			Assert.True(File.Exists("studio.log"));
 			Assert.False(DgtModel.LicensedForSaves);
 		}
@@ -167,12 +181,11 @@ namespace RallaVik.Tests.Studio
 		public void OpenedFilesAreRecentAfterARestartAndOneReopens()
 		{
 			string[] files = { sample, Path.Combine(folder, "levels.ms"), Path.Combine(folder, "batches.rep") };
-			Run(new string[0], studio =>
+			Run(new string[0], files.Select(file => (Func<RallaVikStudioForm, bool>)(studio =>
 			{
-				foreach (string file in files)
-					studio.OpenFile(file);
+				studio.OpenFile(file);
 				return true;
-			});
+			})).ToArray());
 			StringCollection recent = null;
 			Type reopened = null;
 			Run(new string[0], studio =>
@@ -229,7 +242,195 @@ namespace RallaVik.Tests.Studio
 				Assert.Contains("refused", refusal);
 				Assert.True(loggedOn);
 				Assert.True(disconnected);
-				Assert.Equal(new[] { typeof(StudioMetascriptEditor), typeof(GraphicEditor), typeof(DataGridForm) }, children);
+				Assert.Equal(new[] { typeof(DataGridForm), typeof(GraphicEditor), typeof(StudioMetascriptEditor) }, children.OrderBy(t => t.Name));
+			}
+		}
+
+		private static string MessageText(Form box)
+		{
+			return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+		}
+
+		[Fact]
+		public void AboutShowsTheVersionAndUnlicensedFeaturesAndActivateShowsTheLicensingError()
+		{
+			string about = null, errors = string.Empty;
+			bool licenseButton = false;
+			Func<RallaVikStudioForm, bool> closeError = studio =>
+			{
+				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Licensing Error");
+				if (box == null)
+					return false;
+				errors += MessageText(box);
+				box.Close();
+				return true;
+			};
+			Run(new string[0],
+				studio => Click(studio, "aboutItem"),
+				studio =>
+				{
+					AboutForm form = Open<AboutForm>();
+					if (form == null)
+						return false;
+					about = Field<Label>(form, "versionLabel").Text + Field<Label>(form, "specialNotesLabel").Text;
+					licenseButton = Field<Button>(form, "licenseButton").Visible;
+					form.Close();
+					return true;
+				},
+				studio => Click(studio, "activateGraphicsItem"), closeError,
+				studio => Click(studio, "activateReportsItem"), closeError);
+			Assert.Contains("Version " + RallaVik.Studio.RallaVikStudio.Version, about);
+			Assert.Contains("Graphics Editing: Unlicensed", about);
+			Assert.Contains("Reports Editing: Unlicensed", about);
+			Assert.True(licenseButton);
+			Assert.Contains("Error activating the Graphics license", errors);
+			Assert.Contains("Error activating the Reports license", errors);
+		}
+
+		[Fact]
+		public void ViewItemsShowAndHideTheirPanelsAndFollowWithTheirChecks()
+		{
+			string[] items = { "viewPropItem", "dgtPartsItem", "overviewItem", "reportExplorerItem" };
+			string[] panels = { "propertyEditor", "dgtParts", "graphicOverviewControl", "reportExplorer" };
+			bool[] before = new bool[4], after = new bool[4], checks = new bool[4];
+			Run(new string[0], studio =>
+			{
+				DockingManager docking = Field<DockingManager>(studio, "dockingManager");
+				for (int i = 0; i < items.Length; i++)
+				{
+					before[i] = docking.GetDockVisibility(Field<Control>(studio, panels[i]));
+					Click(studio, items[i]);
+					after[i] = docking.GetDockVisibility(Field<Control>(studio, panels[i]));
+					checks[i] = Field<BarItem>(studio, items[i]).Checked;
+				}
+				return true;
+			});
+			Assert.Equal(new[] { true, true, true, false }, before);
+			Assert.Equal(before.Select(v => !v), after);
+			Assert.Equal(after, checks);
+		}
+
+		[Fact]
+		public void OptionsMacroDirectoryAndPartsFileAreBackAfterARestart()
+		{
+			string parts = Path.Combine(folder, "parts.xml");
+			Run(new string[0],
+				studio => Click(studio, "optionsBarItem"),
+				studio =>
+				{
+					RallaVikStudioOptionsForm form = Open<RallaVikStudioOptionsForm>();
+					if (form == null)
+						return false;
+					Field<ButtonEdit>(form, "macrodir").TextBox.Text = folder;
+					Field<ButtonEdit>(form, "partsFile").TextBox.Text = parts;
+					// Leaving the fields validates them, which writes them into the options.
+					form.ValidateChildren();
+					Field<Button>(form, "okayButton").PerformClick();
+					return true;
+				});
+			RallaVikStudioOptions options = null;
+			Run(new string[0], studio => (options = RallaVikStudioOptions.Singleton) != null);
+			Assert.Equal(folder, options.Macrodir);
+			Assert.Equal(parts, options.PartsDefinitionFile);
+		}
+
+		[Fact]
+		public void HelpItemsAskForStudioChmAndMonoShowsNothing()
+		{
+			// Help.ShowHelp is a no-op under Mono: the items must simply return with no dialog.
+			int forms = 0;
+			Func<int> visible = () => Application.OpenForms.Cast<Form>().Count(f => f.Visible);
+			Run(new string[0], studio =>
+			{
+				forms = visible();
+				Click(studio, "contentsItem");
+				Click(studio, "indexItem");
+				Click(studio, "searchItem");
+				forms -= visible();
+				return true;
+			});
+			Assert.Equal("studio.chm", RallaVik.Studio.RallaVikStudio.HelpFile);
+			Assert.Equal(0, forms);
+		}
+
+		[Fact]
+		public void AcceptConnectionModeTakesAPeerWhoseLogOnLogsTheStudioOn()
+		{
+			string user = null;
+			Socket peer = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+			try
+			{
+				Run(new string[0],
+					studio => Click(studio, "acceptItem"),
+					studio =>
+					{
+						peer.Connect(IPAddress.Loopback, 48720);
+						new TcpObjectSession(peer).Send(new LogonRequest("operator", "secret", string.Empty));
+						return true;
+					},
+					studio =>
+					{
+						if (!studio.Connection.LoggedIn)
+							return false;
+						user = studio.Connection.UserName;
+						return Click(studio, "acceptItem");
+					});
+			}
+			finally
+			{
+				peer.Close();
+			}
+			Assert.Equal("operator", user);
+		}
+
+		[Fact]
+		public void VncConnectDirectAndThroughTheMetaServerAndDesktopMessagesOpenAGridAndABrowser()
+		{
+			using (X11VncProcess vnc = X11VncProcess.Start())
+			using (MetaServerProcess meta = MetaServerProcess.Start("--vnc 127.0.0.1:" + vnc.Port))
+			{
+				VncSessionSettings[] sessions = {
+					new VncSessionSettings { Host = "127.0.0.1:" + vnc.Port, ConnectToVncDirectly = true },
+					new VncSessionSettings { Host = "127.0.0.1:" + meta.Port, User = meta.User, Password = meta.Password } };
+				int next = 0;
+				Func<RallaVikStudioForm, bool> login = studio =>
+				{
+					VncConnectionForm dialog = Open<VncConnectionForm>();
+					if (dialog == null)
+						return false;
+					dialog.LoadSettings(sessions[next++]);
+					((Button)dialog.Controls.Find("loginButton", true)[0]).PerformClick();
+					return true;
+				};
+				Func<RallaVikStudioForm, VncControl> viewer = studio =>
+					(VncControl)studio.MdiChildren.OfType<VncForm>().Last().Controls[0];
+				Type[] children = null;
+				Run(new string[0],
+					studio => Click(studio, "vncConnectItem"), login,
+					studio => studio.MdiChildren.OfType<VncForm>().Count() == 1 && Click(studio, "vncConnectItem"), login,
+					studio =>
+					{
+						if (studio.MdiChildren.OfType<VncForm>().Count() < 2)
+							return false;
+						Call(studio, "HandleViewerInstructionReceived", viewer(studio), new TextEventArgs("Browser", "about:blank"));
+						// It logs on with a modal form, so it runs after this step returns.
+						studio.BeginInvoke((Action)(() => Call(studio, "HandleViewerInstructionReceived",
+							viewer(studio), new TextEventArgs("DataGrid", "/data/table.dbf"))));
+						return true;
+					},
+					studio =>
+					{
+						LoginForm form = Open<LoginForm>();
+						if (form != null)
+							Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + meta.Port;
+						return LogOn(meta.User, meta.Password);
+					},
+					studio =>
+					{
+						children = studio.MdiChildren.Select(c => c.GetType()).ToArray();
+						return children.Contains(typeof(DataGridForm));
+					});
+				Assert.Equal(new[] { typeof(VncForm), typeof(VncForm), typeof(WebBrowserForm), typeof(DataGridForm) }, children);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using RallaVik.Common;
 using RallaVik.Data;
@@ -41,6 +42,11 @@ namespace RallaVik.Tests.Windows
 				File.SetLastWriteTime(Path.Combine(data, "table.dbf"), new DateTime(2020, 1, 1));
 				File.SetLastWriteTime(Path.Combine(data, "levels.csv"), new DateTime(2021, 1, 1));
 				File.SetLastWriteTime(Path.Combine(data, "alpha.ms"), new DateTime(2022, 1, 1));
+				// The home folder and the settings storage are kept for the process: a home folder from
+				// a dialog on another server would stop this one asking its server, and the Studio
+				// tests' storage lies in a temp folder that is gone.
+				foreach (string kept in new[] { "homeDirectory", "storage" })
+					typeof(ServerFileDialog).GetField(kept, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				using (ServerFileDialog dialog = new ServerFileDialog(connection))
 				{
 					TypedBindingList list = Field<TypedBindingList>(dialog, "filteredFileList");

@@ -16,6 +16,7 @@ namespace Syncfusion.Windows.Forms.Tools
         {
             textBox.Dock = DockStyle.Fill;
             textBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
+            textBox.Validating += delegate(object sender, CancelEventArgs e) { OnValidating(e); };
             Controls.Add(textBox);
             ControlAdded += HandleControlAdded;
         }
