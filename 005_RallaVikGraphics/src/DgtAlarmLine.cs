@@ -1,28 +1,24 @@
 namespace RallaVik.Graphics
 {
     using System;
-    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Drawing;
     using System.Runtime.Serialization;
 
-    using RallaVik.Script;
     using RallaVik.Graphics.Design;
 
     /// <summary>
     /// Represents a dynamic graphics alarm line: a one-line box showing the latest alarm
-    /// message its value script returns.
+    /// message its value script returns. It is saved and loaded as a text area is.
     /// </summary>
     [Serializable]
     [TypeConverter(typeof(DgtTypeConverter))]
-    public class DgtAlarmLine : DgtTextWidget
+    public class DgtAlarmLine : DgtTextArea
     {
         /// <summary>
         /// Name of the DgtType of this class (used with the DgtFactory).
         /// </summary>
-        public const string DgtTypeName = "ALARM LINE";
-
-        private Metascript valueScript = "RETURN \"\";";
+        public new const string DgtTypeName = "ALARM LINE";
 
         public DgtAlarmLine() { }
 
@@ -30,29 +26,10 @@ namespace RallaVik.Graphics
             : base(points) { }
 
         public DgtAlarmLine(DgtAlarmLine obj)
-            : base(obj)
-        {
-            // Only the source text is copied, so the clone gets its own script object.
-            this.valueScript = obj.valueScript.SourceCode;
-        }
+            : base(obj) { }
 
         protected DgtAlarmLine(SerializationInfo info, StreamingContext context)
-            : base(info, context)
-        {
-            valueScript = info.GetString("valueScript");
-        }
-
-        /// <summary>
-        /// The metascript whose result is shown as the alarm line.
-        /// </summary>
-        [DgtProperty]
-        [DefaultValue("RETURN \"\";")]
-        [Description("A metascript which returns the alarm message displayed in the alarm line.")]
-        public Metascript ValueScript
-        {
-            get { return valueScript; }
-            set { SetScript("ValueScript", ref valueScript, value); }
-        }
+            : base(info, context) { }
 
         [DgtProperty]
         [Category("Misc")]
@@ -62,48 +39,9 @@ namespace RallaVik.Graphics
             get { return DgtAlarmLine.DgtTypeName; }
         }
 
-        public override void Save(DgtWriter writer)
-        {
-            writer.WriteHeader(this);
-            Write(writer);
-            WriteBaseStringData(writer);
-            writer.Write((string)ValueScript);
-        }
-
-        public override void Load(DgtReader reader)
-        {
-            // The integers are read first to keep the stream in order, even when applying them
-            // fails; the first error is rethrown once the strings are read.
-            int[] ints = reader.ReadIntegers(TextWidgetIntegerHeaderSize);
-            List<Exception> errorsEncountered = null;
-            try
-            {
-                Load(ints);
-            }
-            catch (Exception exc)
-            {
-                errorsEncountered = new List<Exception>();
-                errorsEncountered.Add(exc);
-            }
-
-            // Read order must match Save: base strings, then the value script.
-            this.ReadBaseStringData(reader);
-            ValueScript.SourceCode = reader.ReadString();
-            if (errorsEncountered != null && errorsEncountered.Count > 0)
-            {
-                throw errorsEncountered[0];
-            }
-        }
-
         public override object Clone()
         {
             return new DgtAlarmLine(this);
-        }
-
-        protected override void GetObjectData(SerializationInfo info, StreamingContext context)
-        {
-            base.GetObjectData(info, context);
-            info.AddValue("valueScript", this.valueScript.SourceCode);
         }
     }
 }
