@@ -85,8 +85,7 @@ namespace RallaVik.Desktop.Modules.DataGrid
         {
             if (script.EndsWith(".dbf", StringComparison.OrdinalIgnoreCase))
             {
-                script = string.Format("CREATE VIEW TEMPVIEW AS SELECT * FROM FILE '{0}';{1}RETURN 'TEMPVIEW';",
-                    script.Replace("'", "''"), Environment.NewLine);
+                script = DataGridModule.DbaseFileScript(script);
             }
 
             if (!connection.LoggedIn && LoginRequired != null)

@@ -126,6 +126,14 @@ namespace RallaVik.Desktop.Modules.DataGrid
 
         private void DisplayDbaseFile(RallaVikConnection connection, string filename, string title)
         {
+            RunAndDisplay(connection, DbaseFileScript(filename), title);
+        }
+
+        /// <summary>
+        /// The script that shows a dBase file: it creates a view of the file and returns its name.
+        /// </summary>
+        internal static string DbaseFileScript(string filename)
+        {
             StringWriter script = new StringWriter();
 
             // The view is always named TEMPVIEW, and the grid is given the whole script, which
@@ -133,7 +141,7 @@ namespace RallaVik.Desktop.Modules.DataGrid
             script.WriteLine("CREATE VIEW TEMPVIEW AS SELECT * FROM FILE '{0}';", EscapeLiteral(filename));
             script.WriteLine("RETURN 'TEMPVIEW';");
 
-            RunAndDisplay(connection, script.ToString(), title);
+            return script.ToString();
         }
 
         private void DisplayScriptFileResults(RallaVikConnection connection, string scriptFile, string title)
