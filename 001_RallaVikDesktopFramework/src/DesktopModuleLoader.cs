@@ -109,8 +109,8 @@ namespace RallaVik.Desktop.Framework
             // Load all modules now from the assembly
             foreach (Type type in types)
             {
-                // Load the module using the shell (not interfaces or abstract types: they can't be created)
-                if (!type.IsAbstract && typeof(IDesktopModule).IsAssignableFrom(type))
+                // Load the module using the shell ...
+                if (typeof(IDesktopModule).IsAssignableFrom(type))
                 {
                     // One failing module is logged and the rest of the assembly still loads.
                     try

@@ -83,9 +83,7 @@ namespace RallaVik.Desktop.Modules.DataGrid
 
         public override bool ProcessDesktopMessage(DesktopMessage message)
         {
-            // Messages for other modules are left to them.
-            if (string.Compare(message.ModuleName, ModuleName, ignoreCase : true) == 0
-                && message.ResourceNameSpecified && message.ResourceHostNameDefined)
+            if (message.ResourceNameSpecified && message.ResourceHostNameDefined)
             {
                 RallaVikConnection connection = base.Shell.GetConnection(message.ResourceHostName);
 

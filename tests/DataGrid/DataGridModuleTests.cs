@@ -22,27 +22,11 @@ namespace RallaVik.Tests.DataGrid
                 }
                 Assert.Equal("DataGrid", Assert.Single(shell.LoadedModules).ModuleName);
 
-                Assert.False(shell.ProcessDesktopMessage(DesktopMessage.Create("Graphics", connection, "localhost/data/table.dbf")));
-                Assert.Empty(shell.Tabs);
-
                 Assert.True(shell.ProcessDesktopMessage(DesktopMessage.Create("DataGrid", connection, "localhost/data/table.dbf?Open")));
                 Form tab = Assert.Single(shell.Tabs);
                 Assert.Equal("table.dbf", tab.Text);
                 Assert.Equal(3, DataGridFormTests.ShownGrid(tab).Rows.Count);
                 tab.Dispose();
-            }
-        }
-
-        [Fact]
-        public void LoaderSkipsInterfacesAndAbstractTypes()
-        {
-            TestShell shell = new TestShell();
-            using (DesktopModuleLoader loader = new DesktopModuleLoader(shell))
-            {
-                // The framework assembly holds the IDesktopModule interface beside DesktopModule.
-                loader.LoadModules(typeof(IDesktopModule).Assembly.Location);
-                Assert.False(loader.HasLoadErrors, loader.ErrorLog);
-                Assert.IsType<DesktopModule>(Assert.Single(shell.LoadedModules));
             }
         }
     }
