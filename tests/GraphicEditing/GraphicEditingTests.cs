@@ -231,6 +231,35 @@ namespace RallaVik.Tests.GraphicEditing
 		}
 
 		[Fact]
+		public void EditVerticesAndRotateDragTheSelectionUndoAndHandTheMouseBack()
+		{
+			Menu("polygonItem");
+			Click(200, 200);
+			Click(300, 200);
+			Click(250, 280);
+			Click(250, 280, 2);
+			Click(250, 230);
+			Menu("editVerticesItem");
+			Drag(300, 200, 340, 180);
+			Assert.Equal(new[] { new PointF(200, 200), new PointF(340, 180), new PointF(250, 280) }, Last.GetPoints());
+			Drag(250, 230, 260, 240);
+			Assert.Equal(new RectangleF(210, 190, 140, 100), Last.Bounds);
+			Menu("undoItem");
+			Menu("undoItem");
+			Assert.Equal(new RectangleF(200, 200, 100, 80), Last.Bounds);
+
+			Menu("rectangleItem");
+			Drag(40, 40, 140, 100);
+			Click(60, 60);
+			Menu("rotateItem");
+			Drag(140, 70, 90, 120);
+			Assert.Equal(new System.Drawing.Rectangle(60, 20, 60, 100), System.Drawing.Rectangle.Round(Last.Bounds));
+			Assert.Null(diagram.Controller.ActiveTool);
+			Menu("undoItem");
+			Assert.Equal(new System.Drawing.Rectangle(40, 40, 100, 60), System.Drawing.Rectangle.Round(Last.Bounds));
+		}
+
+		[Fact]
 		public void ThePropertyWindowFollowsTheSelectionAndItsEditsRedrawTheShape()
 		{
 			PropertyEditor properties = new PropertyEditor { Diagram = diagram, Dock = DockStyle.Right, Width = 250 };

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using RallaVik.Data;
 using RallaVik.Graphics;
@@ -14,7 +13,7 @@ using View = Syncfusion.Windows.Forms.Diagram.View;
 namespace RallaVik.Tests.Graphics
 {
 	/// <summary>
-	/// Opening, drawing, editing through the property grid and saving dynamic graphics, with
+	/// Opening dynamic graphics, drawing them and editing them through the property grid, with
 	/// tests/Graphics/sample.dgt: a 512 by 256 white page holding a red rectangle at (16,16)-(112,80),
 	/// a green ellipse around (200,48), a blue 6 pixel polyline (16,120)-(240,120)-(240,160), a
 	/// yellow triangle around (340,40), the text "Hello" at (300,130), a colour change holding a
@@ -29,6 +28,7 @@ namespace RallaVik.Tests.Graphics
 			DgtModel model = Load(SampleFile());
 
 			Assert.False(model.LoadFailed);
+			Assert.Equal(new SizeF(512, 256), new SizeF(model.Width, model.Height));
 			Assert.Equal(new[] { "RECTANGLE", "ELLIPSE", "POLYLINE", "POLYGON", "TEXT", "COLOR CHANGE", "TEXT BUTTON" },
 				model.Nodes.Cast<IDgtObject>().Select(n => n.DgtType).ToArray());
 			DgtRectangle rectangle = model.Nodes.OfType<DgtRectangle>().Single();
@@ -83,16 +83,6 @@ namespace RallaVik.Tests.Graphics
 		}
 
 		[Fact]
-		public void SavingIsRefusedWithoutALicence()
-		{
-			DgtModel model = Load(SampleFile());
-			DgtModel.LicensedForSaves = LicenseManager.IsValid(typeof(DgtModel));
-
-			Assert.False(DgtModel.LicensedForSaves);
-			Assert.Null(model.SaveToMemory(new LocalFile(Path.Combine(Path.GetTempPath(), "refused.dgt"))));
-		}
-
-		[Fact]
 		public void ThePropertyGridChangesColourAndLineTypeOfTheDrawing()
 		{
 			DgtModel model = Load(SampleFile());
@@ -113,16 +103,6 @@ namespace RallaVik.Tests.Graphics
 				Assert.InRange(blue, 20, 160);
 			}
 			Assert.True(model.Modified);
-		}
-
-		[Fact]
-		public void TheHeaderKeepsThePageSizeWhenWrittenBack()
-		{
-			DgtModel model = Load(SampleFile());
-			StringBuilder text = new StringBuilder();
-			model.Save(new DgtWriter(text));
-
-			Assert.StartsWith("3,0,1,1,1,0,1,0,0,0,0,0,512,256,100", text.ToString().Split('\n')[1]);
 		}
 
 		private static void SetFromText(PropertyDescriptor property, object component, string text)

@@ -1,4 +1,5 @@
-// Stand-in for Syncfusion Essential Diagram: PropertyEditor, a property grid that follows a diagram's selection.
+// Stand-in for Syncfusion Essential Diagram: PropertyEditor, a property grid that follows a diagram's selection
+// and the changes to the nodes it shows.
 using System;
 using System.Windows.Forms;
 
@@ -39,11 +40,13 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 				if (diagram != null)
 				{
 					diagram.Controller.SelectionChanged -= HandleSelectionChanged;
+					diagram.Model.PropertyChanged -= HandleNodeChanged;
 				}
 				diagram = value;
 				if (diagram != null)
 				{
 					diagram.Controller.SelectionChanged += HandleSelectionChanged;
+					diagram.Model.PropertyChanged += HandleNodeChanged;
 					HandleSelectionChanged(this, EventArgs.Empty);
 				}
 			}
@@ -52,6 +55,15 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 		public void SetSelectedObject(object obj)
 		{
 			propertyGrid.SelectedObject = obj;
+		}
+
+		/// <summary>A change to a shown node (a move or resize, say) shows its new values.</summary>
+		private void HandleNodeChanged(object sender, PropertyEventArgs e)
+		{
+			if (Array.IndexOf(propertyGrid.SelectedObjects, e.Node) >= 0)
+			{
+				propertyGrid.Refresh();
+			}
 		}
 
 		private void HandleSelectionChanged(object sender, EventArgs e)

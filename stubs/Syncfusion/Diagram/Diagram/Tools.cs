@@ -1,6 +1,8 @@
 // Stand-in for Syncfusion Essential Diagram: the drawing and editing tools (rectangle, ellipse, line,
-// polyline, polygon, arc, text, ungroup, select and the tools that are only registered).
+// polyline, polygon, arc, text, ungroup, select, rotate, vertex edit and the tools that are only
+// registered).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -763,11 +765,222 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 	public class MoveTool : Tool { public MoveTool() : base("MoveTool") { } }
 	public class ResizeTool : Tool { public ResizeTool() : base("ResizeTool") { } }
-	public class RotateTool : Tool { public RotateTool() : base("RotateTool") { } }
 	public class CurveTool : Tool { public CurveTool() : base("CurveTool") { } }
 	public class ClosedCurveTool : Tool { public ClosedCurveTool() : base("ClosedCurveTool") { } }
 	public class PortTool : Tool { public PortTool() : base("PortTool") { } }
 	public class LinkTool : Tool { public LinkTool() : base("LinkTool") { } }
 	public class MetafileTool : Tool { public MetafileTool() : base("MetafileTool") { } }
-	public class VertexEditTool : Tool { public VertexEditTool() : base("VertexEditTool") { } }
+
+	/// <summary>
+	/// Turns the selected shapes as Rotate Right and Left do (each about its centre) by the angle
+	/// the pointer sweeps about the selection's centre while dragged; the turn goes into the
+	/// controller's history and the tool then hands the mouse back.
+	/// </summary>
+	public class RotateTool : Tool
+	{
+		private readonly Hashtable before = new Hashtable();
+		private PointF center;
+		private float startAngle;
+		private float angle;
+
+		public RotateTool() : base("RotateTool")
+		{
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.Cross);
+		}
+
+		protected override void OnDeactivate()
+		{
+			before.Clear();
+			base.OnDeactivate();
+		}
+
+		/// <summary>The direction from the centre to a device point, in degrees clockwise.</summary>
+		private float AngleAt(Point p)
+		{
+			PointF world = View.DeviceToWorld(p);
+			return (float)(Math.Atan2(world.Y - center.Y, world.X - center.X) * 180 / Math.PI);
+		}
+
+		/// <summary>Undoes a turn by <paramref name="degrees"/>, putting the shape back where it was.</summary>
+		private static void TurnBack(Shape shape, float degrees, RectangleF bounds)
+		{
+			shape.Rotate(-degrees);
+			shape.Translate(bounds.X - shape.Bounds.X, bounds.Y - shape.Bounds.Y);
+		}
+
+		/// <summary>Turns the shapes from their first place by <paramref name="degrees"/>.</summary>
+		private void Turn(float degrees)
+		{
+			foreach (DictionaryEntry entry in before)
+			{
+				if (angle != 0)
+				{
+					TurnBack((Shape)entry.Key, angle, (RectangleF)entry.Value);
+				}
+				if (degrees != 0)
+				{
+					((Shape)entry.Key).Rotate(degrees);
+				}
+			}
+			angle = degrees;
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (!Active || e.Button != MouseButtons.Left)
+			{
+				return;
+			}
+			before.Clear();
+			foreach (INode node in Controller.SelectionList)
+			{
+				Shape shape = node as Shape;
+				if (shape != null && shape.EditStyle.AllowRotate)
+				{
+					before[shape] = shape.Bounds;
+				}
+			}
+			center = Geometry.CenterPoint(Geometry.GetAggregateBounds(before.Keys));
+			startAngle = AngleAt(e.Location);
+			angle = 0;
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			if (Active && before.Count > 0)
+			{
+				Turn(AngleAt(e.Location) - startAngle);
+				View.Draw();
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (!Active)
+			{
+				return;
+			}
+			OnMouseMove(e);
+			float turned = angle;
+			Hashtable places = (Hashtable)before.Clone();
+			Turn(0);
+			if (turned != 0)
+			{
+				ShapeStepCmd cmd = new ShapeStepCmd("Rotate", (s, undo) =>
+				{
+					if (undo)
+					{
+						TurnBack(s, turned, (RectangleF)places[s]);
+					}
+					else
+					{
+						s.Rotate(turned);
+					}
+				});
+				cmd.Nodes.Concat(places.Keys);
+				Controller.ExecuteCommand(cmd);
+			}
+			Controller.DeactivateTool(this);
+		}
+	}
+
+	/// <summary>
+	/// Drags a vertex of a selected line, polyline or polygon (View shows the vertices as handles
+	/// while the tool is active); the edit goes into the controller's history and the tool then
+	/// hands the mouse back.
+	/// </summary>
+	public class VertexEditTool : Tool
+	{
+		private Shape edited;
+		private int vertex;
+		private PointF[] before;
+
+		public VertexEditTool() : base("VertexEditTool")
+		{
+		}
+
+		/// <summary>The vertices of a shape whose vertices can be edited (world coordinates), else null.</summary>
+		internal static PointF[] Vertices(Shape shape)
+		{
+			return (shape is PolyLine || shape is Polygon) && shape.EditStyle.AllowVertexEdit ? shape.GetPoints() : null;
+		}
+
+		protected override void OnActivate()
+		{
+			ChangeCursor(Cursors.Cross);
+			View.Draw();
+		}
+
+		protected override void OnDeactivate()
+		{
+			edited = null;
+			base.OnDeactivate();
+			View.Draw();
+		}
+
+		private PointF WorldAt(MouseEventArgs e)
+		{
+			return View.DeviceToWorld(View.SnapPointToGrid(e.X, e.Y));
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			if (!Active || e.Button != MouseButtons.Left)
+			{
+				return;
+			}
+			foreach (INode node in Controller.SelectionList)
+			{
+				PointF[] points = Vertices(node as Shape);
+				for (int i = 0; points != null && i < points.Length; i++)
+				{
+					Point p = View.ViewToDevice(View.WorldToView(points[i]));
+					if (Math.Abs(p.X - e.X) <= View.HandleSize && Math.Abs(p.Y - e.Y) <= View.HandleSize)
+					{
+						edited = (Shape)node;
+						vertex = i;
+						before = points;
+						return;
+					}
+				}
+			}
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			if (Active && edited != null)
+			{
+				PointF[] points = (PointF[])before.Clone();
+				points[vertex] = WorldAt(e);
+				edited.SetPoints(points);
+				View.Draw();
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			if (!Active)
+			{
+				return;
+			}
+			if (edited != null)
+			{
+				// Put the shape back and edit it again through a command, for undo.
+				PointF[] old = before, moved = (PointF[])before.Clone();
+				moved[vertex] = WorldAt(e);
+				edited.SetPoints(old);
+				if (moved[vertex] != old[vertex])
+				{
+					ShapeStepCmd cmd = new ShapeStepCmd("Edit Vertices", (s, undo) => s.SetPoints(undo ? old : moved));
+					cmd.Nodes.Add(edited);
+					Controller.ExecuteCommand(cmd);
+				}
+			}
+			Controller.DeactivateTool(this);
+		}
+	}
 }

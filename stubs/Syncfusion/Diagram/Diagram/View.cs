@@ -28,6 +28,7 @@ namespace Syncfusion.Windows.Forms.Diagram
 
 		public View()
 		{
+			grid.View = this;
 			BackgroundColor = Color.DarkGray;
 			HandleColor = Color.White;
 			HandleAnchorColor = Color.LightGray;
@@ -369,7 +370,9 @@ namespace Syncfusion.Windows.Forms.Diagram
 						continue;
 					}
 					System.Drawing.Rectangle bounds = ViewToDevice(WorldToView(shape.Bounds));
-					foreach (Point p in GetHandlePoints(bounds))
+					PointF[] vertices = controller.ActiveTool is VertexEditTool ? VertexEditTool.Vertices(shape) : null;
+					Point[] handles = vertices == null ? GetHandlePoints(bounds) : Array.ConvertAll(vertices, v => ViewToDevice(WorldToView(v)));
+					foreach (Point p in handles)
 					{
 						System.Drawing.Rectangle handle = new System.Drawing.Rectangle(p.X - HandleSize / 2, p.Y - HandleSize / 2, HandleSize, HandleSize);
 						graphics.FillRectangle(fill, handle);
@@ -433,25 +436,53 @@ namespace Syncfusion.Windows.Forms.Diagram
 		#endregion
 	}
 
-	/// <summary>The grid of a view.</summary>
+	/// <summary>The grid of a view; showing it or changing its spacing redraws the view.</summary>
 	public class Grid
 	{
+		private bool visible;
+		private float horizontalSpacing = 10F;
+		private float verticalSpacing = 10F;
+
 		public Grid()
 		{
 			Color = Color.Black;
-			HorizontalSpacing = 10F;
-			VerticalSpacing = 10F;
 			GridStyle = GridStyle.Point;
 		}
 
-		public bool Visible { get; set; }
+		/// <summary>The view the grid belongs to.</summary>
+		internal View View { get; set; }
+
+		public bool Visible
+		{
+			get { return visible; }
+			set { visible = value; Redraw(); }
+		}
+
 		public bool SnapToGrid { get; set; }
 		public Color Color { get; set; }
 		public DashStyle DashStyle { get; set; }
 		public float DashOffset { get; set; }
 		public GridStyle GridStyle { get; set; }
-		public float HorizontalSpacing { get; set; }
-		public float VerticalSpacing { get; set; }
+
+		public float HorizontalSpacing
+		{
+			get { return horizontalSpacing; }
+			set { horizontalSpacing = value; Redraw(); }
+		}
+
+		public float VerticalSpacing
+		{
+			get { return verticalSpacing; }
+			set { verticalSpacing = value; Redraw(); }
+		}
+
+		private void Redraw()
+		{
+			if (View != null)
+			{
+				View.Draw();
+			}
+		}
 	}
 
 	/// <summary>A ruler of a view.</summary>
