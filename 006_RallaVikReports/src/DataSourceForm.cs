@@ -76,6 +76,11 @@ namespace RallaVik.Reports
         {
             foreach (Control field in new Control[] { this.nameBox, this.promptBox, this.formatBox })
             {
+                // Under Mono a cleared binding still follows the control, so it is told to write no more.
+                foreach (Binding binding in field.DataBindings)
+                {
+                    binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
+                }
                 field.DataBindings.Clear();
                 field.Text = string.Empty;
                 field.Enabled = parameter != null;

@@ -28,6 +28,7 @@ namespace DataDynamics.ActiveReports
         public ActiveReport3()
         {
             PrintWidth = 6.5f;
+            Script = string.Empty;
             sections.Add(new Section(SectionType.PageHeader, "PageHeader"));
             sections.Add(new Section(SectionType.Detail, "Detail"));
             sections.Add(new Section(SectionType.PageFooter, "PageFooter"));
@@ -73,6 +74,13 @@ namespace DataDynamics.ActiveReports
         public bool IsDirty { get; set; }
 
         /// <summary>
+        /// The report's script in C#: members of one class that sees the named items and the
+        /// common code; its SectionName_Format() methods run when their section formats.
+        /// </summary>
+        [Browsable(false)]
+        public string Script { get; set; }
+
+        /// <summary>
         /// Raised when LoadLayout has replaced the sections.
         /// </summary>
         internal event EventHandler LayoutLoaded;
@@ -80,12 +88,13 @@ namespace DataDynamics.ActiveReports
         /// <summary>
         /// Lays the report out into Document: the data source is read row by row, the fields and
         /// bound controls get each row's values and every section's Format is raised before it is
-        /// drawn. The run is synchronous, so the document is complete on return.
+        /// drawn. The run is synchronous, so the document is complete on return. A script that
+        /// does not compile throws before anything is laid out.
         /// </summary>
         public void Run(bool syncDocument)
         {
             cancelled = false;
-            new ReportRun(this).Execute();
+            new ReportRun(this, ReportScript.Compile(this, code.ToString(), namedItems)).Execute();
         }
 
         /// <summary>
@@ -102,8 +111,7 @@ namespace DataDynamics.ActiveReports
         }
 
         /// <summary>
-        /// Makes an object known to report script under a name. The stand-in's layouts carry no
-        /// script, so nothing reads these.
+        /// Makes an object known to report script under a name.
         /// </summary>
         public void AddNamedItem(string name, object item)
         {

@@ -10,8 +10,8 @@ using System.Xml.Linq;
 namespace DataDynamics.ActiveReports
 {
     /// <summary>
-    /// Writes and reads a report as XML: the report's settings, then each section with its
-    /// controls, every browsable read/write property as an attribute in invariant form.
+    /// Writes and reads a report as XML: the report's settings and script, then each section with
+    /// its controls, every browsable read/write property as an attribute in invariant form.
     /// </summary>
     internal static class ReportLayout
     {
@@ -22,6 +22,7 @@ namespace DataDynamics.ActiveReports
             XElement pageSettings = new XElement("PageSettings");
             WriteProperties(pageSettings, report.PageSettings);
             root.Add(pageSettings);
+            root.Add(new XElement("Script", report.Script));
             foreach (Section section in report.Sections)
             {
                 XElement sectionElement = new XElement("Section", new XAttribute("Type", section.Type));
@@ -62,6 +63,7 @@ namespace DataDynamics.ActiveReports
             {
                 ReadProperties(pageSettings, report.PageSettings);
             }
+            report.Script = (string)root.Element("Script") ?? string.Empty;
             report.Sections.Clear();
             foreach (XElement sectionElement in root.Elements("Section"))
             {

@@ -13,19 +13,22 @@ namespace DataDynamics.ActiveReports
     /// <summary>
     /// Lays a report out: report header, then per row the group headers whose field changed, the
     /// detail and, when a group ends, its footers; the report footer last. Each page starts with
-    /// the page header and ends with the page footer at its bottom margin.
+    /// the page header (page 1 below the report header) and ends with the page footer at its
+    /// bottom margin.
     /// </summary>
     internal class ReportRun
     {
         private readonly ActiveReport3 report;
         private readonly PageSettings settings;
+        private readonly ReportScript script;
         private Page page;
         private float y;
         private bool pageHasBody;
 
-        public ReportRun(ActiveReport3 report)
+        public ReportRun(ActiveReport3 report, ReportScript script)
         {
             this.report = report;
+            this.script = script;
             settings = report.PageSettings;
         }
 
@@ -59,6 +62,10 @@ namespace DataDynamics.ActiveReports
 
             NewPage();
             Print(report.Sections.Find(SectionType.ReportHeader));
+            if (page.Number == 1)
+            {
+                Draw(report.Sections.Find(SectionType.PageHeader));
+            }
 
             // Without a data source the detail is laid out once, unbound.
             IEnumerable rows = report.DataSource == null ? new object[] { null } : Rows(report.DataSource);
@@ -149,7 +156,10 @@ namespace DataDynamics.ActiveReports
             page.Number = report.Document.Pages.Count + 1;
             y = settings.TopMargin;
             pageHasBody = false;
-            Draw(report.Sections.Find(SectionType.PageHeader));
+            if (page.Number > 1)
+            {
+                Draw(report.Sections.Find(SectionType.PageHeader));
+            }
         }
 
         private void EndPage()
@@ -198,8 +208,8 @@ namespace DataDynamics.ActiveReports
         }
 
         /// <summary>
-        /// Gives the bound controls their field values and raises Format; false when the section
-        /// is then hidden.
+        /// Gives the bound controls their field values, raises Format and calls the script's
+        /// handler; false when the section is then hidden.
         /// </summary>
         private bool Format(Section section)
         {
@@ -211,6 +221,10 @@ namespace DataDynamics.ActiveReports
                 }
             }
             section.OnFormat();
+            if (script != null)
+            {
+                script.Format(section);
+            }
             return section.Visible;
         }
 

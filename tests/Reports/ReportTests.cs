@@ -24,8 +24,9 @@ namespace RallaVik.Tests.Reports
 	public class ReportTests
 	{
 		[Fact]
-		public void ANewReportIsDesignedAndItsLayoutRoundTrips()
+		public void ANewReportIsDesignedAndPreviewed()
 		{
+			using (MetaServerProcess server = MetaServerProcess.Start())
 			using (Form form = new Form())
 			{
 				ReportDesigner designer = new ReportDesigner { Dock = DockStyle.Fill };
@@ -41,27 +42,20 @@ namespace RallaVik.Tests.Reports
 				using (DataSourceForm dataSource = new DataSourceForm(designer.RallaVikReport))
 				{
 					dataSource.Show();
-					Field<Control>(dataSource, "queryScriptEditor").Text = "RETURN 'BATCHES';";
+					Field<Control>(dataSource, "queryScriptEditor").Text = "PRINT 'Batches for', @plant;\nRETURN 'BATCHES';";
 					Field<Button>(dataSource, "addButton").PerformClick();
 					Field<Control>(dataSource, "nameBox").Text = "plant";
+					// A second parameter, added and deleted, must leave the first as it was.
+					Field<Button>(dataSource, "addButton").PerformClick();
+					Field<Button>(dataSource, "deleteButton").PerformClick();
 					Field<Button>(dataSource, "okayButton").PerformClick();
 				}
+				Assert.Equal("plant", designer.RallaVikReport.Parameters.Cast<ReportParameter>().Single().Name);
 
-				string path = Path.GetTempFileName();
-				try
-				{
-					File.WriteAllBytes(path, designer.RallaVikReport.SaveReportToMemory(designer).ToArray());
-					ReportTemplate loaded = Load(path);
-					var loadedBox = (DataDynamics.ActiveReports.TextBox)loaded.Report.Sections[1].Controls[0];
-					Assert.Equal("BATCH", loadedBox.DataField);
-					Assert.Equal(box.Left, loadedBox.Left);
-					Assert.Equal("RETURN 'BATCHES';", loaded.QueryScript);
-					Assert.Equal("plant", ((ReportParameter)loaded.Parameters[0]).Name);
-				}
-				finally
-				{
-					File.Delete(path);
-				}
+				int prompts;
+				string output;
+				Assert.Contains("B-101", Text(Run(server, (v, h) => v.Run(designer, h), "North", out prompts, out output).Document));
+				Assert.Contains("Batches for North", output);
 			}
 		}
 
@@ -73,9 +67,13 @@ namespace RallaVik.Tests.Reports
 				int prompts;
 				string output;
 				ReportTemplate template = Load(RepFile());
-				string text = Text(Run(server, (v, h) => v.Run(template, h), "North", out prompts, out output).Document);
+				Document document = Run(server, (v, h) => v.Run(template, h), "North", out prompts, out output).Document;
+				string text = Text(document);
 				foreach (string batch in new[] { "B-100", "B-101", "B-102", "310.5", "3.25", "Page 1 of 1" })
 					Assert.Contains(batch, text);
+				// Page 1 has the report header's chart above the page header's title.
+				Assert.True(document.Pages[0].Items.OfType<TextItem>().Single(t => t.Text == "Batch report").Bounds.Top
+					>= document.Pages[0].Items.OfType<ImageItem>().Single().Bounds.Bottom);
 				Assert.Contains("Batches for North", output);
 				Assert.Equal(1, prompts);
 
@@ -147,6 +145,30 @@ namespace RallaVik.Tests.Reports
 				ReportViewer viewer = Run(server, (v, h) => v.Run(designer, h), "North", out prompts, out output);
 				DataTable chartData = viewer.GetDataSet().Tables["Chart1"];
 				Assert.Equal(new[] { "T1", "T2" }, chartData.Rows.Cast<DataRow>().Select(r => r["TANK"].ToString()));
+			}
+		}
+
+		[Fact]
+		public void TheClientScriptRunsWithTheReportAndWritesToTheOutput()
+		{
+			using (MetaServerProcess server = MetaServerProcess.Start())
+			using (Form form = new Form())
+			{
+				ReportDesigner designer = new ReportDesigner { Dock = DockStyle.Fill };
+				form.Controls.Add(designer);
+				form.Show();
+				using (LocalFile file = new LocalFile(RepFile()))
+				{
+					file.StartFileOpen();
+					designer.RallaVikReport.LoadLayout(file);
+				}
+				designer.EnableScripting = true;
+				designer.Controls.OfType<System.Windows.Forms.TextBox>().Single().Text = "public void Detail_Format()\n{\n  WriteLine(QuantityBox.Text);\n}";
+
+				int prompts;
+				string output;
+				Run(server, (v, h) => v.Run(designer, h), "North", out prompts, out output);
+				Assert.Equal(new[] { "Batches for North", "250", "310.5", "275" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
 			}
 		}
 

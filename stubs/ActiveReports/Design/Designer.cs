@@ -27,6 +27,8 @@ namespace DataDynamics.ActiveReports.Design
         private readonly Stack<string> redo = new Stack<string>();
         private readonly Panel scroller = new Panel();
         private readonly Surface surface;
+        private readonly System.Windows.Forms.TextBox scriptBox = new System.Windows.Forms.TextBox();
+        private bool enableScripting;
         private readonly Timer repaintTimer = new Timer();
         private PropertyGrid propertyGrid;
 
@@ -38,6 +40,16 @@ namespace DataDynamics.ActiveReports.Design
             scroller.BackColor = SystemColors.AppWorkspace;
             scroller.Controls.Add(surface);
             Controls.Add(scroller);
+            scriptBox.Dock = DockStyle.Fill;
+            scriptBox.Multiline = true;
+            scriptBox.AcceptsReturn = true;
+            scriptBox.AcceptsTab = true;
+            scriptBox.ScrollBars = ScrollBars.Both;
+            scriptBox.WordWrap = false;
+            scriptBox.Font = new Font(FontFamily.GenericMonospace, 10f);
+            scriptBox.Visible = false;
+            scriptBox.TextChanged += HandleScriptChanged;
+            Controls.Add(scriptBox);
             report.LayoutLoaded += HandleLayoutLoaded;
             // Properties edited in a property grid elsewhere show without a change event.
             repaintTimer.Interval = 300;
@@ -76,9 +88,19 @@ namespace DataDynamics.ActiveReports.Design
         public bool SnapGrid { get; set; }
 
         /// <summary>
-        /// Turns report script editing on; the stand-in's layouts carry no script.
+        /// Shows the report's script as text to edit in place of the bands.
         /// </summary>
-        public bool EnableScripting { get; set; }
+        public bool EnableScripting
+        {
+            get { return enableScripting; }
+            set
+            {
+                enableScripting = value;
+                scriptBox.Text = report.Script;
+                scriptBox.Visible = value;
+                scroller.Visible = !value;
+            }
+        }
 
         public bool ReportTabsVisible { get; set; }
 
@@ -141,8 +163,19 @@ namespace DataDynamics.ActiveReports.Design
             OnSelectionChanged();
         }
 
+        private void HandleScriptChanged(object sender, EventArgs e)
+        {
+            if (scriptBox.Text != report.Script)
+            {
+                report.Script = scriptBox.Text;
+                IsDirty = true;
+                OnStatusChanged();
+            }
+        }
+
         private void HandleLayoutLoaded(object sender, EventArgs e)
         {
+            scriptBox.Text = report.Script;
             undo.Clear();
             redo.Clear();
             selection.Items.Clear();
@@ -204,16 +237,18 @@ namespace DataDynamics.ActiveReports.Design
 
         /// <summary>
         /// Brings back a remembered layout; controls of the same name stay the same objects, so
-        /// what the host keeps in their Tag survives.
+        /// what the host keeps in their Tag survives. The script is not part of undo and stays.
         /// </summary>
         private void Restore(string layout)
         {
+            string script = report.Script;
             Dictionary<string, ARControl> controls = new Dictionary<string, ARControl>();
             foreach (ARControl control in report.Sections.SelectMany(s => s.Controls))
             {
                 controls[control.Name] = control;
             }
             ReportLayout.Read(report, new MemoryStream(Encoding.UTF8.GetBytes(layout)), controls);
+            report.Script = script;
             selection.Items.RemoveAll(item => item is ARControl ? ((ARControl)item).Parent == null : item is Section && !report.Sections.Contains((Section)item));
             Changed(LayoutChangeType.SectionChange);
             OnSelectionChanged();
