@@ -99,6 +99,10 @@ namespace RallaVik.Desktop.Modules.DataGrid
                 {
                     filler.FillSynchronously();
                     grid.DataSource = filler.View;
+                    if (filler.ServerFailure)
+                    {
+                        MessageBox.Show(filler.ServerFailureMessage.ErrorMessage, "Data Grid Error");
+                    }
                 }
             }
         }

@@ -799,9 +799,7 @@ namespace RallaVik.Data
         {
             this.Conversations.StartConversation(conversation);
             conversation.Start(this.Session);
-            // Only the waiting call's own conversation is recorded, not one a reply handler starts
-            // during the wait (the wait lasts until the recorded conversation is over).
-            if (this.synchronouslyWaitingForReply && this.synchronousConversation == null)
+            if (this.synchronouslyWaitingForReply)
             {
                 this.synchronousConversation = conversation;
             }
@@ -847,9 +845,9 @@ namespace RallaVik.Data
                 this.synchronouslyWaitingForReply = false;
                 args.ThrowExceptionIfFailed();
 
-                // A partial reply that is not Completed keeps the wait going, and so does a 100%
-                // progress report while the server's reply is still due.
-                this.synchronouslyWaitingForReply = !args.Completed || (this.synchronousConversation != null && !this.synchronousConversation.IsOver);
+                // A partial reply that is not Completed keeps the wait going; only completion
+                // finishes the synchronous conversation.
+                this.synchronouslyWaitingForReply = !args.Completed;
 
                 this.lastReplyArgs = args;
                 if (!this.synchronouslyWaitingForReply)

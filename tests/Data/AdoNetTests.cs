@@ -26,6 +26,20 @@ namespace RallaVik.Tests.Data
 		}
 
 		[Fact]
+		public void AReaderOfAFailingScriptReportsTheFailureAndTheConnectionGoesOn()
+		{
+			using (MetaServerProcess server = MetaServerProcess.Start())
+			using (RallaVikConnection connection = server.LoggedOnConnection())
+			{
+				RallaVikDataReader reader = (RallaVikDataReader)new RallaVikCommand(
+					"CREATE VIEW Q AS SELECT * FROM FILE 'data/nothere.dbf';\nRETURN 'Q';", connection).ExecuteReader(CommandBehavior.Default);
+				Assert.False(reader.Read());
+				Assert.True(reader.ServerFailure);
+				Assert.Equal(12.5m, new RallaVikCommand("RETURN PUMP1.FLOW;", connection).ExecuteScalar());
+			}
+		}
+
+		[Fact]
 		public void AnAdapterAndATableFillerFillTables()
 		{
 			using (MetaServerProcess server = MetaServerProcess.Start())
