@@ -73,6 +73,10 @@ namespace RallaVik.Vnc.Windows.Forms {
 				this.remoteCommand.Script = this.sessionSettings.StartScript;
 				// StartScript must be non-null, because InitializeServerSession reads its Length.
 				this.remoteCommand.CommandShell = string.Empty;
+				// The server and user the connection form logged on with, for the session's desktop
+				// messages; set before the socket, since a new destination drops a connected socket.
+				this.session.ConnectionString = this.sessionSettings.Host;
+				this.session.UserName = this.sessionSettings.User;
 			}
 		}
 

@@ -1374,6 +1374,7 @@ namespace RallaVik.Studio
 			Connection.HostName = rfbSession.HostName;
 			Connection.UserName = rfbSession.UserName;
 			LoginForm caller = new LoginForm();
+			caller.DefaultUserName = rfbSession.UserName;
 			caller.Login(Connection);
 			UpdateCommunicationMenuState();
 		  }

@@ -404,16 +404,28 @@ namespace RallaVik.Tests.Studio
 				};
 				Func<RallaVikStudioForm, VncControl> viewer = studio =>
 					(VncControl)studio.MdiChildren.OfType<VncForm>().Last().Controls[0];
+				Func<RallaVikStudioForm, int> grids = studio => studio.MdiChildren.OfType<DataGridForm>().Count();
+				string server = null, user = null;
+				bool askedAgain = false;
 				Type[] children = null;
 				Run(new string[0],
-					studio => Click(studio, "vncConnectItem"), login,
+					studio => Click(studio, "connectItem"),
+					studio =>
+					{
+						LoginForm form = Open<LoginForm>();
+						if (form != null)
+							Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + meta.Port;
+						return LogOn("engineer", "design");
+					},
+					studio => studio.Connection.LoggedIn && Click(studio, "vncConnectItem"), login,
 					studio => studio.MdiChildren.OfType<VncForm>().Count() == 1 && Click(studio, "vncConnectItem"), login,
 					studio =>
 					{
 						if (studio.MdiChildren.OfType<VncForm>().Count() < 2)
 							return false;
 						Call(studio, "HandleViewerInstructionReceived", viewer(studio), new TextEventArgs("Browser", "about:blank"));
-						// It logs on with a modal form, so it runs after this step returns.
+						// Logged on as another user than the session: it logs on with a modal form, so
+						// it runs after this step returns.
 						studio.BeginInvoke((Action)(() => Call(studio, "HandleViewerInstructionReceived",
 							viewer(studio), new TextEventArgs("DataGrid", "/data/table.dbf"))));
 						return true;
@@ -421,16 +433,29 @@ namespace RallaVik.Tests.Studio
 					studio =>
 					{
 						LoginForm form = Open<LoginForm>();
-						if (form != null)
-							Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + meta.Port;
+						if (form == null)
+							return false;
+						server = Field<TextBox>(form, "serverTextBox").Text;
+						user = Field<TextBox>(form, "userTextBox").Text;
+						Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + meta.Port;
 						return LogOn(meta.User, meta.Password);
 					},
+					studio => grids(studio) == 1 && studio.BeginInvoke((Action)(() => Call(studio, "HandleViewerInstructionReceived",
+						viewer(studio), new TextEventArgs("DataGrid", "/data/table.dbf")))) != null,
 					studio =>
 					{
+						// Now logged on to the session's server as its user: the grid opens at once.
+						// A log-on form here is closed, so that the test ends.
+						LoginForm form = Open<LoginForm>();
+						askedAgain |= form != null;
+						form?.Close();
 						children = studio.MdiChildren.Select(c => c.GetType()).ToArray();
-						return children.Contains(typeof(DataGridForm));
+						return form == null && grids(studio) == 2;
 					});
-				Assert.Equal(new[] { typeof(VncForm), typeof(VncForm), typeof(WebBrowserForm), typeof(DataGridForm) }, children);
+				Assert.Equal("127.0.0.1:" + meta.Port, server);
+				Assert.Equal(meta.User, user);
+				Assert.False(askedAgain);
+				Assert.Equal(new[] { typeof(VncForm), typeof(VncForm), typeof(WebBrowserForm), typeof(DataGridForm), typeof(DataGridForm) }, children);
 			}
 		}
 	}

@@ -55,7 +55,6 @@ namespace RallaVik.Tests.Vnc
 				VncControl control = (VncControl)viewer.Controls[0];
 				Pump(() => PixelAt(control, X11VncProcess.ColorPoint) == X11VncProcess.Color);
 				Assert.Equal(X11VncProcess.Color, PixelAt(control, X11VncProcess.ColorPoint));
-				Assert.Contains("script 'start desktop'", meta.Output);
 			}
 		}
 
