@@ -14,6 +14,7 @@ namespace Syncfusion.Windows.Forms.Tools
     public class DockingManager : Component, ISupportInitialize
     {
         private readonly List<DockPanel> panels = new List<DockPanel>();
+        private readonly Dictionary<Control, string> labels = new Dictionary<Control, string>();
         private Panel dockArea;
         private Control hostControl;
 
@@ -72,6 +73,7 @@ namespace Syncfusion.Windows.Forms.Tools
 
         public void SetDockLabel(Control control, string label)
         {
+            labels[control] = label;
             DockPanel panel = Find(control);
             if (panel != null)
             {
@@ -178,7 +180,8 @@ namespace Syncfusion.Windows.Forms.Tools
                 Caption.Height = 18;
                 Caption.BackColor = SystemColors.ActiveCaption;
                 Caption.ForeColor = SystemColors.ActiveCaptionText;
-                Caption.Text = client.Text;
+                string label;
+                Caption.Text = manager.labels.TryGetValue(client, out label) ? label : client.Text;
                 Caption.Controls.Add(close);
                 client.Dock = DockStyle.Fill;
                 Controls.Add(client);
