@@ -1,5 +1,6 @@
 // Stand-in for Syncfusion Windows Forms Tools: TabbedMDIManager. The MDI children of the attached
-// form are shown maximized, with a tab for each above them; clicking a tab activates its window.
+// form are shown maximized, with a tab for each above them; clicking a tab activates its window. The
+// tabs follow the children opening, closing and changing their Text.
 using System;
 using System.Windows.Forms;
 
@@ -28,6 +29,8 @@ namespace Syncfusion.Windows.Forms.Tools
                 if (child is MdiClient)
                 {
                     child.BringToFront();
+                    child.ControlAdded += (sender, e) => e.Control.TextChanged += delegate { RefreshTabs(); };
+                    child.ControlRemoved += delegate { RefreshTabs(); };
                 }
             }
             form.MdiChildActivate += delegate { RefreshTabs(); };
