@@ -1,6 +1,6 @@
 // Stand-in for Syncfusion Windows Forms Tools: IntegerTextBox and DoubleTextBox, text boxes whose
 // number (IntegerValue / DoubleValue, bindable) follows the text typed, kept between MinValue and
-// MaxValue.
+// MaxValue (IntegerTextBox: brought into range when it is validated, so any number can be typed).
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -43,14 +43,21 @@ namespace Syncfusion.Windows.Forms.Tools
             long value;
             if (long.TryParse(Text, NumberStyles.Integer, CultureInfo.CurrentCulture, out value) && value != integerValue)
             {
-                IntegerValue = value;
+                integerValue = value;
+                if (IntegerValueChanged != null)
+                {
+                    IntegerValueChanged(this, EventArgs.Empty);
+                }
             }
         }
 
-        protected override void OnLeave(EventArgs e)
+        /// <summary>
+        /// Brings the typed number into range (and the text back to it) when the value is taken.
+        /// </summary>
+        protected override void OnValidating(CancelEventArgs e)
         {
-            Text = integerValue.ToString(CultureInfo.CurrentCulture);
-            base.OnLeave(e);
+            IntegerValue = integerValue;
+            base.OnValidating(e);
         }
 
         void ISupportInitialize.BeginInit()
