@@ -49,7 +49,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 
         internal ToolStrip CreateToolStrip(BarManager manager)
         {
-            ToolStrip strip = new ToolStrip();
+            ToolStrip strip = new BarToolStrip();
             strip.Text = Caption;
             strip.GripStyle = ToolStripGripStyle.Hidden;
             strip.Dock = DockStyle.None;
@@ -59,6 +59,17 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
                 strip.Items.Add(item.CreateToolView(manager));
             }
             return strip;
+        }
+    }
+
+    /// <summary>
+    /// A tool bar: it takes an item's mnemonic only while Alt is held.
+    /// </summary>
+    internal class BarToolStrip : ToolStrip
+    {
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            return (ModifierKeys & Keys.Alt) != 0 && base.ProcessMnemonic(charCode);
         }
     }
 }

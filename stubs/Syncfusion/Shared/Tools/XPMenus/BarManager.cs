@@ -124,7 +124,7 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             toolBarPanel.Dock = DockStyle.Top;
             toolBarPanel.AutoSize = true;
             toolBarPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            menuStrip = new MenuStrip();
+            menuStrip = new BarMenuStrip();
             menuStrip.Dock = DockStyle.Top;
             Form.Controls.Add(toolBarPanel);
             Form.Controls.Add(menuStrip);
@@ -172,6 +172,23 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
             }
             toolBarPanel.Visible = toolBars.Count > 0;
             toolBarPanel.ResumeLayout();
+        }
+    }
+
+    /// <summary>
+    /// The menu bar: it takes an item's mnemonic only while Alt is held or one of its menus is open,
+    /// so that plain letters reach the focused control.
+    /// </summary>
+    internal class BarMenuStrip : MenuStrip
+    {
+        protected override bool ProcessMnemonic(char charCode)
+        {
+            bool active = (ModifierKeys & Keys.Alt) != 0;
+            foreach (ToolStripItem item in Items)
+            {
+                active |= item.Pressed;
+            }
+            return active && base.ProcessMnemonic(charCode);
         }
     }
 
