@@ -1,5 +1,5 @@
-// Stand-in for Syncfusion Windows Forms HTMLUI: HTMLUIControl, here an empty panel; the one form
-// that has it loads no document into it.
+// Stand-in for Syncfusion Windows Forms HTMLUI: HTMLUIControl, here an empty, hidden panel; the one
+// form that has it loads no document into it.
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -7,6 +7,14 @@ namespace Syncfusion.Windows.Forms.HTMLUI
 {
     public class HTMLUIControl : Panel, ISupportInitialize
     {
+        /// <summary>
+        /// It shows no document of its own, so it stays hidden instead of covering the controls under it.
+        /// </summary>
+        public HTMLUIControl()
+        {
+            Visible = false;
+        }
+
         public bool EnableMultithreading { get; set; }
 
         public bool IsOriginalTextCached { get; set; }
