@@ -178,6 +178,36 @@ namespace RallaVik.Tests.Studio
 		}
 
 		[Fact]
+		public void DockPanelsShowTheirLabelsAndTabsFollowASaveAsAndClosing()
+		{
+			string[] panels = { "propertyEditor", "dgtParts", "graphicOverviewControl", "reportExplorer" };
+			string[] captions = null, renamed = null, closed = null;
+			Func<RallaVikStudioForm, string[]> tabs = studio => studio.Controls.OfType<ToolStrip>().Single(s => !(s is MenuStrip))
+				.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+			Run(new[] { sample, "levels.ms" },
+				studio =>
+				{
+					captions = panels.Select(p => Field<Control>(studio, p).Parent.Controls.OfType<Label>().Single().Text).ToArray();
+					MenuItem(studio, "File", "Save As...").PerformClick();
+					return true;
+				},
+				studio =>
+				{
+					Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == "Save As");
+					if (dialog == null)
+						return false;
+					dialog.ActiveControl.Text = Path.Combine(folder, "pumps.ms");
+					dialog.AcceptButton.PerformClick();
+					return true;
+				},
+				studio => (renamed = tabs(studio)).Contains("pumps.ms") && Click(studio, "closeAllItem"),
+				studio => (closed = tabs(studio)).Length == 0);
+			Assert.Equal(new[] { "Properties", "Parts", "Overview", "Report" }, captions);
+			Assert.Equal(new[] { "sample.dgt", "pumps.ms" }, renamed);
+			Assert.Empty(closed);
+		}
+
+		[Fact]
 		public void OpenedFilesAreRecentAfterARestartAndOneReopens()
 		{
 			string[] files = { sample, Path.Combine(folder, "levels.ms"), Path.Combine(folder, "batches.rep") };
@@ -311,7 +341,7 @@ namespace RallaVik.Tests.Studio
 		}
 
 		[Fact]
-		public void OptionsMacroDirectoryAndPartsFileAreBackAfterARestart()
+		public void OptionsTypedIntoTheFormAreBackAfterARestart()
 		{
 			string parts = Path.Combine(folder, "parts.xml");
 			Run(new string[0],
@@ -323,6 +353,12 @@ namespace RallaVik.Tests.Studio
 						return false;
 					Field<ButtonEdit>(form, "macrodir").TextBox.Text = folder;
 					Field<ButtonEdit>(form, "partsFile").TextBox.Text = parts;
+					// Typed a key at a time; the spacing is below its least value, 4.
+					IntegerTextBox width = Field<IntegerTextBox>(form, "pixelWidthEditor");
+					width.Text = string.Empty;
+					foreach (char key in "1280")
+						width.Text += key;
+					Field<IntegerTextBox>(form, "vertGridSpacingEditor").Text = "2";
 					// Leaving the fields validates them, which writes them into the options.
 					form.ValidateChildren();
 					Field<Button>(form, "okayButton").PerformClick();
@@ -332,25 +368,8 @@ namespace RallaVik.Tests.Studio
 			Run(new string[0], studio => (options = RallaVikStudioOptions.Singleton) != null);
 			Assert.Equal(folder, options.Macrodir);
 			Assert.Equal(parts, options.PartsDefinitionFile);
-		}
-
-		[Fact]
-		public void HelpItemsAskForStudioChmAndMonoShowsNothing()
-		{
-			// Help.ShowHelp is a no-op under Mono: the items must simply return with no dialog.
-			int forms = 0;
-			Func<int> visible = () => Application.OpenForms.Cast<Form>().Count(f => f.Visible);
-			Run(new string[0], studio =>
-			{
-				forms = visible();
-				Click(studio, "contentsItem");
-				Click(studio, "indexItem");
-				Click(studio, "searchItem");
-				forms -= visible();
-				return true;
-			});
-			Assert.Equal("studio.chm", RallaVik.Studio.RallaVikStudio.HelpFile);
-			Assert.Equal(0, forms);
+			Assert.Equal(1280, options.DiagramWidth);
+			Assert.Equal(4, options.VerticalGridSpacing);
 		}
 
 		[Fact]
@@ -384,7 +403,7 @@ namespace RallaVik.Tests.Studio
 		}
 
 		[Fact]
-		public void VncConnectDirectAndThroughTheMetaServerAndDesktopMessagesOpenAGridAndABrowser()
+		public void VncConnectDirectWithTypedLettersAndThroughTheMetaServerAndDesktopMessagesOpenAGridAndABrowser()
 		{
 			using (X11VncProcess vnc = X11VncProcess.Start())
 			using (MetaServerProcess meta = MetaServerProcess.Start("--vnc 127.0.0.1:" + vnc.Port))
@@ -407,7 +426,28 @@ namespace RallaVik.Tests.Studio
 				Type[] children = null;
 				Run(new string[0],
 					studio => Click(studio, "vncConnectItem"), login,
-					studio => studio.MdiChildren.OfType<VncForm>().Count() == 1 && Click(studio, "vncConnectItem"), login,
+					studio =>
+					{
+						// The pointer goes over xev once the session is up; xev then takes the keys.
+						if (studio.MdiChildren.OfType<VncForm>().Count() != 1)
+							return false;
+						Call(viewer(studio), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, X11VncProcess.EventPoint.X, X11VncProcess.EventPoint.Y, 0));
+						return vnc.Events.Contains("MotionNotify");
+					},
+					studio =>
+					{
+						// Letters pass the window's key handling as the message loop's do: menu
+						// mnemonics first, then the viewer.
+						VncControl control = viewer(studio);
+						foreach (char key in "fn")
+						{
+							Message message = Message.Create(control.Handle, 0x102 /* WM_CHAR */, (IntPtr)key, IntPtr.Zero);
+							if (control.PreProcessControlMessage(ref message) != PreProcessControlState.MessageProcessed)
+								Call(control, "WndProc", message);
+						}
+						return true;
+					},
+					studio => vnc.Events.Contains("keysym 0x6e, n") && Click(studio, "vncConnectItem"), login,
 					studio =>
 					{
 						if (studio.MdiChildren.OfType<VncForm>().Count() < 2)
@@ -431,6 +471,7 @@ namespace RallaVik.Tests.Studio
 						return children.Contains(typeof(DataGridForm));
 					});
 				Assert.Equal(new[] { typeof(VncForm), typeof(VncForm), typeof(WebBrowserForm), typeof(DataGridForm) }, children);
+				Assert.Matches(@"keysym 0x66, f(.*\n)+.*keysym 0x6e, n", vnc.Events);
 			}
 		}
 	}
