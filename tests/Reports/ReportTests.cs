@@ -124,14 +124,7 @@ namespace RallaVik.Tests.Reports
 			using (MetaServerProcess server = MetaServerProcess.Start())
 			using (Form form = new Form())
 			{
-				ReportDesigner designer = new ReportDesigner { Dock = DockStyle.Fill };
-				form.Controls.Add(designer);
-				form.Show();
-				using (LocalFile file = new LocalFile(RepFile()))
-				{
-					file.StartFileOpen();
-					designer.RallaVikReport.LoadLayout(file);
-				}
+				ReportDesigner designer = LoadedDesigner(form);
 				ChartControl chart = (ChartControl)designer.Report.Sections[0].Controls[0];
 				using (ChartDataSourceForm chartForm = new ChartDataSourceForm(chart))
 				{
@@ -154,14 +147,7 @@ namespace RallaVik.Tests.Reports
 			using (MetaServerProcess server = MetaServerProcess.Start())
 			using (Form form = new Form())
 			{
-				ReportDesigner designer = new ReportDesigner { Dock = DockStyle.Fill };
-				form.Controls.Add(designer);
-				form.Show();
-				using (LocalFile file = new LocalFile(RepFile()))
-				{
-					file.StartFileOpen();
-					designer.RallaVikReport.LoadLayout(file);
-				}
+				ReportDesigner designer = LoadedDesigner(form);
 				designer.EnableScripting = true;
 				designer.Controls.OfType<System.Windows.Forms.TextBox>().Single().Text = "public void Detail_Format()\n{\n  WriteLine(QuantityBox.Text);\n}";
 
@@ -273,6 +259,20 @@ namespace RallaVik.Tests.Reports
 				template.LoadLayout(file);
 			}
 			return template;
+		}
+
+		/// <summary>A designer shown in the form, with tests/Reports/batches.rep loaded.</summary>
+		private static ReportDesigner LoadedDesigner(Form form)
+		{
+			ReportDesigner designer = new ReportDesigner { Dock = DockStyle.Fill };
+			form.Controls.Add(designer);
+			form.Show();
+			using (LocalFile file = new LocalFile(RepFile()))
+			{
+				file.StartFileOpen();
+				designer.RallaVikReport.LoadLayout(file);
+			}
+			return designer;
 		}
 
 		private static string RepFile()
