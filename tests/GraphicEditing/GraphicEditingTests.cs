@@ -268,6 +268,13 @@ namespace RallaVik.Tests.GraphicEditing
 			Drag(40, 40, 200, 100);
 			Click(100, 70);
 			Assert.Same(Last, properties.PropertyGrid.SelectedObject);
+			// The grid is redrawn with the corners as they stand once a rotation is complete.
+			DgtRectangle rectangle = (DgtRectangle)Last;
+			int painted = 0;
+			properties.PropertyGrid.Invalidated += delegate { painted = rectangle.TopLeftX; };
+			Menu("rotateRightItem");
+			Application.DoEvents();
+			Assert.Equal(rectangle.TopLeftX, painted);
 
 			GridItem root = properties.PropertyGrid.SelectedGridItem;
 			while (root.Parent != null)

@@ -181,7 +181,7 @@ namespace RallaVik.Tests.Studio
 		public void DockPanelsShowTheirLabelsAndTabsFollowASaveAsAndClosing()
 		{
 			string[] panels = { "propertyEditor", "dgtParts", "graphicOverviewControl", "reportExplorer" };
-			string[] captions = null, renamed = null, closed = null;
+			string[] captions = null, renamed = null, menus = null, closed = null;
 			Func<RallaVikStudioForm, string[]> tabs = studio => studio.Controls.OfType<ToolStrip>().Single(s => !(s is MenuStrip))
 				.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
 			Run(new[] { sample, "levels.ms" },
@@ -200,10 +200,19 @@ namespace RallaVik.Tests.Studio
 					dialog.AcceptButton.PerformClick();
 					return true;
 				},
-				studio => (renamed = tabs(studio)).Contains("pumps.ms") && Click(studio, "closeAllItem"),
+				studio =>
+				{
+					if (!(renamed = tabs(studio)).Contains("pumps.ms"))
+						return false;
+					studio.ActiveMdiChild.Close();
+					return true;
+				},
+				studio => (menus = studio.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text.Replace("&", "")).ToArray()) != null && Click(studio, "closeAllItem"),
 				studio => (closed = tabs(studio)).Length == 0);
 			Assert.Equal(new[] { "Properties", "Parts", "Overview", "Report" }, captions);
 			Assert.Equal(new[] { "sample.dgt", "pumps.ms" }, renamed);
+			// The graphic left active after the metascript closes has its own menus again.
+			Assert.Contains("Draw", menus);
 			Assert.Empty(closed);
 		}
 

@@ -271,7 +271,14 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 
 		public void Rotate(float degrees)
 		{
-			Arrange("Rotate", (s, undo) => s.Rotate(undo ? -degrees : degrees));
+			// A shape whose edit style doesn't allow rotating (a text) stays as it is.
+			Arrange("Rotate", (s, undo) =>
+			{
+				if (s.EditStyle.AllowRotate)
+				{
+					s.Rotate(undo ? -degrees : degrees);
+				}
+			});
 		}
 
 		public void FlipHorizontal()

@@ -10,6 +10,7 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 	{
 		private readonly PropertyGrid propertyGrid = new PropertyGrid();
 		private Diagram diagram;
+		private bool refreshPending;
 
 		public PropertyEditor()
 		{
@@ -57,12 +58,20 @@ namespace Syncfusion.Windows.Forms.Diagram.Controls
 			propertyGrid.SelectedObject = obj;
 		}
 
-		/// <summary>A change to a shown node (a move or resize, say) shows its new values.</summary>
+		/// <summary>
+		/// A change to a shown node (a move, resize or rotation, say) shows its new values once the change is
+		/// complete: a node may update values it derives after announcing the change.
+		/// </summary>
 		private void HandleNodeChanged(object sender, PropertyEventArgs e)
 		{
-			if (Array.IndexOf(propertyGrid.SelectedObjects, e.Node) >= 0)
+			if (!refreshPending && IsHandleCreated && Array.IndexOf(propertyGrid.SelectedObjects, e.Node) >= 0)
 			{
-				propertyGrid.Refresh();
+				refreshPending = true;
+				BeginInvoke((MethodInvoker)delegate
+				{
+					refreshPending = false;
+					propertyGrid.Refresh();
+				});
 			}
 		}
 

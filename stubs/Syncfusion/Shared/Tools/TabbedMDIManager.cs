@@ -1,6 +1,7 @@
 // Stand-in for Syncfusion Windows Forms Tools: TabbedMDIManager. The MDI children of the attached
 // form are shown maximized, with a tab for each above them; clicking a tab activates its window. The
-// tabs follow the children opening, closing and changing their Text.
+// tabs follow the children opening, closing and changing their Text; after a close the child left active is
+// activated.
 using System;
 using System.Windows.Forms;
 
@@ -30,7 +31,19 @@ namespace Syncfusion.Windows.Forms.Tools
                 {
                     child.BringToFront();
                     child.ControlAdded += (sender, e) => e.Control.TextChanged += delegate { RefreshTabs(); };
-                    child.ControlRemoved += delegate { RefreshTabs(); };
+                    child.ControlRemoved += delegate
+                    {
+                        RefreshTabs();
+                        // Mono makes the next child active after a close without raising MdiChildActivate:
+                        // once the close is done, activate it as a click on its tab does.
+                        form.BeginInvoke((MethodInvoker)delegate
+                        {
+                            if (!form.IsDisposed && form.ActiveMdiChild != null)
+                            {
+                                form.ActiveMdiChild.Activate();
+                            }
+                        });
+                    };
                 }
             }
             form.MdiChildActivate += delegate { RefreshTabs(); };
