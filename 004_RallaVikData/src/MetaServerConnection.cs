@@ -64,6 +64,8 @@ namespace RallaVik.Data
             // Use the constructor of TcpObjectSession which accepts an
             // existing socket to create the session
             this.session = new TcpObjectSession(socket);
+            // Default read time-out of 60000 ms, that is one minute.
+            this.session.ReadTimeOut = 60000;
 
             // If we have managed to connect then set the host name
             // from the socket's remote end point (removing the port)

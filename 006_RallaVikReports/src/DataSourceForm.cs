@@ -183,6 +183,16 @@ namespace RallaVik.Reports
             Close();
         }
 
+        /// <summary>
+        /// A closed form (OK or Cancel) leaves no binding that can write: the parameters it edited live
+        /// on in the report, and their clones in later forms carry its bindings' handlers.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            EditParameter(null);
+            base.OnFormClosed(e);
+        }
+
         private static void Place(Control control, string name, string text, int x, int y, int width, int tabIndex)
         {
             control.Name = name;

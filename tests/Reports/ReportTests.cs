@@ -56,6 +56,24 @@ namespace RallaVik.Tests.Reports
 				string output;
 				Assert.Contains("B-101", Text(Run(server, (v, h) => v.Run(designer, h), "North", out prompts, out output).Document));
 				Assert.Contains("Batches for North", output);
+
+				// A second parameter is added with the first selected last; a later dialog that selects the
+				// second and is cancelled leaves the first its name.
+				using (DataSourceForm dataSource = new DataSourceForm(designer.RallaVikReport))
+				{
+					dataSource.Show();
+					Field<Button>(dataSource, "addButton").PerformClick();
+					Field<Control>(dataSource, "nameBox").Text = "minq";
+					Field<ListBox>(dataSource, "parameterList").SelectedIndex = 0;
+					Field<Button>(dataSource, "okayButton").PerformClick();
+				}
+				using (DataSourceForm dataSource = new DataSourceForm(designer.RallaVikReport))
+				{
+					dataSource.Show();
+					Field<ListBox>(dataSource, "parameterList").SelectedIndex = 1;
+					Field<Button>(dataSource, "cancelButton").PerformClick();
+				}
+				Assert.Equal("plant", designer.RallaVikReport.Parameters.Cast<ReportParameter>().First().Name);
 			}
 		}
 

@@ -45,7 +45,7 @@ namespace RallaVik.Tests.Vnc
 			Port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
 			bool listening = false;
-			Start("x11vnc", "-display " + x + " -rfbport " + Port + " -localhost -nopw -shared -forever",
+			Start("x11vnc", "-display " + x + " -rfbport " + Port + " -localhost -nopw -shared -forever -nonap",
 				line => listening |= line.StartsWith("PORT="));
 			WaitFor(() => listening, "x11vnc on " + x);
 

@@ -134,7 +134,12 @@ namespace RallaVik.MetaServer
 
 		public override void Execute(ScriptContext context)
 		{
-			context.Output.AppendLine(string.Join(" ", Expressions.Select(e => e.Evaluate(context).ToString())));
+			// The client shows the run's text as it is: lines are separated, the last is not ended.
+			if (context.Output.Length > 0)
+			{
+				context.Output.AppendLine();
+			}
+			context.Output.Append(string.Join(" ", Expressions.Select(e => e.Evaluate(context).ToString())));
 		}
 	}
 
