@@ -126,6 +126,17 @@ namespace RallaVik.Tests.Studio
 			return true;
 		}
 
+		/// <summary>
+		/// Logs on, once the log-on form is open, to the server at this machine's port.
+		/// </summary>
+		private static bool LogOn(int port, string user, string password)
+		{
+			LoginForm form = Open<LoginForm>();
+			if (form != null)
+				Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + port;
+			return LogOn(user, password);
+		}
+
 		[Fact]
 		public void StartOpensTheNamedFilesWithTheMenusAndPropertyWindowAndWritesTheLog()
 		{
@@ -261,13 +272,7 @@ namespace RallaVik.Tests.Studio
 				Type[] children = null;
 				Run(new string[0],
 					studio => Click(studio, "connectItem"),
-					studio =>
-					{
-						LoginForm form = Open<LoginForm>();
-						if (form != null)
-							Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + server.Port;
-						return LogOn(server.User, "wrong");
-					},
+					studio => LogOn(server.Port, server.User, "wrong"),
 					studio => (refusal = Field<Label>(Open<LoginForm>(), "statusLabel").Text).Length > 0 && LogOn(server.User, server.Password),
 					studio => (loggedOn = studio.Connection.LoggedIn) && openNext(studio), choose,
 					studio => openNext(studio), choose,
@@ -438,13 +443,7 @@ namespace RallaVik.Tests.Studio
 				Type[] children = null;
 				Run(new string[0],
 					studio => Click(studio, "connectItem"),
-					studio =>
-					{
-						LoginForm form = Open<LoginForm>();
-						if (form != null)
-							Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + meta.Port;
-						return LogOn("engineer", "design");
-					},
+					studio => LogOn(meta.Port, "engineer", "design"),
 					studio => studio.Connection.LoggedIn && Click(studio, "vncConnectItem"), login,
 					studio =>
 					{
@@ -486,8 +485,7 @@ namespace RallaVik.Tests.Studio
 							return false;
 						server = Field<TextBox>(form, "serverTextBox").Text;
 						user = Field<TextBox>(form, "userTextBox").Text;
-						Field<TextBox>(form, "serverTextBox").Text = "127.0.0.1:" + meta.Port;
-						return LogOn(meta.User, meta.Password);
+						return LogOn(meta.Port, meta.User, meta.Password);
 					},
 					studio => grids(studio) == 1 && studio.BeginInvoke((Action)(() => Call(studio, "HandleViewerInstructionReceived",
 						viewer(studio), new TextEventArgs("DataGrid", "/data/table.dbf")))) != null,
