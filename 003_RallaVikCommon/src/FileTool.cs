@@ -107,14 +107,16 @@ namespace RallaVik.Common
 			}
 			else
 			{
-				// When one path is a whole prefix of the other, it is returned uncut, even if it
-				// does not end at a separator.
-				if ( i == p1.Length && p2.StartsWith ( p1 )  )
+				// When one path is a whole prefix of the other and ends at a name boundary in the
+				// other, it is returned uncut, even if it does not end at a separator.
+				if ( i == p1.Length && p2.StartsWith ( p1 ) && ( i == p2.Length || lastSeparator == i ||
+					p2[i] == Path.DirectorySeparatorChar || p2[i] == Path.AltDirectorySeparatorChar ) )
 				{
 					return p1;
 				}
 
-				if ( i == p2.Length && p1.StartsWith ( p2 )  )
+				if ( i == p2.Length && p1.StartsWith ( p2 ) && ( i == p1.Length || lastSeparator == i ||
+					p1[i] == Path.DirectorySeparatorChar || p1[i] == Path.AltDirectorySeparatorChar ) )
 				{
 					return p2;
 				}
