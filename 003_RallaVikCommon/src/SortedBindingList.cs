@@ -195,6 +195,7 @@ namespace RallaVik.Common
       {
          // Only a List<T> backing store can be sorted in place. Any other store leaves the list
          // marked unsorted.
+         this.SortDirection=direction;
          List<T> items = this.Items as List<T>;
          if (items != null)
          {
