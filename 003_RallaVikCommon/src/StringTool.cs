@@ -290,7 +290,7 @@ namespace RallaVik.Common
       /// <summary>
       /// Tells if a string array contains a given string element,
       /// per the same rules for string comparison as provided by the
-      /// String.Compare method (case insensitive compare).
+      /// String.Compare method (case insensitive when ignoreCase is true).
       /// </summary>
       /// <param name="stringArray">An array of strings.</param>
       /// <param name="s">Another string.</param>
@@ -300,7 +300,7 @@ namespace RallaVik.Common
          bool ignoreCase)
       {  foreach (string element in stringArray)
             if (element!=null)
-               if (String.Compare(element,s,StringComparison.OrdinalIgnoreCase)==0)
+               if (String.Compare(element,s,ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal)==0)
                   return true;
          return false;
       }
