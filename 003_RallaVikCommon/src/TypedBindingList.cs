@@ -264,6 +264,7 @@ namespace RallaVik.Common
 		}
 		
 		///<summary>Implements the IBindingList interface.</summary>
+		[field: NonSerialized]
 		public event ListChangedEventHandler ListChanged;
 		///<summary>Raises the ListChanged event.</summary>
 		protected virtual void OnListChanged(ListChangedEventArgs args) {
