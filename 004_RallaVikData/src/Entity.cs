@@ -77,7 +77,10 @@ namespace RallaVik.Data
         {
 			// Ends the server conversation before releasing the base resources, while the
 			// connection is still usable.
-			Connection.FinishConversation(conversation);
+			if (Connection != null)
+			{
+				Connection.FinishConversation(conversation);
+			}
 			conversation = null;
             base.DisposeOfManagedResources();
         }
@@ -562,12 +565,15 @@ namespace RallaVik.Data
 		{
 			get
 			{
-				// An empty list also blocks until the end marker arrives, because the columns may
+				// An incomplete list also blocks until the end marker arrives, because the columns may
 				// still be arriving.
-				if (attributeInfoList == null || attributeInfoList.Count == 0)
+				if (attributeInfoList == null || !attributeNamesComplete)
 				{
 					InitializeAttributeListIfNeeded ();
-					WaitUntilAttributeListInitialized ();
+					if (Connection != null)
+					{
+						WaitUntilAttributeListInitialized ();
+					}
 				}
 				return (columnInfoList);
 			}
