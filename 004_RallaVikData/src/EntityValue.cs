@@ -120,11 +120,11 @@ namespace RallaVik.Data
             get
             {
                 // Unset or unparsable text reads as 0. OverflowException is not caught. Parsing
-                // uses the current culture.
+                // uses the invariant culture.
                 try
                 {
                     if (stringValue != null)
-                        return System.Convert.ToDecimal(stringValue);
+                        return System.Convert.ToDecimal(stringValue, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (System.FormatException)
                 {
@@ -133,8 +133,8 @@ namespace RallaVik.Data
                 return new decimal(0);
             }
 
-            // Written with the current culture's number format.
-            set { StringValue = value.ToString(); }
+            // Written with the invariant culture's number format.
+            set { StringValue = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public double DoubleValue
@@ -144,7 +144,7 @@ namespace RallaVik.Data
                 try
                 {
                     if (stringValue != null)
-                        return System.Convert.ToDouble(stringValue);
+                        return System.Convert.ToDouble(stringValue, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (System.FormatException)
                 {
@@ -153,7 +153,7 @@ namespace RallaVik.Data
                 return 0.0;
             }
 
-            set { StringValue = value.ToString(); }
+            set { StringValue = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public int IntegerValue

@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using RallaVik.Data;
 using RallaVik.Tests.Support;
 using Xunit;
@@ -24,6 +26,23 @@ namespace RallaVik.Tests.Data
 				while (changes < 1)
 					connection.ReadOneMessage();
 				Assert.Equal(4.5m, level.DecimalValue);
+
+				// A machine that writes decimals with a comma reads and writes the server's points.
+				CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				try
+				{
+					Assert.Equal(4.5m, level.DecimalValue);
+					int before = changes;
+					level.DecimalValue = 5.75m;
+					while (changes == before)
+						connection.ReadOneMessage();
+					Assert.Equal("5.75", level.StringValue);
+				}
+				finally
+				{
+					Thread.CurrentThread.CurrentCulture = culture;
+				}
 			}
 		}
 
