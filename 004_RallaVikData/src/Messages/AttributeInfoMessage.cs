@@ -220,14 +220,14 @@ namespace RallaVik.Data.Messages
 
 		public override int GetHashCode()
 		{
-			int h = name.GetHashCode();
+			int h = (name == null) ? 0 : name.GetHashCode();
 			h ^=	setsLogged.GetHashCode();
 			h ^=	setsConfirmed.GetHashCode();
 			h ^=	rampDeltaThousandths.GetHashCode();
 			h ^=	standardAttribute.GetHashCode();
 			h ^=	valueType.GetHashCode();
 			h ^=	maxCharacterWidth.GetHashCode();
-			h ^=	attributeAddress.GetHashCode();
+			h ^=	(attributeAddress == null) ? 0 : attributeAddress.GetHashCode();
             h ^=    base.GetHashCode();
 			return h;
 		}
