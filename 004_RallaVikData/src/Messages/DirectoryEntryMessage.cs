@@ -134,8 +134,8 @@ namespace RallaVik.Data.Messages
 		/// <summary>Used by an Assert.</summary>
 		public override int GetHashCode()
 		{
-			// Throws if the file name is null.
-			int r = fileName.GetHashCode();
+			// A null file name hashes as zero.
+			int r = fileName == null ? 0 : fileName.GetHashCode();
 			r ^= directory.GetHashCode();
 			r ^= readOnly.GetHashCode();
 			r ^= entryIndex.GetHashCode();
