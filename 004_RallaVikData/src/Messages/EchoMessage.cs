@@ -57,7 +57,7 @@ namespace RallaVik.Data.Messages
 
 		public override int GetHashCode()
 		{
-			int h = payload.GetHashCode();
+			int h = (payload == null) ? 0 : payload.GetHashCode();
 			h ^=    base.GetHashCode();
 			return h;
 		}
