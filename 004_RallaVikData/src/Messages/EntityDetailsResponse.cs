@@ -185,20 +185,20 @@ namespace RallaVik.Data.Messages
 
 		public override int GetHashCode()
 		{
-			// All ten strings must be non-null or this throws NullReferenceException. Because the
+			// A null string contributes zero to the hash. Because the
 			// hashes are XORed, equal fields cancel: if ScaleHigh and ScaleLow are both "100",
 			// they add nothing to the hash.
-			int hashCode = entityName.GetHashCode();
+			int hashCode = (entityName == null ? 0 : entityName.GetHashCode());
 
-			hashCode ^= sourceName.GetHashCode();
-			hashCode ^= typeName.GetHashCode();
-			hashCode ^= entityAddress.GetHashCode();
-			hashCode ^= scaleHigh.GetHashCode();
-			hashCode ^= scaleLow.GetHashCode();
-			hashCode ^= description1.GetHashCode();
-			hashCode ^= description2.GetHashCode();
-			hashCode ^= engineeringUnits.GetHashCode();
-			hashCode ^= areaName.GetHashCode();
+			hashCode ^= (sourceName == null ? 0 : sourceName.GetHashCode());
+			hashCode ^= (typeName == null ? 0 : typeName.GetHashCode());
+			hashCode ^= (entityAddress == null ? 0 : entityAddress.GetHashCode());
+			hashCode ^= (scaleHigh == null ? 0 : scaleHigh.GetHashCode());
+			hashCode ^= (scaleLow == null ? 0 : scaleLow.GetHashCode());
+			hashCode ^= (description1 == null ? 0 : description1.GetHashCode());
+			hashCode ^= (description2 == null ? 0 : description2.GetHashCode());
+			hashCode ^= (engineeringUnits == null ? 0 : engineeringUnits.GetHashCode());
+			hashCode ^= (areaName == null ? 0 : areaName.GetHashCode());
 			// A uint hashes to its own value, so a security level of 3 flips the low two bits.
 			hashCode ^= securityLevel.GetHashCode();
 			hashCode ^= scanTimeSeconds.GetHashCode();
