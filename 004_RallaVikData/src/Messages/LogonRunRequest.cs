@@ -95,11 +95,11 @@ namespace RallaVik.Data.Messages
 
         public override int GetHashCode()
         {
-            int h = commandShell.GetHashCode();
+            int h = (commandShell == null) ? 0 : commandShell.GetHashCode();
 
             // ***** Check Class Specific Fields
-            h ^= display.GetHashCode();
-            h ^= startScript.GetHashCode();
+            h ^= (display == null) ? 0 : display.GetHashCode();
+            h ^= (startScript == null) ? 0 : startScript.GetHashCode();
             
             h ^= base.GetHashCode();
             return h;
