@@ -112,8 +112,13 @@ namespace RallaVik.Data.Messages {
 		public void Process (Metascript script, IObjectSession session)	{
 			switch (this.ExecutionResultType)	{
 				case MetascriptResultType.DoubleResultType:
-					decimal value = Convert.ToDecimal(this.ResultString, NumberFormatInfo.InvariantInfo);
-					script.SetDecimalResult(value);
+					decimal value;
+					if (decimal.TryParse(this.ResultString, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out value))	{
+						script.SetDecimalResult(value);
+						}
+					else	{
+						script.SetStringResult(this.ResultString);
+						}
 					break;
 				case MetascriptResultType.DurationResultType:
 					TimeSpan timeSpan = TimeSpan.Parse(this.ResultString);
