@@ -132,6 +132,8 @@ namespace RallaVik.Data.Messages
 						valueType == typeof(System.Single))
 					{
 						parameter.VariableType = RallaVikValueType.NumericValue;
+						parameter.StringValue = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+						return;
 					}
 				}
 				parameter.StringValue = value.ToString();
