@@ -525,7 +525,7 @@ namespace RallaVik.Data
             LogonRequest logonRequest = this.CreateLogonRequest(user, loginPassword, this.MacroDir);
 
             // A null request means the subclass needs no logon message; login is then treated as
-            // already successful, but only when a reply method is given.
+            // already successful and complete.
             if (logonRequest != null)
             {
                 // Re-logon
@@ -540,9 +540,10 @@ namespace RallaVik.Data
             else
             {
                 // Assume successful re-logon
+                this.loggedIn = true;
+                this.loginProcessCompleted = true;
                 if (replyMethod != null)
                 {
-                    this.loggedIn = true;
                     replyMethod(true, null);
                 }
             }
