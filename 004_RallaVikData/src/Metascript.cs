@@ -195,18 +195,20 @@ namespace RallaVik.Data
 			hasInteger = false;
 		}
 		/// <summary>
-		/// The integer view truncates toward zero, e.g. 2.7 gives 2, and throws OverflowException
-		/// beyond the int range.
+		/// The integer view truncates toward zero, e.g. 2.7 gives 2, and is not set when the value
+		/// lies beyond the int range.
 		/// </summary>
 		internal void SetDecimalResult(decimal result)
 		{
 			decimalResult = result;
-			integerResult = (int)result;
+			decimal truncated = decimal.Truncate(result);
+			bool fitsInt = truncated >= int.MinValue && truncated <= int.MaxValue;
+			integerResult = fitsInt ? (int)truncated : 0;
 			stringResult = result.ToString();
 			hasDecimal = true;
 			hasTimeSpan = false;
 			hasDateTime = false;
-			hasInteger = true;
+			hasInteger = fitsInt;
 		}
 		/// <summary>
 		/// Integer results also set the decimal flag, so Result reports them as decimals.

@@ -19,6 +19,13 @@ namespace RallaVik.Tests.Data
 					Assert.Equal(6.75m, script.DecimalResult);
 				}
 
+				// A result beyond the int range still arrives, as a decimal with no integer view.
+				using (Metascript large = connection.CreateMetascript("RETURN 3000000000;"))
+				{
+					large.RunAndWaitForReply();
+					Assert.Equal(3000000000m, large.Result);
+				}
+
 				using (Metascript broken = connection.CreateMetascript("RETURN 1;\nRETURN (2;"))
 				{
 					broken.RunAndWaitForReply();
