@@ -85,7 +85,7 @@ namespace RallaVik.Data
             StringWriter writer = new StringWriter();
 
             // Input arguments
-            writer.Write("DECLARE ARGUMENTS ");
+            writer.Write("DECLARE ARGUMENTS index, ");
             for (int i = 0; i < columnNames.Count - 1; i++)
             {
                 string name = columnNames[i];
@@ -115,19 +115,26 @@ namespace RallaVik.Data
                 columnNames = new List<string>();
                 RallaVikDataReader reader =
                     (RallaVikDataReader)dataAdapter.SelectCommand.ExecuteReader(CommandBehavior.SchemaOnly);
-                DataTable schemaTable = reader.GetSchemaTable();
-                
-                if (schemaTable.Rows.Count == 0)
+                try
                 {
-                    throw new RallaVikException("The Select statement specifies an invalid Schema.");
-                }
+                    DataTable schemaTable = reader.GetSchemaTable();
 
-                foreach (DataRow row in schemaTable.Rows)
+                    if (schemaTable.Rows.Count == 0)
+                    {
+                        throw new RallaVikException("The Select statement specifies an invalid Schema.");
+                    }
+
+                    foreach (DataRow row in schemaTable.Rows)
+                    {
+                        columnNames.Add(row[0].ToString());
+                    }
+
+                    entityName = reader.Entity.Name;
+                }
+                finally
                 {
-                    columnNames.Add(row[0].ToString());
+                    reader.Close();
                 }
-
-                entityName = reader.Entity.Name;
             }
         }
     }
