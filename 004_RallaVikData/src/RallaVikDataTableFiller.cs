@@ -228,6 +228,9 @@ namespace RallaVik.Data
     public void FillSynchronously()
     {
       Table.BeginLoadData();
+      foreach (DataRow row in eventRows)
+        Table.Rows.Add(row);
+      eventRows.Clear();
 
       // Spins until the reader closes; Read returning false just means no row yet.
       while (!reader.IsClosed)
