@@ -106,8 +106,11 @@ namespace RallaVik.Data
             {
                 parameterValue = value;
                 // Overwrites any DbType set before, so set DbType after Value to override the
-                // inferred type. Setting null throws NullReferenceException in InferDatabaseType.
-                type = InferDatabaseType();
+                // inferred type. A null or DBNull value keeps the current DbType.
+                if (value != null && !(value is DBNull))
+                {
+                    type = InferDatabaseType();
+                }
             }
         }
         /// <summary>
@@ -172,8 +175,8 @@ namespace RallaVik.Data
                 case TypeCode.Int16:
                     return DbType.Int16;
                 case TypeCode.UInt16:
-                    // Unsigned integers, Char, SByte and DBNull are rejected, so DBNull.Value
-                    // cannot be used for a null parameter.
+                    // Unsigned integers, Char, SByte and DBNull are rejected; the Value setter
+                    // does not infer a type for DBNull.Value.
                     throw new RallaVikException("Invalid data type");
                 case TypeCode.Int32:
                     return DbType.Int32;

@@ -94,7 +94,7 @@ namespace RallaVik.Data.Messages
 			// GetParameter adds the name when it is absent, so even a null value leaves an entry
 			// in the list.
 			VariableValue parameter = this.GetParameter(name);
-			if (value != null)
+			if (value != null && !(value is System.DBNull))
 			{
 				Type valueType = value.GetType();
 				// String is the fallback type; the branches below narrow it only for the value
@@ -139,7 +139,7 @@ namespace RallaVik.Data.Messages
 				parameter.StringValue = value.ToString();
 				return;
 			}
-			// Null is sent as NoValue with an empty string instead of a missing parameter.
+			// Null and DBNull are sent as NoValue with an empty string instead of a missing parameter.
 			parameter.VariableType = RallaVikValueType.NoValue;
 			parameter.StringValue = string.Empty;
 		}
