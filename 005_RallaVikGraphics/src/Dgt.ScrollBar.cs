@@ -70,7 +70,7 @@ namespace RallaVik.Graphics
 			// Assigning SourceCode builds a new Metascript from the text, so the copy does not
 			// share the script object with the source.
 			scaleHighScript = obj.scaleHighScript.SourceCode;			
-			scaleLowScript = obj.scaleLowScript;			
+			scaleLowScript = obj.scaleLowScript.SourceCode;			
 		}
 
 		protected DgtScrollBar (SerializationInfo info, StreamingContext context) : base(info, context) 
