@@ -379,9 +379,10 @@ namespace RallaVik.Graphics
 		/// </returns>
 		public static float Asin( double sine )
 		{
-			// Math.Asin returns NaN outside [-1, 1], and the NaN flows through to the int cast
-			// below.
+			// Math.Asin returns NaN outside [-1, 1], and that NaN is returned as is.
 			double radians = Math.Asin( sine ); // returns value in [-pi/2, pi/2]
+			if( double.IsNaN( radians ) )
+				return float.NaN;
 			// Adding half the sign before truncation rounds half away from zero to tenths; for
 			// example 30.04 degrees gives 300.4 + 0.5 = 300.9, which truncates to 300 and returns
 			// 30.0.
@@ -407,6 +408,8 @@ namespace RallaVik.Graphics
 		{
 			// Math.Acos returns NaN outside [-1, 1].
 			double radians = Math.Acos( cosine ); // returns value in [0, pi]
+			if( double.IsNaN( radians ) )
+				return float.NaN;
 			// The result is never negative here, so this always rounds half up to tenths; for
 			// example 89.96 degrees gives 899.6 + 0.5 = 900.1, which truncates to 900 and returns
 			// 90.0.
