@@ -66,7 +66,8 @@ namespace RallaVik.Graphics
 			transparency = obj.transparency;
 			bitmapFile = obj.bitmapFile;
 			displayImageFile = obj.displayImageFile;
-			displayImage = obj.displayImage;
+			displayMacrodir = obj.displayMacrodir;
+			displayImage = obj.displayImage == null ? null : (Image) obj.displayImage.Clone();
 		}
 
 
@@ -277,7 +278,7 @@ namespace RallaVik.Graphics
 				// file name unchanged when it is already rooted.
 				if (ProductInfo.IsMacrodirDefined)
 					pathname = Path.Combine(ProductInfo.Macrodir,
-						displayImageFile);
+						BitmapFile);
 				if (File.Exists(pathname))
 				{
 					try
