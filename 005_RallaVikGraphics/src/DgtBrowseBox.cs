@@ -96,6 +96,7 @@ namespace RallaVik.Graphics {
 			// Columns are deep-cloned so edits to the copy's columns leave the source widget's
 			// columns alone.
 			columns = TypedBindingList.DeepClone(obj.columns);
+			columns.ListChanged += new ListChangedEventHandler(HandleColumnsListChange);
 			// Each script is rebuilt from its source text, so the copy never shares a script
 			// instance with the original.
 			actionScript = (Script.Metascript) obj.actionScript.SourceCode;
@@ -124,9 +125,10 @@ namespace RallaVik.Graphics {
 			reverseOrdering = info.GetBoolean("reverseOrdering");
 			singleClickActive = info.GetBoolean("singleClickActive");
 			entity = info.GetString("entity");
-			// Columns restored here do not get the ListChanged handler, because Initialize is not
+			// Columns restored here get the ListChanged handler directly, because Initialize is not
 			// called on this path.
 			columns = (TypedBindingList) info.GetValue("columns", typeof(TypedBindingList));
+			columns.ListChanged += new ListChangedEventHandler(HandleColumnsListChange);
 			actionScript = (Metascript) info.GetString("actionScript");
 			fontScript = (Metascript) info.GetString("fontScript");
 		} // constructor
@@ -404,10 +406,14 @@ namespace RallaVik.Graphics {
 			Boolean useColorScripts = Convert.ToBoolean(values[24]);
 			CellEditStyle = (BrowseEditStyle) values[25];
 			EditLineHeight = values[26];
-			// Indices 27 and 28 are read unconditionally, even though fewer integers are accepted
+			// Indices 27 and 28 are read only when present, because fewer integers are accepted
 			// above.
-			ReverseOrdering = Convert.ToBoolean(values[27]);
-			UseSingleClick = Convert.ToBoolean(values[28]);
+			if (values.Length > 27) {
+				ReverseOrdering = Convert.ToBoolean(values[27]);
+			} // if
+			if (values.Length > 28) {
+				UseSingleClick = Convert.ToBoolean(values[28]);
+			} // if
 			Font = (DgtFont) reader.ReadString();
 			Entity = reader.ReadString();
 			ActionScript.SourceCode = reader.ReadString();
