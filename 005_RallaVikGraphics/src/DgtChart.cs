@@ -222,6 +222,7 @@ namespace RallaVik.Graphics {
             spare = obj.spare;
             // The readonly pens field can still be assigned here because this is a constructor.
             pens = TypedBindingList.DeepClone(obj.pens);
+            Initialize();
         }
         /// <summary>
         /// Restores every field from the keys written by GetObjectData. Enum and color values are
@@ -289,6 +290,7 @@ namespace RallaVik.Graphics {
             spare = info.GetString("spare");
             // The list read here replaces the list created by the field initializer.
             pens = (TypedBindingList)info.GetValue("pens", typeof(TypedBindingList));
+            Initialize();
         }
         /// <summary>
         /// Charts turn this behaviour on by default.
