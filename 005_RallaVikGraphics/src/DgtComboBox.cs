@@ -42,6 +42,7 @@ namespace RallaVik.Graphics
 		public DgtComboBox(DgtComboBox obj) : base(obj)
 		{
 			listItems=TypedBindingList.DeepClone(obj.listItems);
+			Initialize();
 		}
 		#endregion
 		#region Serialization
@@ -49,6 +50,7 @@ namespace RallaVik.Graphics
 		{
 			// Restore the data from the provided serialization store 
 			listItems=(TypedBindingList)info.GetValue("listItems",typeof(TypedBindingList));
+			Initialize();
 		}
 		#endregion
 
