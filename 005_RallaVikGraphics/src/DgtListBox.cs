@@ -23,7 +23,7 @@ namespace RallaVik.Graphics
 		private bool sorted = false;
 		/// <summary>
 		/// This handler is hooked only by Initialize. The copy and deserialization constructors
-		/// replace the list without calling it, so item changes there raise no property event.
+		/// call it after replacing the list, so item changes there also raise a property event.
 		/// </summary>
 		private TypedBindingList items = new TypedBindingList(typeof(DgtListBoxItem));
 
@@ -44,6 +44,7 @@ namespace RallaVik.Graphics
 		{
 			sorted = obj.sorted;
 			items = TypedBindingList.DeepClone(obj.items);
+			Initialize();
 		}
 
 		protected DgtListBox(SerializationInfo info, StreamingContext context)
@@ -51,6 +52,7 @@ namespace RallaVik.Graphics
 		{
 			sorted = info.GetBoolean("sorted");
 			items = (TypedBindingList) info.GetValue("items", typeof(TypedBindingList));
+			Initialize();
 		}
 
 		protected override bool DefaultEzEngable
