@@ -73,6 +73,7 @@ namespace RallaVik.Graphics
 			defaultFocus=info.GetBoolean("defaultFocus");
 			// get the scripts
 			foregroundColorScript=(Metascript)info.GetString("foregroundColorScript");
+			backgroundColorScript=(Metascript)info.GetString("backgroundColorScript");
 			actionScript=(Metascript)info.GetString("actionScript");
 			disableScript=(Metascript)info.GetString("disableScript");
 		} 
@@ -393,6 +394,7 @@ namespace RallaVik.Graphics
 			info.AddValue("defaultFocus",this.defaultFocus);
 			// save the script
 			info.AddValue("foregroundColorScript",ForegroundColorScript.SourceCode);
+			info.AddValue("backgroundColorScript",BackgroundColorScript.SourceCode);
 			info.AddValue("actionScript",ActionScript.SourceCode);
 			info.AddValue("disableScript",DisableScript.SourceCode);
 		}
@@ -420,6 +422,7 @@ namespace RallaVik.Graphics
 			// Scripts are copied by their source text through the string conversion, not by
 			// reference.
 			this.foregroundColorScript=(Metascript)button.ForegroundColorScript.SourceCode;
+			this.backgroundColorScript=(Metascript)button.BackgroundColorScript.SourceCode;
 			this.actionScript=(Metascript)button.ActionScript.SourceCode;
 			this.disableScript=(Metascript)button.DisableScript.SourceCode;
 
