@@ -321,15 +321,15 @@ namespace RallaVik.Graphics
 
 
 
-			// Scripts are copied by reference assignment, so the copy and the source may share
-			// script instances.
-			valueScript = rotate.valueScript;
+			// Scripts are copied from their source text, so the copy and the source each hold
+			// their own script instances.
+			valueScript = rotate.valueScript.SourceCode;
 
-			scaleHighScript = rotate.scaleHighScript;
+			scaleHighScript = rotate.scaleHighScript.SourceCode;
 
-			scaleLowScript = rotate.scaleLowScript;
+			scaleLowScript = rotate.scaleLowScript.SourceCode;
 
-			colorScript = rotate.colorScript;
+			colorScript = rotate.colorScript.SourceCode;
 
 		}
 
@@ -439,8 +439,7 @@ namespace RallaVik.Graphics
 
 
 
-			// The source is written into the existing script objects rather than replacing them;
-			// these may be shared with objects copied from this one.
+			// The source is written into the existing script objects rather than replacing them.
 			ValueScript.SourceCode = reader.ReadString();
 
 			ScaleHighScript.SourceCode = reader.ReadString();
