@@ -533,7 +533,7 @@ namespace RallaVik.Graphics
             writer.Write(
                 this.RallaVikModel.GetWriteAdjustedX(this.StartX),
                 this.RallaVikModel.GetWriteAdjustedY(this.StartY),
-                this.endCoord,
+                (LineType == ShadedLineType.HorizontalBump || LineType == ShadedLineType.HorizontalDip) ? this.RallaVikModel.GetWriteAdjustedX(this.endCoord) : this.RallaVikModel.GetWriteAdjustedY(this.endCoord),
                 this.RallaVikModel.GetWriteAdjustedWidth(BevelThickness),
                 (int)LineType,
                 Convert.ToInt32(this.AutoShadingColors),
