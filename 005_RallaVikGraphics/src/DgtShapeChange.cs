@@ -105,8 +105,8 @@ namespace RallaVik.Graphics
 
     protected void CopyDgtShapeChangePortion (DgtShapeChange shapeChange)
     {
-      shapeScript = shapeChange.shapeScript;
-      colorScript = shapeChange.colorScript;
+      shapeScript = shapeChange.shapeScript.SourceCode;
+      colorScript = shapeChange.colorScript.SourceCode;
     }
 
     protected override void GetObjectData (SerializationInfo info, StreamingContext context)
