@@ -310,7 +310,9 @@ namespace RallaVik.Graphics
 
 			if (WriteTextBackground) {
 				// diagram background color is the textual update text background
-				BackgroundStyle.Color = Dgt.GetRepresentativeColor(RallaVikModel, BackgroundColorScript, RallaVikModel.BackgroundColor);
+				BackgroundStyle.Color = (RallaVikModel != null)
+					? Dgt.GetRepresentativeColor(RallaVikModel, BackgroundColorScript, RallaVikModel.BackgroundColor)
+					: Dgt.GetRepresentativeColor(RallaVikModel, BackgroundColorScript, DgtColor.Black);
 				// The text colour is checked against the background it will be drawn on, through
 				// GetColorWithCheck.
 				FillStyle.Color = Dgt.GetColorWithCheck(foreColor, BackgroundStyle.Color);
