@@ -69,6 +69,8 @@ namespace RallaVik.Reports
             {
                 this.Width = this.MinimumSize.Width;
             }
+            // Called last, so that a form centred on its parent is centred at its final size.
+            base.OnLoad(e);
         }
 
 		/// <summary>
