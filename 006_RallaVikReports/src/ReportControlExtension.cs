@@ -55,7 +55,7 @@ namespace RallaVik.Reports
 		public virtual ReportControlExtension CreatedDetachedCopy()
 		{
 			// The copy has no control or template; only the name carries over.
-			return new ReportControlExtension(name);
+			return new ReportControlExtension(ControlName);
 		}
 
 		/// <summary>
