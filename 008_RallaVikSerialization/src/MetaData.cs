@@ -36,7 +36,6 @@ namespace RallaVik.Serialization
 	{
 		UnspecifiedEndian,
 		BigEndianFormat,
-		LittleEndianFormat,
-		Default = UnspecifiedEndian
+		LittleEndianFormat
 	}
 }

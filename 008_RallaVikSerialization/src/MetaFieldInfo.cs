@@ -135,7 +135,7 @@ namespace RallaVik.Serialization
 		public bool IsBigEndian(bool defaultBigEndian)
 		{
 			// By default, this is true except for primitives.
-			if (endianType == EndianType.Default)
+			if (endianType == EndianType.UnspecifiedEndian)
 				return defaultBigEndian;
 
 			// Otherwise, only return true if convert to BigEndian.
