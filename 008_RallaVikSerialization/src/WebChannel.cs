@@ -27,7 +27,7 @@ namespace RallaVik.Serialization
 
         public override int ReadTimeOut
         {
-            get { return this.webSocket.ReadTimeout; }
+            get { return this.WebSocket.ReadTimeout; }
             set { this.WebSocket.ReadTimeout = value; }
         }
 
