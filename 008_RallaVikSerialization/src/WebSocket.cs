@@ -214,22 +214,24 @@ namespace RallaVik.Serialization
                     int receiveResult = streamIn.Read(restConnected, 0, 1);
                     if (receiveResult > 0)
                     {
-                        connected = ((restConnected[0] | SERVER_CONNECTED) == 0) ? false : true;
+                        connected = ((restConnected[0] & SERVER_CONNECTED) == 0) ? false : true;
                         if (!this.connected)
                         {
                             Trace.WriteLine("(" + "): " + "WebSocket is not connected.");
                         }
-                        isWriteFinished = ((restConnected[0] | SEND_TO_SERVER_OK) == 0) ? false : true;
+                        isWriteFinished = ((restConnected[0] & SEND_TO_SERVER_OK) == 0) ? false : true;
 
-                        receiveResult = streamIn.Read(receiveBuffer, 0, BufferStream.BUFFER_SIZE);
-                        if (receiveResult > BufferStream.BUFFER_SIZE)
+                        while ((receiveResult = streamIn.Read(receiveBuffer, 0, BufferStream.BUFFER_SIZE)) > 0)
                         {
-                            Trace.WriteLine("receiveResult " + receiveResult +
-                                " is greater than BUFFER_SIZE " + BufferStream.BUFFER_SIZE + ".");
-                            throw new Exception("receiveResult " + receiveResult +
-                                " is greater than BUFFER_SIZE " + BufferStream.BUFFER_SIZE);
+                            if (receiveResult > BufferStream.BUFFER_SIZE)
+                            {
+                                Trace.WriteLine("receiveResult " + receiveResult +
+                                    " is greater than BUFFER_SIZE " + BufferStream.BUFFER_SIZE + ".");
+                                throw new Exception("receiveResult " + receiveResult +
+                                    " is greater than BUFFER_SIZE " + BufferStream.BUFFER_SIZE);
+                            }
+                            receiveStream.Write(receiveBuffer, 0, receiveResult);
                         }
-                        receiveStream.Write(receiveBuffer, 0, receiveResult);                        
                     }
                     else
                     {
@@ -246,6 +248,7 @@ namespace RallaVik.Serialization
                     Console.WriteLine("Web Socket.Write(): Error attempting to get a web reply:");
                     Console.Beep();
                     Console.WriteLine(e.ToString());
+                    Thread.Sleep(sleepTime);
                 }
 
             } while (isWriteFinished == false);
