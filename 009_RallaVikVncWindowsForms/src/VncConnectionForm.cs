@@ -849,6 +849,11 @@ namespace RallaVik.Vnc.Windows.Forms
       catch (Exception ex)
       {
         // Any failure while polling reports the error and closes the dialog without an OK result.
+        commsTimer.Stop();
+        if (connection.IsOpen)
+        {
+          connection.Close();
+        }
         Status = "Login failed: " + ex.Message;
         StringWriter writer = new StringWriter();
         writer.Write("An error occured while communicating to ");
