@@ -266,6 +266,11 @@ namespace RallaVik.Windows.SyncFusion {
                 }
             }
             catch (Exception exception) {
+                this.commsTimer.Stop();
+                if (this.connection.IsOpen) {
+                    this.connection.Close();
+                }
+
                 this.Status = "Login failed: " + exception.Message;
                 StringWriter writer = new StringWriter();
                 writer.Write("An error occured while communicating to ");
