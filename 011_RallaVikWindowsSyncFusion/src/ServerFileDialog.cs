@@ -179,7 +179,7 @@ namespace RallaVik.Windows.SyncFusion {
                     // the server for its current directory.
                     if (StringTool.IsDefined(lastDirectory) && connectionExists != false) {
                         InitiateDirectoryDisplay(lastDirectory);
-                    } else if (homeDirectory == null) {
+                    } else if (homeDirectory == null || preference.HomeDirectory == null) {
                         //  Store home directory locally in order to use it next ServerFileDialog session
                         connection.InitiateGetCurrentDirectory();
                         // The home directory is static and shared by every instance. It is fetched
