@@ -23,8 +23,10 @@ namespace RallaVik.Studio
 		{
 			get
 			{
-				// Throws if nothing is selected or the index is out of range; a tag that is not a
+				// Yields null if nothing is selected or the index is out of range; a tag that is not a
 				// DgtPart yields null.
+				if (this.SelectedItem < 0 || this.SelectedItem >= GroupViewItems.Count)
+					return null;
 				object tag = GroupViewItems[this.SelectedItem].Tag;
 				DgtPart part = tag as DgtPart;
 				return part;
