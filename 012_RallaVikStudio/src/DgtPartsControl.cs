@@ -18,6 +18,7 @@ namespace RallaVik.Studio
 	{
 		private const string XmlNamespace = "parts.example";
 		private string partsFileUsed;
+		private bool partsLoadFailed;
 		private DgtPartsDefinition parts;
 		private XPToolBar xpToolBar;
 		private GroupBar groupBar;
@@ -97,6 +98,7 @@ namespace RallaVik.Studio
 				Stream stream = null;
 				try 
 				{
+					partsLoadFailed = false;
 					// The path is recorded before opening. A file that fails to load is then not
 					// retried on every UpdatePartsDefinitionIfNeeded call.
 					partsFileUsed = options.PartsDefinitionFile;
@@ -108,9 +110,17 @@ namespace RallaVik.Studio
 				} 
 				catch (Exception ex)
 				{
-					// Load failures reach only the console; the user just sees an empty panel.
+					// Load failures are logged and, for an existing file, reported to the user.
 					Console.WriteLine(ex);
 					parts = null;
+					partsLoadFailed = File.Exists(partsFileUsed);
+					if (partsLoadFailed)
+					{
+						StringWriter message = new StringWriter();
+						message.WriteLine("Failed to load the part definitions from '{0}'.", partsFileUsed);
+						message.WriteLine("({0})", ex.Message);
+						MessageBox.Show(message.ToString());
+					}
 				}
 				finally 
 				{
@@ -124,7 +134,7 @@ namespace RallaVik.Studio
 			if (parts == null) 
 			{
 				// The next save truncates and overwrites the configured file with this model,
-				// including a file that failed to load.
+				// unless that file exists but failed to load.
 				parts = new DgtPartsDefinition();
 			}
 		}
@@ -491,6 +501,13 @@ namespace RallaVik.Studio
 			if (options.PartsDefinitionFile.Length == 0)
 			{
 				DefinePartsDefinitionFile();
+			}
+
+			if (partsLoadFailed && options.PartsDefinitionFile == partsFileUsed)
+			{
+				MessageBox.Show("The part definitions in '" + options.PartsDefinitionFile +
+					"' could not be loaded, so changes are not saved over them.");
+				return;
 			}
 
 			Stream stream = null;
