@@ -691,8 +691,7 @@ namespace RallaVik.Studio
 					// refreshes target the same object as the model.
 					if (file != null && Model.LoadedFile != file)
 					{
-						file.Dispose();
-						file = Model.LoadedFile;
+						SetFile(Model.LoadedFile);
 					}
 				}
 				catch (Exception ex)
@@ -711,13 +710,19 @@ namespace RallaVik.Studio
 			{
 				// The selection is cleared inside the update, because Reload replaces every shape.
 				Model.BeginUpdate();
-				Diagram.SelectionList.Clear();
+				try
+				{
+					Diagram.SelectionList.Clear();
 
-				Model.Reload(contents);
-				// Text reloaded from the editor is not yet on disk, so the model is marked as
-				// modified.
-				Model.Modified = true;
-				Model.EndUpdate(true);
+					Model.Reload(contents);
+					// Text reloaded from the editor is not yet on disk, so the model is marked as
+					// modified.
+					Model.Modified = true;
+				}
+				finally
+				{
+					Model.EndUpdate(true);
+				}
 				if (FileLoaded != null)
 					FileLoaded(this, EventArgs.Empty);
 			}
@@ -759,6 +764,7 @@ namespace RallaVik.Studio
 				switch (result)
 				{
 				case DialogResult.Yes:
+					saveSucceeded = false;
 					Save();
 					// Saving is asynchronous. While a save is still in flight, the close is
 					// cancelled and a flag is set so that HandleFileDataSent closes the form once
@@ -887,7 +893,7 @@ namespace RallaVik.Studio
 					+ Environment.NewLine + "altered without being saved, so refreshing the file from disk would " 
 					+ Environment.NewLine + "have resulted in data loss.", "Note", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
-			else if (Model.LoadedFile != null && !Model.LoadedFile.OpenedFileExists)
+			else if (file == null || (Model.LoadedFile != null && !Model.LoadedFile.OpenedFileExists))
 			{
 				MessageBox.Show("The file refresh was not performed as the " + Text + " metafile " 
 					+ Environment.NewLine + "doesn't exist on disk as yet.", "Note", MessageBoxButtons.OK, MessageBoxIcon.Information);
