@@ -93,7 +93,7 @@ namespace RallaVik.Studio
 			// okayButton
 			// 
 			this.okayButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.okayButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.okayButton.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.okayButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.okayButton.Location = new System.Drawing.Point(216, 64);
 			this.okayButton.Name = "okayButton";
@@ -216,7 +216,7 @@ namespace RallaVik.Studio
 				// The part is changed only here, so Cancel leaves the name and metafile as they
 				// were.
 				part.Metafile = this.metafileEditor.Text;
-				// The designer gives this button a DialogResult of Cancel. This call marks the
+				// The designer gives this button a DialogResult of None. This call marks the
 				// edit as accepted for the caller.
 				this.DialogResult = DialogResult.OK;
 				this.Close();
