@@ -424,7 +424,7 @@ namespace RallaVik.Vnc.Protocol
 
             clientInitialization = null;
 
-            sessionState = RfbClientSessionState.Disconnected;
+            sessionState = RfbClientSessionState.NotConnected;
             securityType = null;
             shareDesktop = false;
             clientInitialization = null;
@@ -604,8 +604,20 @@ namespace RallaVik.Vnc.Protocol
 
         void IRfbServerMessageProcessor.ProcessProtocolSecurity(ProtocolSecurity message)
         {
-            securityType = message;
-            SendClientInitializationMessage();
+            if (message.SecurityType == SecurityType.None)
+            {
+                securityType = message;
+                SendClientInitializationMessage();
+            }
+            else if (message.SecurityType == SecurityType.Invalid)
+            {
+                this.sessionState = RfbClientSessionState.WaitingForSecurityFailureReason;
+            }
+            else
+            {
+                Disconnect();
+                this.outputDevice.ReportError("The RFB/VNC server requires an unsupported security type.");
+            }
         }
 
         void IRfbServerMessageProcessor.ProcessSecurityResult(SecurityResult message)
