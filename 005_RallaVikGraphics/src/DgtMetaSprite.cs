@@ -239,12 +239,12 @@ namespace RallaVik.Graphics
             this.movementType = metaSprite.movementType;
             this.movementX = metaSprite.movementX;
             this.movementY = metaSprite.movementY;
-            this.colorScript = metaSprite.colorScript;
-            this.shapeScript = metaSprite.shapeScript;
-            this.scaleScript = metaSprite.scaleScript;
-            this.scaleHighScript = metaSprite.scaleHighScript;
-            this.scaleLowScript = metaSprite.scaleLowScript;
-            this.valueScript = metaSprite.valueScript;
+            this.colorScript = metaSprite.colorScript.SourceCode;
+            this.shapeScript = metaSprite.shapeScript.SourceCode;
+            this.scaleScript = metaSprite.scaleScript.SourceCode;
+            this.scaleHighScript = metaSprite.scaleHighScript.SourceCode;
+            this.scaleLowScript = metaSprite.scaleLowScript.SourceCode;
+            this.valueScript = metaSprite.valueScript.SourceCode;
         }
 
         /// <summary>

@@ -229,12 +229,12 @@ namespace RallaVik.Graphics
 		{
 			referenceX = sprite.referenceX;
 			referenceY = sprite.referenceY;
-			colorScript = sprite.colorScript;
-			xCoordScript = sprite.xCoordScript;
-			yCoordScript = sprite.yCoordScript;
-			scaleScript = sprite.scaleScript;
-			rotationScript = sprite.rotationScript;
-			shapeScript = sprite.shapeScript;
+			colorScript = sprite.colorScript.SourceCode;
+			xCoordScript = sprite.xCoordScript.SourceCode;
+			yCoordScript = sprite.yCoordScript.SourceCode;
+			scaleScript = sprite.scaleScript.SourceCode;
+			rotationScript = sprite.rotationScript.SourceCode;
+			shapeScript = sprite.shapeScript.SourceCode;
 		}
 
 

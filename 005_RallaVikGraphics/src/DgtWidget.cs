@@ -28,7 +28,7 @@ namespace RallaVik.Graphics
 		
 		public DgtWidget(DgtWidget obj) : base(obj)
 		{
-			this.backgroundColorScript = obj.backgroundColorScript;
+			this.backgroundColorScript = obj.backgroundColorScript.SourceCode;
 		}
 		
 		protected DgtWidget(SerializationInfo info, StreamingContext context) : base (info, context)
