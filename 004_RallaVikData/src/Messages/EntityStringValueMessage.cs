@@ -47,8 +47,7 @@ namespace RallaVik.Data.Messages
 
     public override int GetHashCode()
     {
-      // Throws if stringValue is null.
-      int hash = stringValue.GetHashCode()
+      int hash = (stringValue == null ? 0 : stringValue.GetHashCode())
       ^ valueTypeCode.GetHashCode()
       ^ base.GetHashCode();
 

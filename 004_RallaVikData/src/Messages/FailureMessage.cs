@@ -62,9 +62,8 @@ namespace RallaVik.Data.Messages
 
     public override int GetHashCode()
     {
-      // Throws if errorMessage is null.
       int hash = errorCode.GetHashCode()
-      ^ errorMessage.GetHashCode()
+      ^ (errorMessage == null ? 0 : errorMessage.GetHashCode())
       ^ base.GetHashCode();
 
       return hash;

@@ -41,10 +41,10 @@ namespace RallaVik.Data.Messages {
 			}
 
 		/// <summary>
-		/// Throws when the directory name is null.
+		/// A null directory name hashes as zero.
 		/// </summary>
 		public override int GetHashCode()	{
-			int result = directoryName.GetHashCode();
+			int result = (directoryName == null ? 0 : directoryName.GetHashCode());
 			result ^= base.GetHashCode();
 			return result;
 			}

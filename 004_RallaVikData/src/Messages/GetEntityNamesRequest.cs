@@ -30,11 +30,11 @@ namespace RallaVik.Data.Messages
 			return base.Equals(other);
 		}
 		/// <summary>
-		/// Throws when EntityFilter is null.
+		/// A null EntityFilter hashes as zero.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			int result = entityFilter.GetHashCode();
+			int result = (entityFilter == null ? 0 : entityFilter.GetHashCode());
 			result ^= base.GetHashCode();
 			return result;
 		}

@@ -51,8 +51,7 @@ namespace RallaVik.Data.Messages
         /// </summary>
         public override int GetHashCode()
         {
-            // Throws NullReferenceException while entityName is still null.
-            int hashcode = entityName.GetHashCode();
+            int hashcode = (entityName == null ? 0 : entityName.GetHashCode());
             hashcode ^= base.GetHashCode();
             return hashcode;
         }

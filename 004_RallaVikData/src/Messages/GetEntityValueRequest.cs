@@ -63,9 +63,8 @@ namespace RallaVik.Data.Messages
 
     public override int GetHashCode()
     {
-      // Throws if either name is null.
-      int hash = entityName.GetHashCode()
-      ^ attributeName.GetHashCode()
+      int hash = (entityName == null ? 0 : entityName.GetHashCode())
+      ^ (attributeName == null ? 0 : attributeName.GetHashCode())
       ^ millisecondUpdateRate.GetHashCode()
       ^ base.GetHashCode();
 

@@ -199,12 +199,12 @@ namespace RallaVik.Data.Messages
 
         public override int GetHashCode()
         {
-            int h = userName.GetHashCode();
-            h ^=    encryptedPassword.GetHashCode();
-            h ^=    macrodir.GetHashCode();
-            h ^=    clientMachine.GetHashCode();
-            h ^=    clientUser.GetHashCode();
-            h ^=    clientUserDomain.GetHashCode();
+            int h = (userName == null ? 0 : userName.GetHashCode());
+            h ^=    (encryptedPassword == null ? 0 : encryptedPassword.GetHashCode());
+            h ^=    (macrodir == null ? 0 : macrodir.GetHashCode());
+            h ^=    (clientMachine == null ? 0 : clientMachine.GetHashCode());
+            h ^=    (clientUser == null ? 0 : clientUser.GetHashCode());
+            h ^=    (clientUserDomain == null ? 0 : clientUserDomain.GetHashCode());
             h ^=    clientPid.GetHashCode();
             h ^=    base.GetHashCode();
             return h;

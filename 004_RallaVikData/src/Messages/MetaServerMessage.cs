@@ -58,16 +58,16 @@ namespace RallaVik.Data.Messages
 			return base.Equals(other);
 		}
 		/// <summary>
-		/// Throws when any string field is null, so unset messages cannot be hashed.
+		/// A null string field hashes as zero, so unset messages can be hashed.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			int result = name.GetHashCode();
-			result ^= title.GetHashCode();
-			result ^= host.GetHashCode();
+			int result = (name == null ? 0 : name.GetHashCode());
+			result ^= (title == null ? 0 : title.GetHashCode());
+			result ^= (host == null ? 0 : host.GetHashCode());
 			result ^= port.GetHashCode();
 			result ^= anonymousUserSupported.GetHashCode();
-			result ^= macrodir.GetHashCode();
+			result ^= (macrodir == null ? 0 : macrodir.GetHashCode());
 			result ^= base.GetHashCode();
 			return result;
 		}

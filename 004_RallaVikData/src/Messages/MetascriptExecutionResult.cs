@@ -66,12 +66,12 @@ namespace RallaVik.Data.Messages {
 			}
 
 		/// <summary>
-		/// Throws if either string is null.
+		/// A null string hashes as zero.
 		/// </summary>
 		public override int GetHashCode()	{
 			int result = resultType.GetHashCode();
-			result ^= resultString.GetHashCode();
-			result ^= outputString.GetHashCode();
+			result ^= (resultString == null ? 0 : resultString.GetHashCode());
+			result ^= (outputString == null ? 0 : outputString.GetHashCode());
 			result ^= base.GetHashCode();
 			return result;
 			}

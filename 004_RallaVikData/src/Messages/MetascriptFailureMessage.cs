@@ -71,11 +71,10 @@ namespace RallaVik.Data.Messages
 
     public override int GetHashCode()
     {
-      // Throws if outputString is null.
       int hash = syntaxError.GetHashCode()
       ^ lineNumber.GetHashCode()
       ^ columnNumber.GetHashCode()
-      ^ outputString.GetHashCode()
+      ^ (outputString == null ? 0 : outputString.GetHashCode())
       ^ base.GetHashCode();
 
       return hash;

@@ -91,8 +91,7 @@ namespace RallaVik.Data.Messages
 
         public override int GetHashCode() 
         {
-            // A null file name throws here, so the name must be set before the request is hashed.
-            int hash = fileName.GetHashCode();
+            int hash = (fileName == null ? 0 : fileName.GetHashCode());
             hash ^= chunkSize.GetHashCode();
             hash ^= expectedModificationTime.GetHashCode();
 

@@ -75,10 +75,9 @@ namespace RallaVik.Data.Messages
 		/// <summary>Used by an Assert.</summary>
 		public override int GetHashCode()
 		{
-			// Throws if any of the three strings is null; they should all be set before hashing.
-			int r = entityName.GetHashCode();
-			r ^= attributeName.GetHashCode();
-			r ^= stringValue.GetHashCode();
+			int r = (entityName == null ? 0 : entityName.GetHashCode());
+			r ^= (attributeName == null ? 0 : attributeName.GetHashCode());
+			r ^= (stringValue == null ? 0 : stringValue.GetHashCode());
 			r ^= base.GetHashCode();
 
 			return r;

@@ -75,10 +75,8 @@ namespace RallaVik.Data.Messages
         /// </summary>
         public override int GetHashCode()
         {
-            // Throws NullReferenceException while script or defaultEntity is still null, their
-            // initial value, even though Equals accepts nulls.
-            int hashcode = script.GetHashCode();
-            hashcode ^= defaultEntity.GetHashCode();
+            int hashcode = (script == null ? 0 : script.GetHashCode());
+            hashcode ^= (defaultEntity == null ? 0 : defaultEntity.GetHashCode());
             hashcode ^= millisecondUpdateRate.GetHashCode();
             hashcode ^= debuggingConversation.GetHashCode();
             hashcode ^= base.GetHashCode();

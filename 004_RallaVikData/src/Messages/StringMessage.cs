@@ -51,8 +51,7 @@ namespace RallaVik.Data.Messages
         /// </summary>
         public override int GetHashCode()
         {
-            // Throws NullReferenceException while stringValue is still null, its initial value.
-            int hashcode = stringValue.GetHashCode();
+            int hashcode = (stringValue == null ? 0 : stringValue.GetHashCode());
             hashcode ^= base.GetHashCode();
             return hashcode;
         }

@@ -80,11 +80,10 @@ namespace RallaVik.Data.Messages
 
 		public override int GetHashCode()
 		{
-			// Both strings must be non-null before hashing, although Equals accepts nulls.
-			int hashCode = variableName.GetHashCode();
+			int hashCode = (variableName == null ? 0 : variableName.GetHashCode());
 
 			hashCode ^= valueType.GetHashCode();
-			hashCode ^= stringValue.GetHashCode();
+			hashCode ^= (stringValue == null ? 0 : stringValue.GetHashCode());
 
 			hashCode ^= base.GetHashCode();
 

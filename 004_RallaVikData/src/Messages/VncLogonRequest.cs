@@ -100,8 +100,7 @@ namespace RallaVik.Data.Messages
 			int r = frameWidth.GetHashCode();
 			r ^= frameHeight.GetHashCode();
 			r ^= frameDepth.GetHashCode();
-			// Throws if Parameters is null.
-			r ^= parameters.GetHashCode();
+			r ^= (parameters == null ? 0 : parameters.GetHashCode());
 			r ^= base.GetHashCode();
 
 			return r;
