@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -357,16 +358,42 @@ namespace RallaVik.Tests.GraphicEditing
 				tests = Path.GetDirectoryName(tests);
 			File.Copy(Path.Combine(tests, "tests/Graphics/sample.dgt"), Path.Combine(folder, "sample.dgt"));
 			string oldParts = RallaVikStudioOptions.Singleton.PartsDefinitionFile;
+			List<Form> boxes = new List<Form>();
 			RallaVikStudioOptions.Singleton.PartsDefinitionFile = Path.Combine(folder, "parts.xml");
 			try
 			{
+				// A parts file that fails to load is reported, and an edit does not save over it.
+				File.WriteAllText(RallaVikStudioOptions.Singleton.PartsDefinitionFile, "not parts");
+				Func<bool> closeMessage = () =>
+				{
+					Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (box == null)
+						return false;
+					boxes.Add(box);
+					return Close(box);
+				};
+				using (DgtPartsControl broken = new DgtPartsControl())
+				{
+					Drive(() => { editor.Controls.Add(broken); return Click(Field<BarItem>(broken, "addCategoryItem")); }, closeMessage,
+						() => Fill(Application.OpenForms.OfType<GroupBarItemForm>().FirstOrDefault(), "categoryNameTextBox", "Pumps"), closeMessage);
+					Assert.Equal("not parts", File.ReadAllText(RallaVikStudioOptions.Singleton.PartsDefinitionFile));
+				}
+				File.Delete(RallaVikStudioOptions.Singleton.PartsDefinitionFile);
+
 				DgtPartsControl parts = new DgtPartsControl { Dock = DockStyle.Left, Width = 200 };
 				editor.Controls.Add(parts);
 				Drive(() => Click(Field<BarItem>(parts, "addCategoryItem")), () => Fill(Application.OpenForms.OfType<GroupBarItemForm>().FirstOrDefault(), "categoryNameTextBox", "Pumps"));
-				Drive(() => Click(Field<BarItem>(parts, "addPartItem")), () => Fill(Application.OpenForms.OfType<GroupViewItemForm>().FirstOrDefault(), "partNameTextBox", "Sample", "sample.dgt"));
+				// A press and a move on the still empty palette start no drag.
+				GroupView view = (GroupView)Field<GroupBar>(parts, "groupBar").GroupBarItems[0].Client;
+				foreach (string handler in new[] { "OnMouseDown", "OnMouseMove" })
+					Call(view, handler, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+				// OK on a blank name warns and leaves the dialog open for the name.
+				Form partForm = null;
+				Drive(() => Click(Field<BarItem>(parts, "addPartItem")),
+					() => Fill(partForm = Application.OpenForms.OfType<GroupViewItemForm>().FirstOrDefault(), "partNameTextBox", " ", "sample.dgt"), closeMessage,
+					() => partForm.Visible && Fill(partForm, "partNameTextBox", "Sample", "sample.dgt"));
 				Assert.Contains("<Name>Pumps</Name>", File.ReadAllText(Path.Combine(folder, "parts.xml")));
 
-				GroupView view = (GroupView)Field<GroupBar>(parts, "groupBar").GroupBarItems[0].Client;
 				Assert.Equal("Sample", view.GroupViewItems[0].Text);
 				DataObject data = new DataObject(((DgtPart)view.GroupViewItems[view.SelectedItem].Tag).GetPartNodesCopy());
 				Point screen = diagram.PointToScreen(new Point(300, 200));
@@ -382,6 +409,8 @@ namespace RallaVik.Tests.GraphicEditing
 			{
 				RallaVikStudioOptions.Singleton.PartsDefinitionFile = oldParts;
 				Directory.Delete(folder, true);
+				foreach (Form box in boxes)
+					box.Dispose();
 			}
 		}
 
