@@ -56,7 +56,7 @@ namespace RallaVik.Serialization
 		}
 
 		/// <summary>
-		/// Only this constructor sets an endian type; the others leave it at Default, so
+		/// Only this constructor sets an endian type; the others leave it at UnspecifiedEndian, so
 		/// IsBigEndian returns the caller's default for them.
 		/// </summary>
 		public MetaFieldInfo(Type type, string name, EndianType endianType)
@@ -129,8 +129,8 @@ namespace RallaVik.Serialization
 		}
 
 		/// <summary>
-		/// Default defers to the caller; any explicit value other than BigEndianFormat means little
-		/// endian.
+		/// UnspecifiedEndian defers to the caller; any explicit value other than BigEndianFormat
+		/// means little endian.
 		/// </summary>
 		public bool IsBigEndian(bool defaultBigEndian)
 		{
