@@ -66,7 +66,7 @@ namespace RallaVik.Data.Messages
 		/// </summary>
 		public AttributeInfoMessage() : base()
 		{
-			TypeID = 16;
+			TypeID = (uint)MetaObjectType.AttributeInfoMessageType;
 		}
 		#endregion // Constructors
 

@@ -19,7 +19,7 @@ namespace RallaVik.Data.Messages
         {
             // Must match the value the ConstructFromThisPrototype() switch maps to
             // DataChunkMessageType.
-            this.TypeID = 26;
+            this.TypeID = (uint)MetaObjectType.DataChunkMessageType;
         }
 
         /// <summary>

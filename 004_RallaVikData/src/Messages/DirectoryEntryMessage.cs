@@ -22,7 +22,7 @@ namespace RallaVik.Data.Messages
 		{
 			// The type ID tells the server which message this is; it must match the server's
 			// numbering.
-			TypeID = 29;
+			TypeID = (uint)MetaObjectType.DirectoryEntryMessageType;
 		}
 
 		/// <summary>Gets or sets the name of the file about which information is being reported.</summary>

@@ -20,7 +20,7 @@ namespace RallaVik.Data.Messages
 
 		public EchoMessage() : base()
 		{
-			TypeID = 3;
+			TypeID = (uint)MetaObjectType.EchoMessageType;
 		}
 
 		///////////////////////////////////////////////////////////////////////

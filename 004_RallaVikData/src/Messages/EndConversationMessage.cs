@@ -10,7 +10,7 @@ namespace RallaVik.Data.Messages
   {
     public EndConversationMessage() : base()
     {
-      TypeID = 7;
+      TypeID = (uint)MetaObjectType.EndConversationMessageType;
     }
 
     public override bool Equals(object o)

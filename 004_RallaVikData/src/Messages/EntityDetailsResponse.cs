@@ -55,7 +55,7 @@ namespace RallaVik.Data.Messages
 		#region Constructors and finalisers
 		public EntityDetailsResponse()
 		{
-			TypeID = 14;
+			TypeID = (uint)MetaObjectType.EntityDetailsResponseType;
 		}
 		#endregion
 

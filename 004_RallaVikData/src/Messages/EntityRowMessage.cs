@@ -17,7 +17,7 @@ namespace RallaVik.Data.Messages
             : base()
         {
             // Type identifier on the wire for a row message.
-            TypeID = 22;
+            TypeID = (uint)MetaObjectType.EntityRowMessageType;
         }
 
         

@@ -9,7 +9,7 @@ namespace RallaVik.Data.Messages
   {
     public EntityStringValueMessage() : base()
     {
-      TypeID = 10;
+      TypeID = (uint)MetaObjectType.EntityStringValueMessageType;
     }
 
     string stringValue;

@@ -10,7 +10,7 @@ namespace RallaVik.Data.Messages
   {
     public FailureMessage() : base()
     {
-      TypeID = 2;
+      TypeID = (uint)MetaObjectType.FailureMessageType;
     }
 
     uint errorCode;

@@ -19,7 +19,7 @@ namespace RallaVik.Data.Messages
 
 		public GetAttributeListRequest()
 		{
-			TypeID = 15;
+			TypeID = (uint)MetaObjectType.GetAttributeListRequestType;
 		}
 
 		public bool StandardAttributesIncluded { get { return standardAttributesIncluded; } set { standardAttributesIncluded = value; } }

@@ -13,7 +13,7 @@ namespace RallaVik.Data.Messages
             : base()
         {
             // Type identifier on the wire for a request for entity details.
-            TypeID = 13;
+            TypeID = (uint)MetaObjectType.GetEntityDetailsRequestType;
         }
         
         public override bool Equals(object o)

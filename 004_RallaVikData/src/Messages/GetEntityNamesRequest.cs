@@ -13,7 +13,7 @@ namespace RallaVik.Data.Messages
 
 		public GetEntityNamesRequest()
 		{
-			TypeID = 6;
+			TypeID = (uint)MetaObjectType.GetEntityNamesRequestType;
 		}
 
 		public string EntityFilter { get { return entityFilter; } set { entityFilter = value; } }

@@ -18,7 +18,7 @@ namespace RallaVik.Data.Messages
         {
             // Must match the value the ConstructFromThisPrototype() switch maps to
             // GetEntityRequestType.
-            this.TypeID = 12;
+            this.TypeID = (uint)MetaObjectType.GetEntityRequestType;
         }
 
         public string EntityName

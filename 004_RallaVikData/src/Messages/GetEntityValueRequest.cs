@@ -10,7 +10,7 @@ namespace RallaVik.Data.Messages
   {
     public GetEntityValueRequest() : base()
     {
-      TypeID = 8;
+      TypeID = (uint)MetaObjectType.GetEntityValueRequestType;
     }
 
     string entityName;

@@ -10,7 +10,7 @@ namespace RallaVik.Data.Messages
   {
     public GetServerListRequest() : base()
     {
-      TypeID = 36;
+      TypeID = (uint)MetaObjectType.GetServerListRequestType;
     }
 
     public override bool Equals(object o)

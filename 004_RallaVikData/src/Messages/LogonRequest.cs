@@ -47,7 +47,7 @@ namespace RallaVik.Data.Messages
             UserName = user;
             Password = password;
             Macrodir = configDir;
-            TypeID = 4;
+            TypeID = (uint)MetaObjectType.LogonRequestType;
             InitializeClientProperties();
         }
 
@@ -60,7 +60,7 @@ namespace RallaVik.Data.Messages
         }
 
         public LogonRequest() {
-            TypeID = 4;
+            TypeID = (uint)MetaObjectType.LogonRequestType;
         }
 
         #region Public Methods

@@ -18,13 +18,13 @@ namespace RallaVik.Data.Messages
         public LogonRunRequest(string user, string password, string configDir) 
             : base(user, password, configDir)
         {
-            TypeID = 34;
+            TypeID = (uint)MetaObjectType.LogonRunRequestType;
         }
 
         public LogonRunRequest() 
             : base()
         {
-            TypeID = 34;
+            TypeID = (uint)MetaObjectType.LogonRunRequestType;
         }
 
         #region Public Methods

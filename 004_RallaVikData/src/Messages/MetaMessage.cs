@@ -20,7 +20,7 @@ namespace RallaVik.Data.Messages
         public MetaMessage()
         {
             // Subclass constructors run after this one and replace 0 with their own typeID.
-            this.TypeID = 0;
+            this.TypeID = (uint)MetaObjectType.MetaMessageType;
             // Every construction takes the next value, including instances made only to receive
             // deserialized data, whose ID the visitor then overwrites. The static counter is
             // incremented without locking and wraps after uint.MaxValue.

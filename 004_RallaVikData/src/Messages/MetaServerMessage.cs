@@ -26,7 +26,7 @@ namespace RallaVik.Data.Messages
 
 		public MetaServerMessage()
 		{
-			TypeID = 35;
+			TypeID = (uint)MetaObjectType.MetaServerMessageType;
 		}
 
 		public string Name { get { return name; } set { name = value; } }

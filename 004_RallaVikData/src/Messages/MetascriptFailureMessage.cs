@@ -9,7 +9,7 @@ namespace RallaVik.Data.Messages
   {
     public MetascriptFailureMessage() : base()
     {
-      TypeID = 19;
+      TypeID = (uint)MetaObjectType.MetascriptFailureMessageType;
     }
 
     bool syntaxError;

@@ -17,7 +17,7 @@ namespace RallaVik.Data.Messages
         {
             // Type identifier written on the wire; it must match what the server expects for a
             // put-file request.
-            TypeID = 27;
+            TypeID = (uint)MetaObjectType.PutFileRequestType;
         }
         
         ///<summary>

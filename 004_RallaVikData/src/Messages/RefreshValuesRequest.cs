@@ -10,7 +10,7 @@ namespace RallaVik.Data.Messages
   {
     public RefreshValuesRequest() : base()
     {
-      TypeID = 11;
+      TypeID = (uint)MetaObjectType.RefreshValuesRequestType;
     }
 
     public override bool Equals(object o)

@@ -17,7 +17,7 @@ namespace RallaVik.Data.Messages
 		{
 			// The type ID tells the server which message this is; it must match the server's
 			// numbering.
-			TypeID = 9;
+			TypeID = (uint)MetaObjectType.SetEntityValueRequestType;
 		}
 
 		/// <summary>The entity of interest.</summary>

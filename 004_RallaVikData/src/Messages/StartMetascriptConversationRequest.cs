@@ -18,7 +18,7 @@ namespace RallaVik.Data.Messages
         {
             // Must match the value the ConstructFromThisPrototype() switch maps to
             // StartMetascriptConversationRequestType.
-            this.TypeID = 17;
+            this.TypeID = (uint)MetaObjectType.StartMetascriptConversationRequestType;
         }
 
         public string Script

@@ -18,7 +18,7 @@ namespace RallaVik.Data.Messages
         {
             // Must match the value the ConstructFromThisPrototype() switch maps to
             // StringMessageType.
-            this.TypeID = 5;
+            this.TypeID = (uint)MetaObjectType.StringMessageType;
         }
 
         public string StringValue

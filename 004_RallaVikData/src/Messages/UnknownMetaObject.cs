@@ -12,7 +12,7 @@ namespace RallaVik.Data.Messages
   {
     public UnknownMetaObject() : base()
     {
-      TypeID = 0;
+      TypeID = (uint)MetaObjectType.UnknownMetaObjectType;
     }
 
     MemoryStream body = new MemoryStream();

@@ -31,7 +31,7 @@ namespace RallaVik.Data.Messages
 
 		public VariableValue()
 		{
-			TypeID = 24;
+			TypeID = (uint)MetaObjectType.VariableValueType;
 		}
 
 		#endregion

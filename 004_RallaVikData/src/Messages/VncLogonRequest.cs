@@ -19,7 +19,7 @@ namespace RallaVik.Data.Messages
 			this.Macrodir = configDir;
 			// The type ID tells the server which message this is; it must match the server's
 			// numbering.
-			this.TypeID = 33;
+			this.TypeID = (uint)MetaObjectType.VncLogonRequestType;
 
 			// Only this constructor fills the client properties; the empty one is left for
 			// deserialization.
@@ -29,7 +29,7 @@ namespace RallaVik.Data.Messages
 		/// <summary>Sets the type when constructing a new instance.</summary>
 		public VncLogonRequest()
 		{
-			TypeID = 33;
+			TypeID = (uint)MetaObjectType.VncLogonRequestType;
 		}
 
 		/// <summary>Gets and sets the width of the desired image in pixels.</summary>
