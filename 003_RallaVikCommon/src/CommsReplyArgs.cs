@@ -66,7 +66,7 @@ namespace RallaVik.Common
 		public CommsReplyArgs ( string errorMessage, object info )
 		{
 			// Error results are always complete; a null message here reads as a success.
-			percentageComplete = 100;
+			percentageComplete = CompletedPercent;
 			replyActuallyReceived = true;
 			this.errorMessage = errorMessage;
 			replyInfo = info;
@@ -85,7 +85,7 @@ namespace RallaVik.Common
 			replyActuallyReceived = true;
 			errorCode = 0;
 			errorMessage = null;
-			percentageComplete = 100;
+			percentageComplete = CompletedPercent;
 		}
 
 		public CommsReplyArgs ( IFailureMessage failure )
@@ -93,7 +93,7 @@ namespace RallaVik.Common
 			this.replyActuallyReceived = true;
 			this.errorCode = failure.ErrorCode;
 			this.errorMessage = failure.ErrorMessage;
-			this.percentageComplete = 100;
+			this.percentageComplete = CompletedPercent;
 		}
 
 
@@ -112,7 +112,7 @@ namespace RallaVik.Common
 		{
 			get
 			{
-				return percentageComplete >= 100;
+				return percentageComplete >= CompletedPercent;
 			}
 		}
 		public bool ReplyActuallyReceived

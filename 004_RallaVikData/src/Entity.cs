@@ -516,10 +516,10 @@ namespace RallaVik.Data
 
             // The schema is derived from a built empty table, so the column types come from
             // InitializeColumn.
-            DataTable reader = CreateEmptyTable();
+            DataTable emptyTable = CreateEmptyTable();
             DataRow schemaRow;
 
-            foreach (DataColumn column in reader.Columns)
+            foreach (DataColumn column in emptyTable.Columns)
             {
                 schemaRow = table.NewRow();
                 schemaRow[columnName]  = column.ColumnName;
@@ -541,8 +541,8 @@ namespace RallaVik.Data
 
         public DataTable CreateEmptyTable()
         {
-            DataTable reader = new DataTable ();
-			reader.TableName = Name;
+            DataTable table = new DataTable ();
+			table.TableName = Name;
             DataColumn column;
 
 			// Column order follows the order in which the attributes arrived, and that order fixes
@@ -551,10 +551,10 @@ namespace RallaVik.Data
 			{
 				column = new DataColumn ();
 				info.InitializeColumn (column);
-				reader.Columns.Add (column);
+				table.Columns.Add (column);
 			}
 
-            return (reader);
+            return (table);
         }
 
 		/// <summary>

@@ -255,8 +255,7 @@ namespace RallaVik.Data
 			if (! typeof(Entity).IsAssignableFrom(entityType))	{
 				throw new ArgumentException("The entityType must specify a specialization of the Entity class.", "entityType");
 				}
-			Type serviceType = entityType;
-			Entity entity = (Entity) Activator.CreateInstance(serviceType, new object[] {entityName, this});
+			Entity entity = (Entity) Activator.CreateInstance(entityType, new object[] {entityName, this});
 			return entity;
 		}
 

@@ -212,12 +212,12 @@ namespace RallaVik.Serialization
                 if (field.IsBigEndian(bigEndian))
                 {
                     bytesAsUint = ((uint)buffer[0]) << 8;
-                    bytesAsUint |= (uint)((uint)buffer[1]);
+                    bytesAsUint |= (uint)buffer[1];
                 }
                 else
                 {
                     bytesAsUint = (uint)buffer[0];
-                    bytesAsUint |= (uint)(((uint)buffer[1]) << 8);
+                    bytesAsUint |= ((uint)buffer[1]) << 8;
                 }
                 value = (ushort)bytesAsUint;
                 if (DebugToolVisitor.IsPrinting)
@@ -407,13 +407,13 @@ namespace RallaVik.Serialization
                 buffer.SetLength(expectedSize);
                 this.Receive(buffer.GetBuffer(), 0, expectedSize);
             }
-            else if (field.ByteSize == -1)
+            else if (field.ByteSize == MetaFieldInfo.UseRemainingBuffer)
             {
                 expectedSize = (int)Channel.ReceiveBuffer.Length;
                 buffer.SetLength(expectedSize);
                 this.Receive(buffer.GetBuffer(), 0, expectedSize);
             }
-            else if (field.ByteSize == -2)
+            else if (field.ByteSize == MetaFieldInfo.UseExistingBufferCapacity)
             {
                 expectedSize = buffer.Capacity;
                 buffer.SetLength(expectedSize);

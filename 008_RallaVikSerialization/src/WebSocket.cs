@@ -164,23 +164,23 @@ namespace RallaVik.Serialization
 
         public int Receive(byte[] data, int offset, int count)
         {
-            int elapsed = readTimeout;
+            int remaining = readTimeout;
             if (connected == false)
             {
                 throw new InvalidOperationException("Attempt to read a closed web socket.");
             }
 
-            while( receiveStream.Available == 0 && elapsed > 0 )
+            while( receiveStream.Available == 0 && remaining > 0 )
             {
                 Thread.Sleep(sleepTime);
-                elapsed -= sleepTime;
+                remaining -= sleepTime;
             }
             int actualCount = receiveStream.Read(data, offset, count);
             return actualCount;
         }
 
 
-        private void SendRecieve(string action)
+        private void SendReceive(string action)
         {
 
             bool isWriteFinished = false;
@@ -189,7 +189,7 @@ namespace RallaVik.Serialization
                 throw new RallaVikException(
                     "Trying to write on a session that is not connected: \"" + this.sessionID + "\"");
             }
-            bytesInSendBuffer = sendStream.Read(this.sendBuffer, 0, (int)sendStream.Available);
+            bytesInSendBuffer = sendStream.Read(this.sendBuffer, 0, sendStream.Available);
             do
             {
                 try
@@ -210,16 +210,16 @@ namespace RallaVik.Serialization
                     }
                     WebResponse response = request.GetResponse();
                     Stream streamIn = response.GetResponseStream();
-                    byte[] restConnected = new byte[1];
-                    int receiveResult = streamIn.Read(restConnected, 0, 1);
+                    byte[] statusFlags = new byte[1];
+                    int receiveResult = streamIn.Read(statusFlags, 0, 1);
                     if (receiveResult > 0)
                     {
-                        connected = ((restConnected[0] & SERVER_CONNECTED) == 0) ? false : true;
+                        connected = ((statusFlags[0] & SERVER_CONNECTED) == 0) ? false : true;
                         if (!this.connected)
                         {
                             Trace.WriteLine("(" + "): " + "WebSocket is not connected.");
                         }
-                        isWriteFinished = ((restConnected[0] & SEND_TO_SERVER_OK) == 0) ? false : true;
+                        isWriteFinished = ((statusFlags[0] & SEND_TO_SERVER_OK) == 0) ? false : true;
 
                         while ((receiveResult = streamIn.Read(receiveBuffer, 0, BufferStream.BUFFER_SIZE)) > 0)
                         {
@@ -259,7 +259,7 @@ namespace RallaVik.Serialization
             while (true)
             {
                 
-                this.SendRecieve("read");
+                this.SendReceive("read");
                 
                 try
                 {

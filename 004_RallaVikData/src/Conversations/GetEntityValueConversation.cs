@@ -87,8 +87,8 @@ namespace RallaVik.Data.Conversations
         public override void Process(IConversationMessage message, IObjectSession session)
         {
             if (message is EntityStringValueMessage) {
-                EntityStringValueMessage simMessage = (EntityStringValueMessage) message;
-                this.stringValue = simMessage.StringValue;
+                EntityStringValueMessage valueMessage = (EntityStringValueMessage) message;
+                this.stringValue = valueMessage.StringValue;
                 OnValueReceived(EventArgs.Empty);
             } else if(message.IsConversationTerminator) {
                 this.SetConversationOver();

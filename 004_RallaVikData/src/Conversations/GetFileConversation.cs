@@ -152,7 +152,6 @@ namespace RallaVik.Data.Conversations
             // SuccessMessage.
             if (message is SuccessMessage) {
                 SetConversationOver();
-                SuccessMessage successMessage = (SuccessMessage) message;
                 RaiseEvent(100, null);
                 return;
             }
