@@ -34,8 +34,8 @@ namespace RallaVik.Reports
 			ArrayList values = new ArrayList(parameterCount);
 			int labelWidth = 0;
 			int valueWidth = 0;
-			int r = (int)this.Font.GetHeight();
-			int s = r / 2 + 1;
+			int lineHeight = (int)this.Font.GetHeight();
+			int spacing = lineHeight / 2 + 1;
 			controlBottom = 0;
 			for (int i = 0; i < parameterCount; i++)
 			{
@@ -55,7 +55,7 @@ namespace RallaVik.Reports
 				Control value = CreateControl(p, "ParameterValue");
 				// Each row is two font heights tall; with a 13-pixel font, the third parameter
 				// (index 2) sits at 52.
-				int top = 2 * r * index;
+				int top = 2 * lineHeight * index;
 				value.Top = top;
 				// Records the lowest row edge so a host can size itself to fit all rows.
 				if (value.Bottom > this.controlBottom)
@@ -78,13 +78,13 @@ namespace RallaVik.Reports
 				// control's natural size.
 				if (d.Width > valueWidth)
 					valueWidth = d.Width;
-				d.Left = labelWidth + s;
-				d.Width = this.Width - d.Left - s;
+				d.Left = labelWidth + spacing;
+				d.Width = this.Width - d.Left - spacing;
 				d.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			}
 
 			// Preferred total width, e.g. label 80, spacing 7 and value 100 give 194.
-			return labelWidth + 2 * s + valueWidth;
+			return labelWidth + 2 * spacing + valueWidth;
 		}
 
 		public int ControlBottom
@@ -183,7 +183,7 @@ namespace RallaVik.Reports
 			base.Dispose( disposing );
 		}
 
-		#region Synfusion generated code
+		#region Syncfusion generated code
 
 		/// <summary> 
 		/// Required method for Designer support - do not modify 

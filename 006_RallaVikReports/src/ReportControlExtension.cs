@@ -238,13 +238,11 @@ namespace RallaVik.Reports
 
 		private bool IsPropertyIncluded(PropertyDescriptor property)
 		{
-
 			// Tag is hidden because it holds this extension; Modifiers and HyperLink are hidden as
 			// well. Extension properties are never filtered.
-			bool isIncluded = (property.Name != "Tag"
+			return property.Name != "Tag"
 				&& property.Name != "Modifiers"
-				&& property.Name != "HyperLink");
-			return isIncluded;
+				&& property.Name != "HyperLink";
 		}
 
 		private PropertyDescriptorCollection ExtensionProperties

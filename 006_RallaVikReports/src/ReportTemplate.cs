@@ -219,16 +219,14 @@ namespace RallaVik.Reports
       {
         StringWriter writer = new StringWriter();
         writer.Write( "DECLARE ARGUMENTS " );
-        // Despite its name this flag is false only before the first name, so commas go between
-        // names: "DECLARE ARGUMENTS a, b;".
-        bool isFirst = false;
+        bool needsComma = false;
 
         foreach ( ReportParameter parameter in this.Parameters )
         {
-          if ( isFirst )
+          if ( needsComma )
             writer.Write( ", " );
           writer.Write( parameter.Name );
-          isFirst = true;
+          needsComma = true;
         }
 
         writer.WriteLine( ";" );

@@ -511,8 +511,7 @@ namespace RallaVik.Reports
             if (this.report.Parameters.Count > 0)
             {
                 ParameterEntryForm paramForm = new ParameterEntryForm(this.report);
-                DialogResult result = paramForm.ShowDialog();
-                return result;
+                return paramForm.ShowDialog();
             }
             return DialogResult.OK;
         }

@@ -9,7 +9,7 @@ namespace RallaVik.Script
 	/// </summary>
 	public class MetascriptParameter
 	{
-		private string decription;
+		private string description;
 		private string text;
 
 		[XmlAttribute("Text")]
@@ -22,8 +22,8 @@ namespace RallaVik.Script
 		[XmlAttribute("Description")]
 		public string Description
 		{
-			get { return decription; }
-			set { decription = value; }
+			get { return description; }
+			set { description = value; }
 		}
 	}
 }

@@ -57,11 +57,11 @@ namespace RallaVik.Vnc.Protocol
 		internal new class MetaInfo : ClientMessage.MetaInfo
 		{
 			public static readonly MetaFieldInfo
-				PADDING1 = new MetaFieldInfo(typeof (ClientCutText), "padding1", FieldPurpose.NonSpecific, (int) (0)),
-				PADDING2 = new MetaFieldInfo(typeof (ClientCutText), "padding2", FieldPurpose.NonSpecific, (int) (0)),
-				PADDING3 = new MetaFieldInfo(typeof (ClientCutText), "padding3", FieldPurpose.NonSpecific, (int) (0));
+				PADDING1 = new MetaFieldInfo(typeof (ClientCutText), "padding1", FieldPurpose.NonSpecific, 0),
+				PADDING2 = new MetaFieldInfo(typeof (ClientCutText), "padding2", FieldPurpose.NonSpecific, 0),
+				PADDING3 = new MetaFieldInfo(typeof (ClientCutText), "padding3", FieldPurpose.NonSpecific, 0);
 			public static readonly MetaFieldInfo
-				TEXT = new MetaFieldInfo(typeof (ClientCutText), "text", FieldPurpose.NonSpecific, (int) (0));
+				TEXT = new MetaFieldInfo(typeof (ClientCutText), "text", FieldPurpose.NonSpecific, 0);
 		}
 		#endregion
 	}

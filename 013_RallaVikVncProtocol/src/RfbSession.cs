@@ -100,7 +100,7 @@ namespace RallaVik.Vnc.Protocol
             displayName = string.Empty;
 
         static readonly string DesktopMessagePrefix =
-            new string((char)0x01, 1) + "Desktop.";
+            new string(Common.Ascii.SOH, 1) + "Desktop.";
         #endregion
         #region Constructor and Dispose methods
         public RfbSession(IFrameBuffer device)
@@ -319,7 +319,6 @@ namespace RallaVik.Vnc.Protocol
             if(!IsConnected)
             {
                 session.Connect();
-                bool isConnected = session.IsConnected;
             }
         }
         public bool IsConnected
@@ -539,10 +538,10 @@ namespace RallaVik.Vnc.Protocol
                 StringComparison.InvariantCultureIgnoreCase))
             {
                 int nameStart = DesktopMessagePrefix.Length;
-                int nameEnd = text.IndexOf((char) 0x02);
+                int nameEnd = text.IndexOf(Common.Ascii.STX);
 
                 int nameValueSeparator = nameEnd + 1;
-                int valueEnd = text.IndexOf((char) 0x03);
+                int valueEnd = text.IndexOf(Common.Ascii.ETX);
                 if (nameStart < nameValueSeparator
                     && nameValueSeparator < valueEnd)
                 {
