@@ -168,8 +168,7 @@ namespace RallaVik.Desktop.Framework
 
                     Console.WriteLine("Loading path: " + modulePath);
 
-                    Assembly asm = Assembly.LoadFile(modulePath);
-                    return asm;
+                    return Assembly.LoadFile(modulePath);
                 }
             }
             // Returning null lets the runtime raise its usual load failure.

@@ -89,7 +89,7 @@ namespace RallaVik.Desktop.Modules.DataGrid
 
                 // Only a logged-in connection is used. Otherwise the method returns false and
                 // nothing is shown.
-                if (connection != null && ((MetaServerConnection)connection).LoggedIn)
+                if (connection != null && connection.LoggedIn)
                 {
                     // Compared without case. Any other action, including none, opens the resource
                     // as a data file.

@@ -924,15 +924,15 @@ namespace RallaVik.Windows.SyncFusion {
                 int count = settings.ServerSettings.Count;
                 // Counts how many entries have been removed so far, so that later indices still
                 // point at the entry the loop means to check.
-                int loop = 0;
+                int removedCount = 0;
                 for (int i = 0; i < count; i++) {
                     // Each removal shifts later items down by one, so the index is reduced by the
                     // number already removed. With three entries where the first two match, i=0
                     // removes item 0, and i=1 then checks item 0 again, which was item 1 before
                     // the removal.
-                    if (settings.ServerSettings[i - loop].ServerAddress == connection.ServerAddress) {
-                        settings.ServerSettings.Remove(settings.ServerSettings[i - loop]);
-                        loop++;
+                    if (settings.ServerSettings[i - removedCount].ServerAddress == connection.ServerAddress) {
+                        settings.ServerSettings.Remove(settings.ServerSettings[i - removedCount]);
+                        removedCount++;
                     }
                 }
 

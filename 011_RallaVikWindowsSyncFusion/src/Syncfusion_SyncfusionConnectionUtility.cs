@@ -75,13 +75,11 @@ namespace RallaVik.Windows.SyncFusion {
 		}
 
 		private static void RallaVikConnectionRegistry_ConnectionRequested(object sender, ConnectionArgs e) {
-			// The cast assumes every requested connection is a MetaServerConnection; any other
-			// type throws InvalidCastException here.
-			if(!((MetaServerConnection)e.Connection).LoggedIn) {
+			if(!e.Connection.LoggedIn) {
 				LoginForm form = new LoginForm();
 				// The address field is editable only when the connection has no host name yet, so
 				// a preset server cannot be changed from the dialog.
-				form.ServerAddressEditingEnabled = StringTool.IsBlankOrNull(((MetaServerConnection)e.Connection).HostName);
+				form.ServerAddressEditingEnabled = StringTool.IsBlankOrNull(e.Connection.HostName);
 				form.Login(e.Connection);
 			}
 		}

@@ -27,9 +27,7 @@ namespace RallaVik.Studio
 				// DgtPart yields null.
 				if (this.SelectedItem < 0 || this.SelectedItem >= GroupViewItems.Count)
 					return null;
-				object tag = GroupViewItems[this.SelectedItem].Tag;
-				DgtPart part = tag as DgtPart;
-				return part;
+				return GroupViewItems[this.SelectedItem].Tag as DgtPart;
 			}
 		}
 

@@ -54,7 +54,7 @@ namespace RallaVik.Studio
 			if (!DesignMode) 
 			{
 				base.OnLoad(e);
-				InitializesPartsUserInterface();
+				InitializePartsUserInterface();
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace RallaVik.Studio
 				// old model would otherwise survive.
 				parts = null;
 				InitializePartsDefinition();
-				InitializesPartsUserInterface();
+				InitializePartsUserInterface();
 			}
 		}
 
@@ -140,7 +140,7 @@ namespace RallaVik.Studio
 		}
 
 
-		private void InitializesPartsUserInterface()
+		private void InitializePartsUserInterface()
 		{
 			// remove the current groups
 			groupBar.GroupBarItems.Clear();

@@ -296,9 +296,9 @@ namespace RallaVik.Studio
 		void InitializeEnvironment()
 		{
 			var assembly = System.Reflection.Assembly.GetExecutingAssembly();
-			var id = assembly.GetManifestResourceStream("RallaVik.Studio.GraphicEditorConfig.xml");
+			var configStream = assembly.GetManifestResourceStream("RallaVik.Studio.GraphicEditorConfig.xml");
 
-			editControl.Configurator.Open(id);
+			editControl.Configurator.Open(configStream);
 			editControl.ApplyConfiguration("DGT");
 		}
 
@@ -625,7 +625,7 @@ namespace RallaVik.Studio
 					{
 						Diagram diagram = new Diagram();
 						EddExtractor extractor = new EddExtractor(diagram.Model);
-						extractor.Extract((Syncfusion.Windows.Forms.Diagram.Model) Model);
+						extractor.Extract(Model);
 						diagram.SaveBinary(saveFileDialog.FileName);
 					}
 					else
@@ -798,7 +798,7 @@ namespace RallaVik.Studio
 			else
 			{
 				bool isRemote = !dataFile.IsLocal;
-				string edKey = dataFile.HostName;
+				string hostName = dataFile.HostName;
 
 				// A model whose first load failed is never saved, because writing it back could
 				// drop data that was not read.
@@ -812,11 +812,11 @@ namespace RallaVik.Studio
 				{
 					var sw = new StringWriter();
 					sw.WriteLine("The save action could not be completed since the");
-					sw.WriteLine("connection to {0} is not current. Save the file to", edKey);
-					sw.WriteLine("a local disk drive or reconnect to {0}.", edKey);
+					sw.WriteLine("connection to {0} is not current. Save the file to", hostName);
+					sw.WriteLine("a local disk drive or reconnect to {0}.", hostName);
 					MessageBox.Show(sw.ToString(), "Save Failed");
 				}
-				else if (isRemote && Connection != null && edKey != Connection.HostName)
+				else if (isRemote && Connection != null && hostName != Connection.HostName)
 				{
 					var sw = new StringWriter();
 					sw.WriteLine("The {0} file was loaded from the {1} host,", Path.GetFileName(dataFile.FileName), dataFile.HostName);
@@ -1381,8 +1381,8 @@ namespace RallaVik.Studio
 			// truncates rather than rounds, so the page never overflows.
 			float winWidth = Diagram.ClientRectangle.Width - Diagram.View.LeftMargin;
 			float winHeight = Diagram.ClientRectangle.Height - Diagram.View.TopMargin;
-			float desiredWidth = winWidth / (Model as Model).Width;
-			float desiredHeight = winHeight  / (Model as Model).Height;
+			float desiredWidth = winWidth / Model.Width;
+			float desiredHeight = winHeight  / Model.Height;
 			float desiredMag = (desiredWidth > desiredHeight ? desiredHeight : desiredWidth);
 			int mag = (int) (desiredMag * 100);
 			Diagram.View.Magnification = new Size(mag, mag);

@@ -619,7 +619,7 @@ namespace RallaVik.Studio
 	  StringCollection recentFiles = recentFilesItem.ChildCaptions;
 	  if(!recentFiles.Contains(path))
 	  {
-		if(recentFiles.Count >= 12)
+		if(recentFiles.Count >= RallaVikStudio.MaxRecentlyUsedFileCount)
 		{
 		  recentFiles.RemoveAt(0);
 		}
@@ -899,16 +899,16 @@ namespace RallaVik.Studio
 
 	  else if(arg.Control == graphicOverviewControl)
 	  {
-		bool isGraphicPropVisible =
+		bool isOverviewVisible =
 		  dockingManager.GetDockVisibility(graphicOverviewControl);
-		GraphicEditor currentGrapicEditor = ActiveMdiChild as GraphicEditor;
+		GraphicEditor currentGraphicEditor = ActiveMdiChild as GraphicEditor;
 
-		overviewItem.Checked = isGraphicPropVisible;
+		overviewItem.Checked = isOverviewVisible;
 
-		if(isGraphicPropVisible && currentGrapicEditor != null)
+		if(isOverviewVisible && currentGraphicEditor != null)
 		{
-		  graphicOverviewControl.View = currentGrapicEditor.Diagram.View;
-		  graphicOverviewControl.Model = currentGrapicEditor.Diagram.Model;
+		  graphicOverviewControl.View = currentGraphicEditor.Diagram.View;
+		  graphicOverviewControl.Model = currentGraphicEditor.Diagram.Model;
 
 		}
 	  }
@@ -1251,8 +1251,8 @@ namespace RallaVik.Studio
 	  {
 		try
 		{
-		  int sendBufferMicroSeconds = (communicationTimer.Interval/2) + 1;
-		  Connection.CommunicateIfNeeded(sendBufferMicroSeconds);
+		  int maxMilliseconds = (communicationTimer.Interval/2) + 1;
+		  Connection.CommunicateIfNeeded(maxMilliseconds);
 		}
 		catch(Exception ex)
 		{
@@ -1455,11 +1455,11 @@ namespace RallaVik.Studio
 	  this.components = new System.ComponentModel.Container();
 	  System.ComponentModel.ComponentResourceManager resources =
 		new System.ComponentModel.ComponentResourceManager(typeof(RallaVikStudioForm));
-	  Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection m =
+	  Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection dgtPartsCaptionButtons =
 		new Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection();
-	  Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection n =
+	  Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection propertyEditorCaptionButtons =
 		new Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection();
-	  Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection o =
+	  Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection overviewCaptionButtons =
 		new Syncfusion.Windows.Forms.Tools.CaptionButtonsCollection();
 	  this.dockingManager = new Syncfusion.Windows.Forms.Tools.DockingManager(this.components);
 	  this.propertyEditor = new Syncfusion.Windows.Forms.Diagram.Controls.PropertyEditor();
@@ -1523,14 +1523,14 @@ namespace RallaVik.Studio
 	  this.dockingManager.CaptionButtons.Add(new Syncfusion.Windows.Forms.Tools.CaptionButton(Syncfusion.Windows.Forms.Tools.CaptionButtonType.Maximize, "MaximizeButton"));
 	  this.dockingManager.CaptionButtons.Add(new Syncfusion.Windows.Forms.Tools.CaptionButton(Syncfusion.Windows.Forms.Tools.CaptionButtonType.Restore, "RestoreButton"));
 	  this.dockingManager.SetDockLabel(this.dgtParts, "Parts");
-	  m.MergeWith(this.dockingManager.CaptionButtons, false);
-	  this.dockingManager.SetCustomCaptionButtons(this.dgtParts, m);
+	  dgtPartsCaptionButtons.MergeWith(this.dockingManager.CaptionButtons, false);
+	  this.dockingManager.SetCustomCaptionButtons(this.dgtParts, dgtPartsCaptionButtons);
 	  this.dockingManager.SetDockLabel(this.propertyEditor, "Properties");
-	  n.MergeWith(this.dockingManager.CaptionButtons, false);
-	  this.dockingManager.SetCustomCaptionButtons(this.propertyEditor, n);
+	  propertyEditorCaptionButtons.MergeWith(this.dockingManager.CaptionButtons, false);
+	  this.dockingManager.SetCustomCaptionButtons(this.propertyEditor, propertyEditorCaptionButtons);
 	  this.dockingManager.SetDockLabel(this.graphicOverviewControl, "Overview");
-	  o.MergeWith(this.dockingManager.CaptionButtons, false);
-	  this.dockingManager.SetCustomCaptionButtons(this.graphicOverviewControl, o);
+	  overviewCaptionButtons.MergeWith(this.dockingManager.CaptionButtons, false);
+	  this.dockingManager.SetCustomCaptionButtons(this.graphicOverviewControl, overviewCaptionButtons);
 	  // 
 	  // propertyEditor
 	  // 

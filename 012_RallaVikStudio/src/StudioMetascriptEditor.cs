@@ -39,8 +39,7 @@ namespace RallaVik.Studio
 		{
 			// show the server file dialog
 			ServerFileDialog dialog = new ServerFileDialog (this.Connection);
-			// The connection must be a MetaServerConnection, or this cast throws.
-			dialog.Text = "Save File on " + ((RallaVik.Data.MetaServerConnection) this.Connection).HostName;
+			dialog.Text = "Save File on " + this.Connection.HostName;
 			dialog.Extension = ".ms";
 			// ".ms" is appended when the chosen name lacks it.
 			dialog.AutomaticallyAddExtension = true;
