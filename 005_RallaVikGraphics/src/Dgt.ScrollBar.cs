@@ -390,10 +390,10 @@ namespace RallaVik.Graphics
 					path.Transform(concatenated);
 					// The bounds are shrunk by 2 for the panel, then by 2 again for the arrows
 					// inside it.
-					Drawing.RectangleF bounds = Dgt.GetRectangle(path.GetBounds(), 2f);
+					Drawing.RectangleF bounds = Dgt.GetRectangle(path.GetBounds(), PixelIndentFor3D);
 					
 					//draw background
-					DgtPaint.DrawShadedPanel(graphics, bounds, FillStyle.Color, false, 2f, false);
+					DgtPaint.DrawShadedPanel(graphics, bounds, FillStyle.Color, false, PixelIndentFor3D, false);
 
 					// now draw the scroll bar graphics
 					Drawing.RectangleF innerBounds = Dgt.GetRectangle(bounds, 2f);				

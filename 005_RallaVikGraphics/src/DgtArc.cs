@@ -115,24 +115,24 @@ namespace RallaVik.Graphics
 		{
 			label = info.GetString("label");
 			id = info.GetString("id");
-			shapeLayer = (int)info.GetInt32("shapeLayer");
-			writeLineBackground = (bool)info.GetBoolean("writeLineBackground");
-			performFill = (bool)info.GetBoolean("performFill");
+			shapeLayer = info.GetInt32("shapeLayer");
+			writeLineBackground = info.GetBoolean("writeLineBackground");
+			performFill = info.GetBoolean("performFill");
 			dgtLineColor = (DgtColor)info.GetInt32("dgtLineColor");
 			foreColor = (DgtColor)info.GetInt32("foreColor");
 			backColor = (DgtColor)info.GetInt32("backColor");
 			fillPattern = (DgtBrushType)info.GetInt32("fillPattern");
-			borderLineWidth = (int)info.GetInt32("borderLineWidth");
-			startAngle = (float)info.GetSingle("startAngle");
-			endAngle = (float)info.GetSingle("endAngle");
-            centerX = (int)info.GetInt32("centerX");
-            centerY = (int)info.GetInt32("centerY");
-            horizontalRadius = (int)info.GetInt32("horizontalRadius");
-            verticalRadius = (int)info.GetInt32("verticalRadius");
+			borderLineWidth = info.GetInt32("borderLineWidth");
+			startAngle = info.GetSingle("startAngle");
+			endAngle = info.GetSingle("endAngle");
+            centerX = info.GetInt32("centerX");
+            centerY = info.GetInt32("centerY");
+            horizontalRadius = info.GetInt32("horizontalRadius");
+            verticalRadius = info.GetInt32("verticalRadius");
 			creationBounds = (RectangleF)info.GetValue("creationBounds", typeof(RectangleF));
-			drawingStartAngle = (float)info.GetSingle("drawingStartAngle");
-			drawingEndAngle = (float)info.GetSingle("drawingEndAngle");
-			drawingSweepAngle = (float)info.GetSingle("drawingSweepAngle");
+			drawingStartAngle = info.GetSingle("drawingStartAngle");
+			drawingEndAngle = info.GetSingle("drawingEndAngle");
+			drawingSweepAngle = info.GetSingle("drawingSweepAngle");
 			// The helper path is stored as its points and point types, since the path object is
 			// rebuilt from these two arrays.
 			PointF[] helperPathPoints = (PointF[])info.GetValue("helperPathPoints", typeof(PointF[]));

@@ -550,16 +550,16 @@ namespace RallaVik.Graphics
                         bool isRaised = (this.barType == BarType.Raised);
                         // One pixel is taken off the bevel length and the result is held at a
                         // minimum of 1, e.g. a length of 1.5 pixels becomes 1.
-                        float bevelPercentSize = RallaVikModel.GetPixelLength(this.BevelThickness) - 1;
-                        if (bevelPercentSize < 1)
+                        float bevelPixelSize = RallaVikModel.GetPixelLength(this.BevelThickness) - 1;
+                        if (bevelPixelSize < 1)
                         {
-                            bevelPercentSize = 1;
+                            bevelPixelSize = 1;
                         }
 
                         // Determine the color of the panel
                         Color panelColor = Dgt.GetColor(this.barColor, RallaVikModel);
                         DgtPaint.DrawShadedPanel(graphics, tempGrfxPath.GetBounds(),
-                            panelColor, isRaised, bevelPercentSize, this.AutoShadingColors);
+                            panelColor, isRaised, bevelPixelSize, this.AutoShadingColors);
                     }
                     else
                     {

@@ -49,8 +49,8 @@ namespace RallaVik.Graphics {
 		/// Colours are stored as palette indices, and Load and the serialization constructor cast
 		/// them back from integers.
 		/// </summary>
-		private DgtColor textColor = (DgtColor) 0;
-		private DgtColor backgroundColor = (DgtColor) 8;
+		private DgtColor textColor = DgtColor.Black;
+		private DgtColor backgroundColor = DgtColor.Grey;
 		private BrowseEditStyle editStyle;
 		private int editLineHeight = DefaultEditLineHeight;
 		private Boolean reverseOrdering;

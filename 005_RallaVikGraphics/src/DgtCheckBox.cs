@@ -300,10 +300,10 @@ namespace RallaVik.Graphics
 				path.Transform(m);
 				// The panel is inset 2 from the path bounds, and the text area is inset a further
 				// 2 from the panel.
-				RectangleF rf = Dgt.GetRectangle(path.GetBounds(), 2f);
-				DgtPaint.DrawShadedPanel(graphics, rf, this.FillStyle.Color, false, 2f, false);
+				RectangleF rf = Dgt.GetRectangle(path.GetBounds(), PixelIndentFor3D);
+				DgtPaint.DrawShadedPanel(graphics, rf, this.FillStyle.Color, false, PixelIndentFor3D, false);
 
-				SolidBrush black = new SolidBrush(this.LineStyle.LineColor);
+				SolidBrush textBrush = new SolidBrush(this.LineStyle.LineColor);
 				Font f = this.FontStyle.CreateFont();
 
 				RectangleF boundary = Dgt.GetRectangle(rf, 2f);
@@ -319,7 +319,7 @@ namespace RallaVik.Graphics
 				
 				// Clipping keeps long labels from drawing over the neighbouring widgets.
 				graphics.SetClip(rectText);
-				graphics.DrawString(this.DrawingLabel, f, black, rectText, format);
+				graphics.DrawString(this.DrawingLabel, f, textBrush, rectText, format);
 				graphics.ResetClip();
 
 				// The button is as high as the text but never larger than the square. For a side
@@ -335,7 +335,7 @@ namespace RallaVik.Graphics
 				RectangleF rectButton = new RectangleF(boundary.X + halfSpace, boundary.Y + halfSpace, buttonSide, buttonSide);
 				DrawCheckButton(graphics, rectButton);
 				f.Dispose();
-				black.Dispose();
+				textBrush.Dispose();
 			}
 			Global.MatrixStack.Pop();
 		}

@@ -221,17 +221,17 @@ namespace RallaVik.Graphics
 				}
 				RectangleF bounds = new RectangleF(rf.X, rf.Y, rf.Width, height);
 
-				DgtPaint.DrawShadedPanel(graphics, bounds, this.FillStyle.Color, false, 2f, false);
-				SolidBrush black = new SolidBrush(this.LineStyle.LineColor);
+				DgtPaint.DrawShadedPanel(graphics, bounds, this.FillStyle.Color, false, PixelIndentFor3D, false);
+				SolidBrush textBrush = new SolidBrush(this.LineStyle.LineColor);
 				Font f = this.FontStyle.CreateFont();
 				RectangleF boundary = Dgt.GetRectangle(bounds, 2f);
 				graphics.SetClip(boundary);
 				// No StringFormat is given, so the label uses the default top-left layout inside
 				// the clip.
-				graphics.DrawString(DrawingLabel, f, black, boundary);
+				graphics.DrawString(DrawingLabel, f, textBrush, boundary);
 				graphics.ResetClip();
 				f.Dispose();
-				black.Dispose();
+				textBrush.Dispose();
 			}
 			Global.MatrixStack.Pop();
 		}

@@ -191,7 +191,7 @@ namespace RallaVik.Graphics
             info.AddValue("labelField",labelField);
             // The script is serialized as its source text and rebuilt by the cast in the
             // deserializing constructor.
-            info.AddValue("whereClauseScript",(string)whereClauseScript.SourceCode);
+            info.AddValue("whereClauseScript",whereClauseScript.SourceCode);
        }
     #endregion Implementation of IDgtObject
 

@@ -26,8 +26,8 @@ namespace RallaVik.Graphics
 		/// <summary>
 		/// By default the view covers 0 to 32767 on both axes, the whole embedded drawing.
 		/// </summary>
-		private int bottomRightViewX  = 32767; 
-		private int bottomRightViewY  = 32767; 
+		private int bottomRightViewX  = Dgt.MaxVdcValue; 
+		private int bottomRightViewY  = Dgt.MaxVdcValue; 
  
 		/// <summary> 
 		/// Creates a new instance of a display area object. 

@@ -100,8 +100,8 @@ namespace RallaVik.Graphics
       BackgroundPattern    = DgtBrushType.None;
       // The background defaults to color index 8, set through the properties so the background
       // style is applied.
-      BackgroundColor      = (DgtColor) 8;
-      BackBrushForegroundColor  = (DgtColor) 8;
+      BackgroundColor      = DgtColor.Grey;
+      BackBrushForegroundColor  = DgtColor.Grey;
 
       // The handler is attached after the defaults are set, so setting them up does not mark the
       // model modified.
@@ -211,7 +211,7 @@ namespace RallaVik.Graphics
         if (staticObj != null)
         {
           // Layer 0 means every shape is shown, whatever its own layer.
-          if (visible == 0)
+          if (visible == Dgt.AllShapeLayers)
           {
             staticObj.Visible = true;                 // ensure shape is visible
           }
@@ -766,10 +766,10 @@ namespace RallaVik.Graphics
 
         // Save appends "(EDITABLE)" to the name through FileName. The marker is cut off here, so
         // repeated save and load cycles do not stack it.
-        int dotIndex = metafileName.IndexOf("(EDITABLE)");
-        if (dotIndex >= 0)
+        int suffixIndex = metafileName.IndexOf("(EDITABLE)");
+        if (suffixIndex >= 0)
         {
-          metafileName = metafileName.Substring(0, dotIndex).Trim();
+          metafileName = metafileName.Substring(0, suffixIndex).Trim();
         }
 
         try
@@ -899,11 +899,9 @@ namespace RallaVik.Graphics
 
     private void UpdateBackgroundStyle()
     {
-      // The local names are swapped. The foreground field is passed as the "back" color and the
-      // background field as the "fore" color.
-      Color backColor = Dgt.GetColor(backBrushForeColor, this);
-      Color foreColor = Dgt.GetColor(backBrushBackColor, this);
-      backgroundPattern.SetStyle(BackgroundStyle, backColor, foreColor);
+      Color foreColor = Dgt.GetColor(backBrushForeColor, this);
+      Color backColor = Dgt.GetColor(backBrushBackColor, this);
+      backgroundPattern.SetStyle(BackgroundStyle, foreColor, backColor);
     }
 
     /// <summary>
@@ -1364,8 +1362,7 @@ namespace RallaVik.Graphics
         colorTable = nonVisual as DgtColorTable;
         if (colorTable != null)
         {
-          DgtColor bg1 = BackBrushForegroundColor;
-          if (!bg1.IsStandardColor && !BackgroundColor.IsStandardColor)
+          if (!BackBrushForegroundColor.IsStandardColor && !BackgroundColor.IsStandardColor)
           {
             continue;
           }
@@ -1416,7 +1413,7 @@ namespace RallaVik.Graphics
     {
       // This restores the full range and turns the adjustment off. Every Get*Adjusted* call then
       // returns its input unchanged.
-      adjustedVdcBounds = new System.Drawing.Rectangle(0, 0, 32767, 32767);
+      adjustedVdcBounds = new System.Drawing.Rectangle(Dgt.MinVdcValue, Dgt.MinVdcValue, Dgt.MaxVdcValue, Dgt.MaxVdcValue);
       useAdjustedVdc = false;
     }
 
@@ -1556,7 +1553,7 @@ namespace RallaVik.Graphics
     {
       // Coordinates above 32767, up to 65536, are accepted. Anything outside that range raises a
       // recoverable error instead of a fatal one, so the reader can collect it.
-      if (x < -32768 || x > 65536)
+      if (x < Dgt.MinVdcOutOfRangeValue || x > Dgt.MaxVdcOutOfRangeValue)
       {
         throw new DgtRecoverableException("Encountered a coordinate " + description + " value that is out of range: " + x);
       }

@@ -531,8 +531,7 @@ namespace RallaVik.Graphics
 					// create an encompassing rectangle that is slightly
 					// larger than this one
 					int offset=8;
-					RectangleF thisRect=Bounds;
-					RectangleF rect=new RectangleF(thisRect.X-offset,Bounds.Y-offset
+					RectangleF rect=new RectangleF(Bounds.X-offset,Bounds.Y-offset
 						,Bounds.Width+2*offset,Bounds.Height+2*offset);
 
 					this.buttonRectangle=new PictureButtonRectangle(rect);

@@ -377,7 +377,7 @@ namespace RallaVik.Graphics
 			borderLineWidth   = 0; 
 			// The pixel line width is set directly because BorderLineWidth's setter needs a model
 			// to convert units.
-			LineStyle.LineWidth = (int)(0); 
+			LineStyle.LineWidth = 0; 
 			EditStyle.DefaultHandleEditMode = Syncfusion.Windows.Forms.Diagram.HandleEditMode.Vertex; 
 		} 
 		 
@@ -514,7 +514,7 @@ namespace RallaVik.Graphics
 			BorderLineWidth = RallaVikModel.GetReadAdjustedWidth( intArray[ 8 ] ); 
 			 
 			// For example, 17 integers give (17 - 9) / 2 = 4 points.
-			int numPoints = ( int )( ( intArray.Length - StartOfPointsIndex ) / 2 ); 
+			int numPoints = ( intArray.Length - StartOfPointsIndex ) / 2; 
 			PointF[] polygonPoints = new PointF[ numPoints ]; 
 			loadedVdcPoints =  new Point[ numPoints ]; 
  

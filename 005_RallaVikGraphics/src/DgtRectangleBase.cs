@@ -387,13 +387,13 @@ namespace RallaVik.Graphics
 		/// </summary>
 		protected virtual void Write(DgtWriter writer, params int[] header)
 		{
-			int[] bytes = new int[header.Length + RectangleBaseIntegerHeaderSize];
-			bytes[0] = RallaVikModel.GetWriteAdjustedX(TopLeftX);
-			bytes[1] = RallaVikModel.GetWriteAdjustedY(TopLeftY);
-			bytes[2] = RallaVikModel.GetWriteAdjustedX(BottomRightX);
-			bytes[3] = RallaVikModel.GetWriteAdjustedY(BottomRightY);
-			System.Array.Copy(header, 0, bytes, RectangleBaseIntegerHeaderSize, header.Length);
-			writer.Write(bytes);
+			int[] values = new int[header.Length + RectangleBaseIntegerHeaderSize];
+			values[0] = RallaVikModel.GetWriteAdjustedX(TopLeftX);
+			values[1] = RallaVikModel.GetWriteAdjustedY(TopLeftY);
+			values[2] = RallaVikModel.GetWriteAdjustedX(BottomRightX);
+			values[3] = RallaVikModel.GetWriteAdjustedY(BottomRightY);
+			System.Array.Copy(header, 0, values, RectangleBaseIntegerHeaderSize, header.Length);
+			writer.Write(values);
 		}
 
 		protected void SetScript(string propertyName, ref Script.Metascript script, Script.Metascript newScript)

@@ -215,7 +215,7 @@ namespace RallaVik.Graphics
 			info.AddValue ("bevelThickness", bevelThickness);
 			info.AddValue ("isRaised", isRaised);
 			info.AddValue ("autoShadingColors", autoShadingColors);
-			info.AddValue ("panelColor", (int) panelColor.Index);
+			info.AddValue ("panelColor", panelColor.Index);
 		}
 
 		#region Initialize

@@ -308,9 +308,9 @@ namespace RallaVik.Graphics
 
 			// Text
 
-			writer.Write(Convert.ToInt32(RallaVikModel.GetWriteAdjustedX(InsertionX)), Convert.ToInt32(RallaVikModel.GetWriteAdjustedY(InsertionY)),
+			writer.Write(RallaVikModel.GetWriteAdjustedX(InsertionX), RallaVikModel.GetWriteAdjustedY(InsertionY),
 
-				Convert.ToInt32(RallaVikModel.GetWriteAdjustedHeight(TextHeight)), Convert.ToInt32(RallaVikModel.GetWriteAdjustedWidth(MaximumWidth)),
+				RallaVikModel.GetWriteAdjustedHeight(TextHeight), RallaVikModel.GetWriteAdjustedWidth(MaximumWidth),
 
 				(int)DgtHorizontalAlignment, (int)DgtVerticalAlignment, AngleInTenths, (int)TextColor, (int)BackgroundColor,
 
@@ -348,8 +348,7 @@ namespace RallaVik.Graphics
 			Underlined = Convert.ToBoolean(values[12]);
 			// Strikeout is set on the field only; no font style is touched for it.
 			strikeout = Convert.ToBoolean(values[13]);
-			string strFontFamily = reader.ReadString();
-			Font = (DgtFont)strFontFamily;
+			Font = (DgtFont)reader.ReadString();
 			// The text must be in place before TextHeight, whose setter refits the width to the
 			// text.
 			Text = reader.ReadString();

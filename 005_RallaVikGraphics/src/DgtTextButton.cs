@@ -119,7 +119,7 @@ namespace RallaVik.Graphics
         public override DgtColor DefaultBackgroundColor
         {
             // Index into the toolkit color table for the button face.
-            get { return (DgtColor)8; }
+            get { return DgtColor.Grey; }
         }
 
         protected override string DrawingLabel
@@ -156,7 +156,7 @@ namespace RallaVik.Graphics
         {
             // The ten integers must be read first to keep the stream in order, even when applying
             // them fails.
-            int[] ints = reader.ReadIntegers(10);
+            int[] ints = reader.ReadIntegers(TextWidgetIntegerHeaderSize);
             List<Exception> errorsEncountered = null;
             try
             {
@@ -213,9 +213,9 @@ namespace RallaVik.Graphics
 
                     // The panel and the text area below are each derived from the path bounds with
                     // an extra value of 2.
-                    RectangleF rect = Dgt.GetRectangle( path.GetBounds(), 2 );
+                    RectangleF rect = Dgt.GetRectangle( path.GetBounds(), PixelIndentFor3D );
 
-                    DgtPaint.DrawShadedPanel(graphics, rect, this.FillStyle.Color, true, 2f, false );
+                    DgtPaint.DrawShadedPanel(graphics, rect, this.FillStyle.Color, true, PixelIndentFor3D, false );
 
                     #region Draw Button Label
 

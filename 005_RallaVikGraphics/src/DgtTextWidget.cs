@@ -111,7 +111,7 @@ namespace RallaVik.Graphics
             info.AddValue("dgtFont", dgtFont.FontName); // FontStyle cannot be serialized...
             info.AddValue("strikeout", strikeout);
             info.AddValue("textHeight", textHeight);
-            info.AddValue("textColorScript", (string)textColorScript.SourceCode);
+            info.AddValue("textColorScript", textColorScript.SourceCode);
         }
 
         protected DgtTextWidget(SerializationInfo info, StreamingContext context)
@@ -334,9 +334,9 @@ namespace RallaVik.Graphics
                     path.Transform(matrix);
                     // The panel rectangle is derived from the transformed bounds with a margin of
                     // 2, and the text area is derived again from it with another margin of 2.
-                    RectangleF rect = Dgt.GetRectangle(path.GetBounds(), 2);
+                    RectangleF rect = Dgt.GetRectangle(path.GetBounds(), PixelIndentFor3D);
                     // Frame
-                    DgtPaint.DrawShadedPanel(graphics, rect, FillStyle.Color, false, 2, false);
+                    DgtPaint.DrawShadedPanel(graphics, rect, FillStyle.Color, false, PixelIndentFor3D, false);
                     SolidBrush textBrush = new SolidBrush(LineStyle.LineColor);
                     System.Drawing.Font font = FontStyle.CreateFont();
                     RectangleF textBounds = Dgt.GetRectangle(rect, 2);

@@ -115,13 +115,13 @@ namespace RallaVik.Graphics
 		/// </summary>
 		protected override void Write(DgtWriter writer, params int[] header)
 		{
-			int[] bytes = new int[header.Length + WidgetIntegerHeaderSize];
-			bytes[0] = this.TopLeftX;
-			bytes[1] = this.TopLeftY;
-			bytes[2] = this.BottomRightX;
-			bytes[3] = this.BottomRightY;
-			System.Array.Copy(header, 0, bytes, WidgetIntegerHeaderSize, header.Length);
-			writer.Write(bytes);
+			int[] values = new int[header.Length + WidgetIntegerHeaderSize];
+			values[0] = this.TopLeftX;
+			values[1] = this.TopLeftY;
+			values[2] = this.BottomRightX;
+			values[3] = this.BottomRightY;
+			System.Array.Copy(header, 0, values, WidgetIntegerHeaderSize, header.Length);
+			writer.Write(values);
 		}
 
 		protected virtual void WriteBaseStringData(DgtWriter writer)

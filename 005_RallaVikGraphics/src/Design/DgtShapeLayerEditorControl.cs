@@ -39,7 +39,7 @@ namespace RallaVik.Graphics.Design
 			}
 			set
 			{
-				if(value >= 1 && value <= 10)
+				if(value >= Dgt.MinimumShapeLayer && value <= Dgt.MaximumShapeLayer)
 				{
 					listBox.SelectedIndex = value - 1;
 				}

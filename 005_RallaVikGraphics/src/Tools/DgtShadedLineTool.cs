@@ -84,8 +84,8 @@ namespace RallaVik.Graphics.Tools
         /// </summary>
         private Point DetermineEndPoint(Point point)
         {
-            int xDist = System.Math.Abs((int)(point.X - startingPoint.X));
-            int yDist = System.Math.Abs((int)(point.Y - startingPoint.Y));
+            int xDist = System.Math.Abs(point.X - startingPoint.X);
+            int yDist = System.Math.Abs(point.Y - startingPoint.Y);
             
             if (yDist > xDist)
             {
