@@ -359,11 +359,12 @@ namespace RallaVik.Tests.GraphicEditing
 			File.Copy(Path.Combine(tests, "tests/Graphics/sample.dgt"), Path.Combine(folder, "sample.dgt"));
 			string oldParts = RallaVikStudioOptions.Singleton.PartsDefinitionFile;
 			List<Form> boxes = new List<Form>();
-			RallaVikStudioOptions.Singleton.PartsDefinitionFile = Path.Combine(folder, "parts.xml");
+			string partsFile = Path.Combine(folder, "parts.xml");
+			RallaVikStudioOptions.Singleton.PartsDefinitionFile = partsFile;
 			try
 			{
 				// A parts file that fails to load is reported, and an edit does not save over it.
-				File.WriteAllText(RallaVikStudioOptions.Singleton.PartsDefinitionFile, "not parts");
+				File.WriteAllText(partsFile, "not parts");
 				Func<bool> closeMessage = () =>
 				{
 					Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
@@ -376,9 +377,9 @@ namespace RallaVik.Tests.GraphicEditing
 				{
 					Drive(() => { editor.Controls.Add(broken); return Click(Field<BarItem>(broken, "addCategoryItem")); }, closeMessage,
 						() => Fill(Application.OpenForms.OfType<GroupBarItemForm>().FirstOrDefault(), "categoryNameTextBox", "Pumps"), closeMessage);
-					Assert.Equal("not parts", File.ReadAllText(RallaVikStudioOptions.Singleton.PartsDefinitionFile));
+					Assert.Equal("not parts", File.ReadAllText(partsFile));
 				}
-				File.Delete(RallaVikStudioOptions.Singleton.PartsDefinitionFile);
+				File.Delete(partsFile);
 
 				DgtPartsControl parts = new DgtPartsControl { Dock = DockStyle.Left, Width = 200 };
 				editor.Controls.Add(parts);
@@ -392,7 +393,7 @@ namespace RallaVik.Tests.GraphicEditing
 				Drive(() => Click(Field<BarItem>(parts, "addPartItem")),
 					() => Fill(partForm = Application.OpenForms.OfType<GroupViewItemForm>().FirstOrDefault(), "partNameTextBox", " ", "sample.dgt"), closeMessage,
 					() => partForm.Visible && Fill(partForm, "partNameTextBox", "Sample", "sample.dgt"));
-				Assert.Contains("<Name>Pumps</Name>", File.ReadAllText(Path.Combine(folder, "parts.xml")));
+				Assert.Contains("<Name>Pumps</Name>", File.ReadAllText(partsFile));
 
 				Assert.Equal("Sample", view.GroupViewItems[0].Text);
 				DataObject data = new DataObject(((DgtPart)view.GroupViewItems[view.SelectedItem].Tag).GetPartNodesCopy());
