@@ -87,15 +87,15 @@ namespace RallaVik.Desktop.Framework
                 // LoadFile binds by path, so the same library at two paths can load twice as
                 // distinct assemblies.
                 Assembly asm = Assembly.LoadFile(assemblyFile);
-                types = asm.GetExportedTypes();
 
                 // If this an assembly load; then we want to register the directory now
                 // that it is loaded.
 
                 string dir = Path.GetDirectoryName(assemblyFile);
-                // The directory is recorded only after the assembly loads and its exported types
-                // are read, so a file that fails never becomes a probe location.
+                // The directory is recorded before the exported types are read, so that base
+                // types in sibling libraries of the same folder resolve from it.
                 if (!moduleDirectories.Contains(dir)) { moduleDirectories.Add(dir); }
+                types = asm.GetExportedTypes();
 
             }
             catch (Exception ex)
