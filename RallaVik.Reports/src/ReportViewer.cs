@@ -143,6 +143,8 @@ namespace RallaVik.Reports
             this.progressLabel.Text = "Logging in.";
 
             this.report = reportTemplate;
+            // Rows of an earlier run are dropped, so GetDataSet never pairs them with this report.
+            this.detailData = null;
             this.running = true;
 
             // Clearing the document makes HasReportDocument false while the new run is in

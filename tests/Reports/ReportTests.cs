@@ -156,6 +156,10 @@ namespace RallaVik.Tests.Reports
 				ReportViewer viewer = Run(server, (v, h) => v.Run(designer, h), "North", out prompts, out output);
 				DataTable chartData = viewer.GetDataSet().Tables["Chart1"];
 				Assert.Equal(new[] { "T1", "T2" }, chartData.Rows.Cast<DataRow>().Select(r => r["TANK"].ToString()));
+
+				// A run that fails because the server has gone leaves the data set empty.
+				Run(server, (v, h) => { server.Dispose(); v.Run(designer, h); }, "North", out prompts, out output, viewer);
+				Assert.Empty(viewer.GetDataSet().Tables);
 			}
 		}
 
@@ -208,21 +212,22 @@ namespace RallaVik.Tests.Reports
 		}
 
 		/// <summary>
-		/// Runs the report in a shown viewer, entering the plant into each ParameterEntryForm that
-		/// opens, until the run ends.
+		/// Runs the report in a shown viewer (a new one unless given), entering the plant into each
+		/// ParameterEntryForm that opens and closing any message box, until the run ends.
 		/// </summary>
-		private static ReportViewer Run(MetaServerProcess server, Action<ReportViewer, IRallaVikConnectionHost> start, string plant, out int prompts, out string output)
+		private static ReportViewer Run(MetaServerProcess server, Action<ReportViewer, IRallaVikConnectionHost> start, string plant, out int prompts, out string output, ReportViewer viewer = null)
 		{
 			int shown = 0;
 			using (RallaVikConnection connection = server.LoggedOnConnection())
 			using (Form form = new Form())
 			using (Timer answer = new Timer { Interval = 50 })
 			{
-				ReportViewer viewer = new ReportViewer { Dock = DockStyle.Fill };
+				viewer = viewer ?? new ReportViewer { Dock = DockStyle.Fill };
 				form.Controls.Add(viewer);
 				form.Show();
 				answer.Tick += (s, e) =>
 				{
+					Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")?.Close();
 					ParameterEntryForm entry = Application.OpenForms.OfType<ParameterEntryForm>().FirstOrDefault(f => f.Visible);
 					if (entry == null)
 						return;
@@ -241,6 +246,8 @@ namespace RallaVik.Tests.Reports
 				Assert.False(viewer.IsRunning, "The report run did not end.");
 				prompts = shown;
 				output = viewer.ScriptOutput;
+				// Taken out of the form, so that it outlives it for a later run.
+				form.Controls.Remove(viewer);
 				return viewer;
 			}
 		}
