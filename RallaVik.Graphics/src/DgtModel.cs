@@ -1344,9 +1344,9 @@ namespace RallaVik.Graphics
         // Delete the object from the diagram.
         for (int i = 0; i < ChildCount; i++)
         {
-          // Every child is compared to the item at OldIndex. After a deletion, that index may
-          // point to a different item or be past the end of the list.
-          if (GetChild(i) == NonVisuals[e.OldIndex])
+          // The deleted item is no longer in the list, so the child is the non-visual that
+          // NonVisuals no longer holds.
+          if (GetChild(i) is DgtNonVisual && !NonVisuals.Contains(GetChild(i)))
           {
             RemoveChild(i);
           }

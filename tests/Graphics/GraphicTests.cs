@@ -46,6 +46,11 @@ namespace RallaVik.Tests.Graphics
 				AssertColour(Color.Cyan, bitmap, 412, 200);
 				AssertColour(Color.White, bitmap, 480, 20);
 			}
+
+			// Deleting the only non-visual leaves the drawn shapes alone.
+			model.NonVisuals.Add(new DgtColorTable());
+			model.NonVisuals.RemoveAt(0);
+			Assert.Equal(7, model.ChildCount);
 		}
 
 		[Fact]
