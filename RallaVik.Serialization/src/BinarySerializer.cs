@@ -237,21 +237,22 @@ namespace RallaVik.Serialization
 
 			if(field.ByteSize > 0)
 			{	// If we have a determined length, use it!
-				// The limit is applied to the character count, not the UTF-8 byte count.
 				int length = value.Length;
-				// Truncate if the string is too long.
+				// Truncate if the string is too long, counting its UTF-8 bytes.
 				if(length > field.ByteSize)
 					length = field.ByteSize;
+				while(Encoding.UTF8.GetByteCount(value.Substring(0, length)) > field.ByteSize)
+					--length;
 				byte[] buffer = new byte[field.ByteSize];
-				Encoding.UTF8.GetBytes(value, 0, length, buffer, 0);
+				length = Encoding.UTF8.GetBytes(value, 0, length, buffer, 0);
 				// Pad with NULs if the string is too short.
 				for(int i=length; i < field.ByteSize; ++i)
 					buffer[i] = 0;
 				if(IsPrinting)
 					Print("string "+field.Name+" = '"+value+"' => "+StringTool.GetHex(buffer, buffer.Length));
-				// Don't need to send the extra bytes, since the initial value of an unsent
-				// buffered sends should be the same as what would have been sent anyway.
-				channel.Send(buffer, 0, length);
+				// The whole declared size is sent, padding included, as the reader takes that many
+				// bytes.
+				channel.Send(buffer, 0, buffer.Length);
 			}
 			else
 			{	// Otherwise, add a terminating NUL (this will waste space under URT).
