@@ -137,6 +137,7 @@ namespace RallaVik.Serialization
             {
                 Console.WriteLine("WebChannel.Connect(): Error attempting to get a web reply:");
                 Console.WriteLine(e.ToString());
+                throw;
             }
         }
 
