@@ -55,8 +55,8 @@ namespace RallaVik.Studio {
 
 			View.Origin = new PointF(rect.X, rect.Y);
 			// World size is multiplied by the measurement scale to get pixels; with scale 1, a 300
-			// by 200 bounds gives a 300 by 200 bitmap.
-			View.Size = new Size((int) (rect.Width * Model.MeasurementScale), (int) (rect.Height * Model.MeasurementScale));
+			// by 200 bounds gives a 300 by 200 bitmap. Empty bounds, as with no nodes, give 1 by 1.
+			View.Size = new Size(Math.Max(1, (int) (rect.Width * Model.MeasurementScale)), Math.Max(1, (int) (rect.Height * Model.MeasurementScale)));
 			View.Magnification = new Size(100, 100);
 
 			Bitmap bitmap;
