@@ -17,7 +17,7 @@ namespace RallaVik.Vnc.Protocol
 		/// <summary>
 		/// Creates a new instance of <see cref="CompactRreEncodingUpdate"/>.
 		/// </summary>
-		public CompactRreEncodingUpdate() : base(PixelEncodingType.RiseAndRunLengthEncoding)
+		public CompactRreEncodingUpdate() : base(PixelEncodingType.CompactRiseAndRunLengthEncoding)
 		{
 		}
 		/// <summary>

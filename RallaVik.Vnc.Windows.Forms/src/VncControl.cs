@@ -422,8 +422,9 @@ namespace RallaVik.Vnc.Windows.Forms {
 				this.session.SendKey(true, Keysym.XK_Tab);
 				this.session.SendKey(false, Keysym.XK_Tab);
 				// Tab is sent as a full press and release here, because Tab never reaches
-				// OnKeyDown or OnKeyUp while focus navigation handles it.
-				return false;
+				// OnKeyDown or OnKeyUp while focus navigation handles it. It is reported handled,
+				// so focus stays in the control.
+				return true;
 			} else {
 				return base.ProcessTabKey(forward);
 			}
